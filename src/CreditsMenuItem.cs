@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CreditsMenuItem : MonoBehaviour {
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class LockAxisWithObject : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+		if (this.targetPlayer == null && this.FollowPlayer)
+		{
+			if (PlayerManager.ActivePlayers.Count == 0)
+			{
+				return;
+			}
+			this.targetPlayer = PlayerManager.ActivePlayers[0];
+		}
+		Vector3 a = Vector3.zero;
+		if (this.ObjectToFollow != null)
+		{
+			a = this.ObjectToFollow.transform.position;
+		}
+		if (this.targetPlayer != null)
+		{
+			a = this.targetPlayer.GetPlayerPosition();
+		}
+		float x = (!this.LockXAxis) ? a.x : base.transform.position.x;
+		float y = (!this.LockYAxis) ? a.y : base.transform.position.y;
+		float z = (!this.LockZAxis) ? a.z : base.transform.position.z;
+		base.transform.position = new Vector3(x, y, z);
+	}
+
+	public GameObject ObjectToFollow;
+
+	public bool LockXAxis;
+
+	public bool LockYAxis;
+
+	public bool LockZAxis;
+
+	public bool FollowPlayer;
+
+	private Player targetPlayer;
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// One limb's trigger volume. It reports entering and leaving DampingAreas to the
+/// PlayerPhysicsController found on this object or above it.
+/// </summary>
+public class PlayerPhysicsSection : MonoBehaviour
+{
+    private PlayerPhysicsController _PhysicsController;
+
+    private bool _IsInDampingArea;
+
+    /// <summary>
+    /// Indicates if this physics section is inside of a damping area.
+    /// </summary>
+    public bool IsInDampingArea
+    {
+        get { return _IsInDampingArea; }
+    }
+
+    void Awake()
+    {
+        // The trigger handlers use this without a null check, so a controller must exist on this
+        // object or an ancestor.
+        _PhysicsController = NGUITools.FindInParents<PlayerPhysicsController>( gameObject );
+    }
+
+    /// <summary>
+    /// Checks to see what type of dampeing area the physics section enters in. Depending on that 
+    /// area, the Physics Controller sets the appropriate values.
+    /// </summary>
+    public void OnTriggerEnter( Collider collider )
+    {
+        DampingArea dampArea;
+
+        if( TryGetDampingArea( collider, out dampArea ) )
+        {
+            // The flag is set before notifying the controller so that its count of sections in a
+            // damping area includes this one.
+            _IsInDampingArea = true;
+            _PhysicsController.PhysicsSectionEnter( dampArea );
+        }
+    }
+
+    /// <summary>
+    /// Checks to see what type of dampeing area the physics section exits in. Depending on that 
+    /// area, the Physics Controller sets the appropriate values.
+    /// </summary>
+    public void OnTriggerExit( Collider collider )
+    {
+        DampingArea dampArea;
+
+        if( TryGetDampingArea( collider, out dampArea ) )
+        {
+            // The flag is cleared before notifying so that the recount no longer includes this
+            // section.
+            _IsInDampingArea = false;
+            _PhysicsController.PhysicsSectionExit( dampArea );
+        }
+    }
+
+    /// <summary>
+    /// Wraps the get component method in a boolean test to keep cleaner code.
+    /// </summary>
+    private bool TryGetDampingArea( Collider collider, out DampingArea dampingArea )
+    {
+        dampingArea = collider.gameObject.GetComponent<DampingArea>();
+        return dampingArea != null;
+    }
+}

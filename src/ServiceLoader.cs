@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ServiceLoader : MonoBehaviour
+{
+    public List<GameObject> StandaloneServices;
+    public List<GameObject> PS4Services;
+    public List<GameObject> PS3Services;
+    public List<GameObject> WiiUServices;
+    public List<GameObject> XboxOneServices;
+
+    void Awake()
+    {
+        // Only the WiiU list is spawned here; the other lists are never used by this method.
+        Debug.Log("in UNITY_CAFE");
+        StartServicesFromList(WiiUServices);
+    }
+
+
+    void StartServicesFromList(List<GameObject> servicesList)
+    {
+        foreach (GameObject service in servicesList)
+        {
+            InstantiateService(service);
+        }
+    }
+
+    void InstantiateService(GameObject service)
+    {
+        GameObject serviceGO = Instantiate(service, Vector3.zero, Quaternion.identity) as GameObject;
+        // Spawned services become children of the loader, so they are destroyed along with it.
+        serviceGO.transform.parent = transform;
+
+    }
+
+}
