@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Steamworks;
+using UnityEngine;
 
 public class MatchTypeGladiator : MatchTypeBase
 {

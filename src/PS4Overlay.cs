@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Sony.NP;
-using Sony.NP.Messages;
+using static Sony.NP.Messages;
 using PS4;
 using UnityEngine;
 

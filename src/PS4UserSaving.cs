@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Sony.PS4.SavedGame;
-using Sony.PS4.SavedGame.Messages;
+using static Sony.PS4.SavedGame.Messages;
 
 /// <summary>
 /// Saves through the PS4 Saved Games plugin into a single slot; results come back through plugin

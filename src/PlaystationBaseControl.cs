@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Reads a Unity joystick by number through the legacy Input manager. Buttons and axis names are
 /// built once from the controller index at construction.
 /// </summary>
-public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected
+public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, IPlayerControl
 {
     private Dictionary<PlaystationKeyCode, KeyCode> _KeyCodes = new Dictionary<PlaystationKeyCode, KeyCode>();
     private Dictionary<PlaystationAxisCode, string> _AxisCodes = new Dictionary<PlaystationAxisCode, string>();

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The Wii U touch gamepad. The pad is re-fetched on every call instead of being cached.
 /// </summary>
-public class WiiGamepadControl : BaseGamepadControl, IControllerVibrate
+public class WiiGamepadControl : BaseGamepadControl, IControllerVibrate, IPlayerControl
 {
 	AssignedControlType controllerType;
 	

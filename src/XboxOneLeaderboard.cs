@@ -41,7 +41,7 @@ public class XboxOneLeaderboard : LeaderboardBase
     {
         Debug.Log("setting xbox leaderboard user to " + userID);
         currentUser = UsersManager.FindUserById(userID);
-        LeaderboardManager.Create();
+        Leaderboards.LeaderboardManager.Create();
         isInitialized = true;
     }
 
@@ -57,7 +57,7 @@ public class XboxOneLeaderboard : LeaderboardBase
         lastLevelIDChecked = ChallengeLevelManager.GetIDFromSystemName(levelSystemName);
 
         Debug.Log("*** Global top leaderboard call on Xbox One");
-        leaderboardData = LeaderboardManager.GetLeaderboardAsync(currentUser.Id,
+        leaderboardData = Leaderboards.LeaderboardManager.GetLeaderboardAsync(currentUser.Id,
             ConsoleUtilsManager.PrimaryServiceConfigId(),
             GetLeaderboardName(levelSystemName),
             null);
@@ -71,7 +71,7 @@ public class XboxOneLeaderboard : LeaderboardBase
         }
 
         Debug.Log("*** global personal rank on Xbox One");
-        leaderboardData = LeaderboardManager.GetLeaderboardWithSkipToUserAsync(
+        leaderboardData = Leaderboards.LeaderboardManager.GetLeaderboardWithSkipToUserAsync(
             currentUser.Id,
             ConsoleUtilsManager.PrimaryServiceConfigId(),
             GetLeaderboardName(levelSystemName),
@@ -91,7 +91,7 @@ public class XboxOneLeaderboard : LeaderboardBase
 
         string statRequest = CreateXboxLevelStatRequest(levelSystemName);
 
-        leaderboardData = LeaderboardManager.GetLeaderboardForSocialGroupAsyncWithSortOrder(
+        leaderboardData = Leaderboards.LeaderboardManager.GetLeaderboardForSocialGroupAsyncWithSortOrder(
             currentUser.Id,
             currentUser.UID,
             ConsoleUtilsManager.PrimaryServiceConfigId(),

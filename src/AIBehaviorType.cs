@@ -1,0 +1,7 @@
+public enum AIBehaviorType
+{
+    wander,
+    attack,
+    guard,
+    decoy
+}

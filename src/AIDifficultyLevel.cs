@@ -1,0 +1,6 @@
+public enum AIDifficultyLevel
+{
+    easy,
+    normal,
+    hard
+}

@@ -1,0 +1,8 @@
+public enum AchievementName
+{
+    ComeAtMeBro,
+    FriendlyRivalry,
+    Ghostbuster,
+    MasterOfTheirDomain,
+    MineAllMine
+}

@@ -1,0 +1,6 @@
+public enum BlockType
+{
+    Block,
+    RoundedCorner,
+    RoundedNub
+}

@@ -1,0 +1,7 @@
+public enum BombState
+{
+    Spawning,
+    Active,
+    Primed,
+    Exploding
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ChallengeGroupStoredData
+{
+    public List<ChallengeLevelStoredData> levels = new List<ChallengeLevelStoredData>();
+}

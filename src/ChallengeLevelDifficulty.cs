@@ -1,0 +1,6 @@
+public enum ChallengeLevelDifficulty
+{
+    Easy,
+    Medium,
+    Hard
+}

@@ -1,0 +1,5 @@
+public enum ChallengeModeCategory
+{
+    Obstacle,
+    Target
+}

@@ -1,0 +1,5 @@
+public enum ConfirmationType
+{
+    Exit,
+    Restart
+}

@@ -1,0 +1,7 @@
+public enum CostumePartType
+{
+    Skin,
+    Head,
+    Body,
+    Rider
+}

@@ -1,0 +1,6 @@
+public enum DialogEventType
+{
+    Ok,
+    Yes,
+    No
+}

@@ -1,0 +1,9 @@
+public enum EndGameType
+{
+    RoundWon,
+    MatchFinished,
+    GameFinished,
+    Timeout,
+    ObstacleComplete,
+    TargetComplete
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// A banner shown between rounds and at the end of a match or run. It stays up for _ShowTime
+/// seconds and then hides itself; Show returns that time so the caller can wait for it. A child
+/// named after an EndGameType (e.g. "Timeout") is the art for that ending: Show(EndGameType) shows
+/// that child and hides the others.
+/// </summary>
+public class GameMatchVisual : MonoBehaviour
+{
+	[SerializeField]
+	private UILabel _Label;
+	[SerializeField]
+	private float _ShowTime = 2f;
+
+	private bool _IsShowing;
+	private float _HideTime;
+
+	public virtual float Show()
+	{
+		NGUITools.SetActive(gameObject, true);
+		_IsShowing = true;
+		_HideTime = Time.time + _ShowTime;
+		return _ShowTime;
+	}
+
+	public virtual float Show(EndGameType endGameCondition)
+	{
+		foreach (Transform child in transform)
+		{
+			if (System.Enum.IsDefined(typeof(EndGameType), child.name))
+			{
+				NGUITools.SetActive(child.gameObject, child.name == endGameCondition.ToString());
+			}
+		}
+
+		return Show();
+	}
+
+	public float Show(string textToShow)
+	{
+		if (_Label != null)
+		{
+			_Label.text = textToShow;
+		}
+
+		return Show();
+	}
+
+	/// <summary>
+	/// Checked by time rather than a coroutine, so a banner whose screen was hidden meanwhile
+	/// still goes away as soon as it is active again.
+	/// </summary>
+	private void Update()
+	{
+		if (_IsShowing && Time.time >= _HideTime)
+		{
+			_IsShowing = false;
+			NGUITools.SetActive(gameObject, false);
+		}
+	}
+}

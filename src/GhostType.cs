@@ -1,0 +1,6 @@
+public enum GhostType
+{
+    Me,
+    Friend,
+    Rival
+}

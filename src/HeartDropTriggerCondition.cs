@@ -1,0 +1,6 @@
+public enum HeartDropTriggerCondition
+{
+    Narwhal,
+    Tusk,
+    TuskTip
+}

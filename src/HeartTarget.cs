@@ -1,0 +1,107 @@
+using UnityEngine;
+
+/// <summary>
+/// The heart of a narwhal: a trigger that another narwhal's tusk (a collider tagged "Spear", or
+/// its tip "collisionspot") pierces. The hit goes to the current match type, whose rules decide
+/// what it costs or scores. A hit that counts cracks the heart, makes the victim invulnerable for
+/// a moment and, if the match type allows it, slows time. Hazards aimed at hearts (lasers,
+/// heart-only damage) arrive as the ProjectileHit message.
+/// </summary>
+public class HeartTarget : MonoBehaviour
+{
+	[SerializeField]
+	private HeartCrack _HeartCrack;
+
+	private Player _PlayerParent;
+
+	public void SetPlayerParent(Player player)
+	{
+		_PlayerParent = player;
+
+		if (_HeartCrack == null)
+		{
+			_HeartCrack = player.GetComponentInChildren<HeartCrack>();
+		}
+	}
+
+	public void PlayHeartCrack()
+	{
+		if (_HeartCrack != null)
+		{
+			_HeartCrack.Play();
+		}
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (!IsTusk(other) || !CanBeHit())
+		{
+			return;
+		}
+
+		// Only the tusk of a player in the match counts, and never the victim's own.
+		Player attacker;
+		if (!PlayerManager.TryGetPlayerFromCollider(other, out attacker) || attacker == _PlayerParent || attacker.IsDefeated)
+		{
+			return;
+		}
+
+		MatchTypeBase matchType = MatchTypeController.CurrentMatchType;
+		if (matchType == null)
+		{
+			return;
+		}
+
+		// Asked before the hit, so the hit that ends the match can still slow time.
+		bool slowDownTime = matchType.OnHeartSlowDown(attacker, _PlayerParent);
+		if (!matchType.OnHeartTargetHit(attacker, _PlayerParent))
+		{
+			return;
+		}
+
+		_PlayerParent.StartInvulnerablilityTimer();
+		PlayHeartCrack();
+		SingletonBase<CameraController>.Instance.Shake(0.3f);
+		_PlayerParent.SetControllerVibrate(0.3f, 0.7f, 0.3f);
+
+		if (slowDownTime)
+		{
+			SingletonBase<TimeController>.Instance.SlowDownTime();
+		}
+	}
+
+	/// <summary>
+	/// DamagePlayer sends its damage (an int) and Laser a DamageKind, which costs one life. In a
+	/// challenge the player takes the damage; in versus the match type rules it as a hazard hit.
+	/// </summary>
+	private void ProjectileHit(object damage)
+	{
+		int damageAmount = damage is int ? (int)damage : 1;
+		if (_PlayerParent == null || _PlayerParent.IsDefeated || (_PlayerParent.IsInvulnerable && damageAmount >= 0))
+		{
+			return;
+		}
+
+		if (SingletonBase<PlayerOptions>.Instance.IsInChallengeMode)
+		{
+			_PlayerParent.TakeDamage(transform.position, damageAmount, true);
+		}
+		else
+		{
+			MatchTypeController.CurrentMatchType.OnPlayerHitHazard(_PlayerParent);
+			_PlayerParent.StartInvulnerablilityTimer();
+		}
+
+		PlayHeartCrack();
+	}
+
+	private bool CanBeHit()
+	{
+		return _PlayerParent != null && !_PlayerParent.IsDefeated && !_PlayerParent.IsInvulnerable;
+	}
+
+	private static bool IsTusk(Collider other)
+	{
+		return other.CompareTag("Spear") || other.name == "collisionspot";
+	}
+}

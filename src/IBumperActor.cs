@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IBumperActor
+{
+    void ApplyBump(Vector3 pushVector);
+}

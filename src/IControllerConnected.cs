@@ -1,0 +1,4 @@
+public interface IControllerConnected
+{
+    bool IsControllerConnected();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IExplosionAffector
+{
+    void IsInExplosionRadius(Vector3 direction);
+}

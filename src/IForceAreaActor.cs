@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IForceAreaActor
+{
+    void ApplyBurstForce(Vector3 force);
+    void ApplyConstantForce(Vector3 force);
+}

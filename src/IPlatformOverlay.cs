@@ -1,0 +1,6 @@
+using System;
+
+public interface IPlatformOverlay
+{
+    event Action<bool> OverlayToggled;
+}

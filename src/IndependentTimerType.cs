@@ -1,0 +1,5 @@
+public enum IndependentTimerType
+{
+    Countdown,
+    StopWatch
+}

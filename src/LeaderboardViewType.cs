@@ -1,0 +1,6 @@
+public enum LeaderboardViewType
+{
+    GlobalTop,
+    GlobalPersonalRank,
+    Friends
+}

@@ -1,0 +1,8 @@
+public enum MedalType
+{
+    none,
+    bronze,
+    silver,
+    gold,
+    platinum
+}

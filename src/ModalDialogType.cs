@@ -1,0 +1,5 @@
+public enum ModalDialogType
+{
+    Ok,
+    YesNo
+}

@@ -1,0 +1,8 @@
+public enum PS4DialogContext
+{
+    SignedOut,
+    AgeRestriction,
+    ResetSaveWarning,
+    ResetSave,
+    PatchAvailable
+}

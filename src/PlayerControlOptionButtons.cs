@@ -1,0 +1,5 @@
+public enum PlayerControlOptionButtons
+{
+    Idle,
+    Propel
+}

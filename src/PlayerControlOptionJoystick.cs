@@ -1,0 +1,6 @@
+public enum PlayerControlOptionJoystick
+{
+    Idle,
+    TurnLeft,
+    TurnRight
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PlayerControlSpriteInfo
+{
+    public AssignedControlType ControlType;
+    public string SpriteName;
+}

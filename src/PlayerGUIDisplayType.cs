@@ -1,0 +1,6 @@
+public enum PlayerGUIDisplayType
+{
+    None,
+    Score,
+    HeartDrop
+}

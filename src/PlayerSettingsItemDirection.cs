@@ -1,0 +1,6 @@
+public enum PlayerSettingsItemDirection
+{
+    None,
+    Left,
+    Right
+}

@@ -1,0 +1,6 @@
+public enum PlayerSettingsType
+{
+    Color,
+    Team,
+    Costume
+}

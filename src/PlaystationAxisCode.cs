@@ -1,0 +1,11 @@
+public enum PlaystationAxisCode
+{
+    LeftAnalogX,
+    LeftAnalogY,
+    RightAnalogX,
+    RightAnalogY,
+    DpadX,
+    DpadY,
+    L2,
+    R2
+}

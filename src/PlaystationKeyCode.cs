@@ -1,0 +1,10 @@
+public enum PlaystationKeyCode
+{
+    Cross,
+    Circle,
+    Square,
+    Triangle,
+    L1,
+    R1,
+    Start
+}

@@ -1,0 +1,5 @@
+public enum PromptAlignment
+{
+    Left,
+    Right
+}

@@ -1,0 +1,7 @@
+public enum SpawnDirection
+{
+    Left,
+    Right,
+    Down,
+    Custom
+}

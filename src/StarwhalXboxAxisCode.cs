@@ -1,0 +1,11 @@
+public enum StarwhalXboxAxisCode
+{
+    LeftAnalogX,
+    LeftAnalogY,
+    RightAnalogX,
+    RightAnalogY,
+    DpadX,
+    DpadY,
+    L2,
+    R2
+}

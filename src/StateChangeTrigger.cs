@@ -1,0 +1,7 @@
+public enum StateChangeTrigger
+{
+    OnItemTriggered,
+    OnStartPress,
+    OnExitPress,
+    OnDelayExitPress
+}

@@ -1,0 +1,6 @@
+public enum StateChangeType
+{
+    Change,
+    Suspend,
+    Resume
+}

@@ -1,0 +1,8 @@
+public enum TeamColor
+{
+    None,
+    Red,
+    Blue,
+    Green,
+    Yellow
+}

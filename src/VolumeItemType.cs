@@ -1,0 +1,5 @@
+public enum VolumeItemType
+{
+    Music,
+    SFX
+}

@@ -1,0 +1,5 @@
+public enum WiiUCameraTarget
+{
+    TV,
+    GamePad
+}

@@ -1,0 +1,5 @@
+public enum XboxOneDialogContext
+{
+    ConnectionLost,
+    NoActiveUser
+}

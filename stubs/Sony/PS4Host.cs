@@ -1,0 +1,112 @@
+// Stand-in host API for the PS4 SDK stand-ins (not part of Sony's SDK): the settings of the simulated
+// console account (read from environment variables, changeable by the host), the events a console
+// would raise on its own (sign-out, connection lost), and the player's answer to a saved-game system dialog.
+using System;
+using System.Collections.Generic;
+
+namespace Sony
+{
+    public static class PS4Host
+    {
+        /// <summary>Online id (name) of the signed-in user. PSN_USER_NAME, default "PS4Player".</summary>
+        public static string UserName;
+        /// <summary>User id of the signed-in user. PSN_USER_ID, default 1.</summary>
+        public static int UserId;
+        /// <summary>Whether the account is signed in to PSN. PSN_SIGNED_IN (0/false = no), default yes.</summary>
+        public static bool SignedIn;
+        /// <summary>Whether the console is connected. PSN_ONLINE (0/false = no), default yes.</summary>
+        public static bool Online;
+        /// <summary>Online ids of the user's friends. PSN_FRIENDS, comma-separated, default none.</summary>
+        public static List<string> Friends;
+        /// <summary>Ranking boards' sort order: lower scores rank first. PSN_RANKING_ORDER=descending turns it round.</summary>
+        public static bool RankingLowerIsBetter;
+
+        static PS4Host()
+        {
+            LoadSettings();
+        }
+
+        /// <summary>Settings back to the environment's and the toolkits back to uninitialised (between tests).</summary>
+        public static void Reset()
+        {
+            LoadSettings();
+            NP.Main.Reset();
+            PS4.SavedGame.Main.Reset();
+        }
+
+        private static void LoadSettings()
+        {
+            UserName = Env("PSN_USER_NAME", "PS4Player");
+            int id;
+            UserId = int.TryParse(Env("PSN_USER_ID", "1"), out id) ? id : 1;
+            SignedIn = Flag("PSN_SIGNED_IN");
+            Online = Flag("PSN_ONLINE");
+            Friends = new List<string>();
+            foreach (string name in Env("PSN_FRIENDS", "").Split(','))
+            {
+                if (name.Trim().Length > 0)
+                {
+                    Friends.Add(name.Trim());
+                }
+            }
+            RankingLowerIsBetter = Env("PSN_RANKING_ORDER", "ascending").ToLowerInvariant() != "descending";
+        }
+
+        /// <summary>The user signs in (OnSignedIn on the next NP update if the toolkit is up).</summary>
+        public static void SignIn()
+        {
+            SignedIn = true;
+            NP.User.SignIn();
+        }
+
+        /// <summary>The user signs out of PSN (OnSignedOut on the next NP update).</summary>
+        public static void SignOut()
+        {
+            SignedIn = false;
+            NP.User.RaiseSignedOut();
+        }
+
+        /// <summary>The network goes up or down (OnConnectionUp/OnConnectionDown on the next NP update).</summary>
+        public static void SetConnection(bool up)
+        {
+            Online = up;
+            NP.System.RaiseConnection(up);
+        }
+
+        /// <summary>The next ranking request fails with this SCE error code (e.g. 0x8055000B, 0x8055000F).</summary>
+        public static void FailNextRanking(int sceError)
+        {
+            NP.Ranking.FailNext(sceError);
+        }
+
+        /// <summary>True while a saved-game system dialog (a request with useDialogs) waits for AnswerDialog.</summary>
+        public static bool DialogOpen
+        {
+            get { return PS4.SavedGame.SaveLoad.DialogOpen; }
+        }
+
+        /// <summary>The player answers the open saved-game dialog: OK carries the request out, cancel raises OnCanceled.</summary>
+        public static void AnswerDialog(bool ok)
+        {
+            PS4.SavedGame.SaveLoad.AnswerDialog(ok);
+        }
+
+        /// <summary>Puts another player's score on a ranking board (kept if it is that player's best).</summary>
+        public static void AddRankingScore(int boardId, string onlineId, ulong score)
+        {
+            NP.Ranking.Store(boardId, onlineId, score, string.Empty);
+        }
+
+        private static string Env(string name, string fallback)
+        {
+            string value = Environment.GetEnvironmentVariable(name);
+            return string.IsNullOrEmpty(value) ? fallback : value;
+        }
+
+        private static bool Flag(string name)
+        {
+            string value = Env(name, "1").ToLowerInvariant();
+            return value != "0" && value != "false" && value != "no";
+        }
+    }
+}

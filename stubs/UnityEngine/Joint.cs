@@ -1,0 +1,16 @@
+// Stand-in for Unity's Joint and CharacterJoint: holders of the connected body and anchor (nothing is
+// simulated).
+namespace UnityEngine
+{
+    public class Joint : Component
+    {
+        public Rigidbody connectedBody { get; set; }
+
+        /// <summary>In the joint object's local space.</summary>
+        public Vector3 anchor { get; set; }
+    }
+
+    public sealed class CharacterJoint : Joint
+    {
+    }
+}
