@@ -163,6 +163,8 @@ namespace Sony.NP
 
         public static event Messages.EventHandler OnConnectionUp;
         public static event Messages.EventHandler OnConnectionDown;
+        // The game subscribes to these; nothing here raises them (no system resume, messages, store or net-info requests).
+#pragma warning disable CS0414
         public static event Messages.EventHandler OnSysResume;
         public static event Messages.EventHandler OnSysNpMessageArrived;
         public static event Messages.EventHandler OnSysStorePurchase;
@@ -170,6 +172,7 @@ namespace Sony.NP
         public static event Messages.EventHandler OnSysEvent;
         public static event Messages.EventHandler OnGotNetInfo;
         public static event Messages.EventHandler OnNetInfoError;
+#pragma warning restore CS0414
 
         public static bool IsConnected { get { return Main.Initialized && PS4Host.Online; } }
 

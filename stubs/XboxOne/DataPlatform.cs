@@ -18,6 +18,11 @@ namespace DataPlatform
             Initialized = true;
             UnityPluginLog.PluginLogManager.Write(UnityPluginLog.LogChannels.LogChannelInfo, "data platform initialized, flags " + flags);
         }
+
+        internal static void Reset()
+        {
+            Initialized = false;
+        }
     }
 
     public static class EventManager

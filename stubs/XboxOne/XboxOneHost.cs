@@ -45,6 +45,7 @@ namespace ConsoleUtils
             ConsoleUtilsManager.Reset();
             UnityPluginLog.PluginLogManager.Reset();
             TextSystems.TextSystemsManager.Reset();
+            DataPlatform.DataPlatformPlugin.Reset();
             DataPlatform.EventManager.Reset();
             Leaderboards.LeaderboardManager.Reset();
         }
