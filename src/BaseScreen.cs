@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -60,15 +61,38 @@ public class BaseScreen : BaseState
 
     /// <summary>
     /// With DelayHide set the outgoing transition hides the screen once its animation has played.
+    /// While another transition runs, hiding waits for its end, since the transition may run on a
+    /// changer inside this screen and hiding would stop it.
     /// </summary>
     public override void Exit()
     {
         if (!_DelayHide)
         {
-            Hide();
+            if (stateManager != null && stateManager.IsCurrentStatePaused)
+            {
+                stateManager.StartCoroutine(HideAfterTransition());
+            }
+            else
+            {
+                Hide();
+            }
         }
 
         base.Exit();
+    }
+
+    private IEnumerator HideAfterTransition()
+    {
+        while (stateManager.IsCurrentStatePaused)
+        {
+            yield return null;
+        }
+
+        // A screen entered again meanwhile stays shown.
+        if (stateManager.GetCurrentStateName() != GetType().Name)
+        {
+            Hide();
+        }
     }
 
     public override void Suspended()

@@ -12,9 +12,17 @@ public class ChallengeScoreController : SingletonBase<ChallengeScoreController>
     private Dictionary<int, float> _LevelTimes = new Dictionary<int, float>();
     private Dictionary<int, float> _ThisRunTimes = new Dictionary<int, float>();
 
+    /// <summary>
+    /// Saved milliseconds are divided rather than multiplied by 0.001, so 27500 reads back as
+    /// exactly 27.5 and an equal run does not count as better.
+    /// </summary>
     public void SetTimes(SaveData data)
     {
-        _LevelTimes = data.GetHighScoreFloats();
+        _LevelTimes = new Dictionary<int, float>();
+        foreach (KeyValuePair<int, int> pair in data.HighScores)
+        {
+            _LevelTimes.Add(pair.Key, pair.Value / 1000f);
+        }
     }
 
     public float? GetLevelScore(int levelID)

@@ -25,6 +25,19 @@ public class GhostPlayer : MonoBehaviour
     }
 
     /// <summary>
+    /// The ghost is drawn at the transparency chosen in the options.
+    /// </summary>
+    void Start()
+    {
+        foreach (Renderer ghostRenderer in GetComponentsInChildren<Renderer>(true))
+        {
+            Color color = ghostRenderer.material.color;
+            color.a = GameOptions.GhostAlpha;
+            ghostRenderer.material.color = color;
+        }
+    }
+
+    /// <summary>
     /// True once the clock has reached the last frame; a ghost without frames is complete.
     /// </summary>
     public bool IsPlaybackComplete()

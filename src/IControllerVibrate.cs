@@ -1,6 +1,5 @@
 public interface IControllerVibrate
 {
-    void Vibrate(float intensity);
     void Vibrate(float leftMotor, float rightMotor);
     void StopVibrate();
 }

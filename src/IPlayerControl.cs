@@ -18,9 +18,7 @@ public interface IPlayerControl
     bool CheckPlayerScreenStart();
     bool CheckAIAdd();
     bool CheckAIRemove();
-    bool CheckToggleTeamMode();
     bool CheckTaunt();
     bool CheckLeaderboard();
-    bool CheckLeaderboardLeft();
     bool CheckLeaderboardRight();
 }

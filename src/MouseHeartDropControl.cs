@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The Heart Drop / Bomb Attack drop player's pointer: the left mouse button (a touch on the
-/// GamePad screen arrives as the mouse) and its position in screen pixels.
+/// The Heart Drop / Bomb Attack drop player's pointer: the left mouse button and the pointer's
+/// position in screen pixels.
 /// </summary>
 public class MouseHeartDropControl : IHeartDropControl
 {

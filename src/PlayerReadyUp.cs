@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// One lobby slot. Its stages are the BaseReadyUpState components below it: unjoined, joined,
 /// costume, controls (suspended over the stage it came from), ready, and AI ready. The slot's own
-/// control steps through them: continue goes joined, costume, ready; back goes one stage back and
-/// leaves the slot from joined.
+/// control steps through them: continue goes joined, costume, ready; back goes one stage back; the
+/// remove button leaves the slot from joined.
 /// </summary>
 public class PlayerReadyUp : BaseStateManager
 {

@@ -146,6 +146,10 @@ namespace UnityEngine
         /// <summary>Sets what Input.GetAxis returns for this axis.</summary>
         public static void SetAxis(string axisName, float value) { Input.SetAxis(axisName, value); }
 
+        // The mouse: a button's change takes effect at the start of the next frame, the position at once.
+        public static void SetMouseButton(int button, bool pressed) { Input.SetMouseButton(button, pressed); }
+        public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
+
         // ---- running ----
 
         public static void RunFrame()

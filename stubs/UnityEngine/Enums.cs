@@ -10,7 +10,8 @@ namespace UnityEngine
     {
         None, Backspace, R,
         Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        KeypadPeriod, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow
+        KeypadPeriod, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow,
+        Return, Escape, Tab, Minus, Equals, C, E, L, Q, T
     }
 
     public enum RuntimePlatform { WindowsEditor, WindowsPlayer, WiiU, PS3, PS4, XboxOne }

@@ -21,6 +21,16 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
+        // The mouse buttons are held as the keys Mouse0, Mouse1... would be: by button number.
+        private static readonly HashSet<int> mouseHeld = new HashSet<int>();
+        private static readonly HashSet<int> mouseDown = new HashSet<int>();
+        private static readonly HashSet<int> mouseUp = new HashSet<int>();
+        private static readonly Dictionary<int, bool> mousePending = new Dictionary<int, bool>();
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
+        public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
+        internal static void SetMouseButton(int button, bool pressed) { mousePending[button] = pressed; }
+
         internal static void SetKey(KeyCode key, bool pressed) { pending[key] = pressed; }
         internal static void SetAxis(string name, float value) { axes[name] = value; }
 
@@ -35,11 +45,20 @@ namespace UnityEngine
                 if (!change.Value && held.Remove(change.Key)) up.Add(change.Key);
             }
             pending.Clear();
+            mouseDown.Clear();
+            mouseUp.Clear();
+            foreach (KeyValuePair<int, bool> change in mousePending)
+            {
+                if (change.Value && mouseHeld.Add(change.Key)) mouseDown.Add(change.Key);
+                if (!change.Value && mouseHeld.Remove(change.Key)) mouseUp.Add(change.Key);
+            }
+            mousePending.Clear();
         }
 
         internal static void Reset()
         {
             held.Clear(); down.Clear(); up.Clear(); pending.Clear(); axes.Clear();
+            mouseHeld.Clear(); mouseDown.Clear(); mouseUp.Clear(); mousePending.Clear(); mousePosition = Vector3.zero;
         }
     }
 }
