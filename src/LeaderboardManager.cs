@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The backend references are serialized for assignment, but Awake hands none of them to
-/// Leaderboard.
+/// Hands the current platform's backend to Leaderboard; platforms without one get none.
 /// </summary>
 public class LeaderboardManager : MonoBehaviour 
 {
@@ -15,5 +14,12 @@ public class LeaderboardManager : MonoBehaviour
 
     void Awake()
     {
+        switch (PlatformController.GetCurrentPlatform())
+        {
+            case CustomRuntimePlatforms.Standalone: Leaderboard.Initialize(_SteamLeaderboard); break;
+            case CustomRuntimePlatforms.PS3:
+            case CustomRuntimePlatforms.PS4: Leaderboard.Initialize(_PSLeaderboard); break;
+            case CustomRuntimePlatforms.XBox: Leaderboard.Initialize(_XBOLeaderboard); break;
+        }
     }
 }

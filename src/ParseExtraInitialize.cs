@@ -5,6 +5,14 @@ using Parse;
 
 public class ParseExtraInitialize : MonoBehaviour 
 {
+    void Awake()
+    {
+        ParseObject.RegisterSubclass<ParseGameVersion>();
+        ParseObject.RegisterSubclass<ParseLevelVersion>();
+        ParseObject.RegisterSubclass<ParseGhost>();
+        ParseObject.RegisterSubclass<ParseGhostData>();
+        ParseObject.RegisterSubclass<ParseHighScoreData>();
+    }
 
 
 }

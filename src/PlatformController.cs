@@ -6,9 +6,9 @@ using UnityEngine;
 public class PlatformController : MonoBehaviour
 {
     [SerializeField]
-    private CustomRuntimePlatforms _DebugPlatform = CustomRuntimePlatforms.Standalone;
+    private CustomRuntimePlatforms _DebugPlatform = EnvironmentVariableChecker.GetPlatformFromCommandLine();
 
-    private static CustomRuntimePlatforms _DebugRuntimePlatform = CustomRuntimePlatforms.Standalone;
+    private static CustomRuntimePlatforms _DebugRuntimePlatform = EnvironmentVariableChecker.GetPlatformFromCommandLine();
 
     private void Awake()
     {
@@ -17,8 +17,7 @@ public class PlatformController : MonoBehaviour
 
     public static CustomRuntimePlatforms GetCurrentPlatform()
     {
-        // Always returns Wii; _DebugPlatform is stored but never read here.
-        return CustomRuntimePlatforms.Wii;
+        return _DebugRuntimePlatform;
     }
 
     public static bool IsItemOnPlatform(CustomRuntimePlatforms platform)

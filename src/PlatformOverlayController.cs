@@ -27,8 +27,12 @@ public class PlatformOverlayController : MonoBehaviour
 
     private void Start()
     {
-        // currentPlatformOverlay is never assigned here, so only controller disconnects reach
-        // PlatformOverlayToggled.
+        switch (PlatformController.GetCurrentPlatform())
+        {
+            case CustomRuntimePlatforms.Standalone: currentPlatformOverlay = new SteamOverlay(); break;
+            case CustomRuntimePlatforms.PS4: currentPlatformOverlay = _PS4Overlay; break;
+            case CustomRuntimePlatforms.XBox: currentPlatformOverlay = _XboxOneOverlay; break;
+        }
         if (currentPlatformOverlay != null)
         {
             currentPlatformOverlay.OverlayToggled += PlatformOverlayToggled;

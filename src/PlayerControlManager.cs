@@ -107,19 +107,59 @@ public static class PlayerControlManager
 	
 	private static void SetupPS3Controls()
 	{
+		if(PlatformController.GetCurrentPlatform() == CustomRuntimePlatforms.PS3)
+		{
+			for(int i = 0; i < 4; i++)
+			{
+				playerControls.Add(new PlaystationBaseControl(i, IsJoystickConnected) { ControllerType = AssignedControlType.PS3GamePad });
+			}
+		}
 	}
 
 	private static void SetupPS4Controls()
 	{
+		if(PlatformController.GetCurrentPlatform() == CustomRuntimePlatforms.PS4)
+		{
+			for(int i = 0; i < 4; i++)
+			{
+				playerControls.Add(new PlaystationBaseControl(i, IsJoystickConnected) { ControllerType = AssignedControlType.PS4GamePad });
+			}
+		}
 	}
 
     private static void SetupXboxOneControls()
     {
+		if(PlatformController.GetCurrentPlatform() == CustomRuntimePlatforms.XBox)
+		{
+			for(int i = 0; i < 4; i++)
+			{
+				playerControls.Add(new XboxOneGamepadControl(i, IsJoystickConnected));
+			}
+		}
     }
+
+	/// <summary>
+	/// Unity lists a joystick's name at its index while it is connected.
+	/// </summary>
+	private static bool IsJoystickConnected(int index)
+	{
+		string[] joystickNames = Input.GetJoystickNames();
+		return index < joystickNames.Length && !string.IsNullOrEmpty(joystickNames[index]);
+	}
 
 	private static void SetupDefaultControllers()
 	{
-		
+		if(PlatformController.GetCurrentPlatform() == CustomRuntimePlatforms.Standalone)
+		{
+			foreach(InputDevice inputDevice in InputManager.Devices)
+			{
+				DeviceAttached(inputDevice);
+			}
+			InputManager.OnDeviceAttached -= DeviceAttached;
+			InputManager.OnDeviceAttached += DeviceAttached;
+			InputManager.OnDeviceDetached -= DeviceDetached;
+			InputManager.OnDeviceDetached += DeviceDetached;
+		}
 	}
 
 	/// <summary>
@@ -159,6 +199,10 @@ public static class PlayerControlManager
 	
 	private static void SetupKeyboardControls()
 	{
+		if(PlatformController.GetCurrentPlatform() == CustomRuntimePlatforms.Standalone)
+		{
+			playerControls.Add(new KeyboardControl());
+		}
 	}
 
     private static void DeviceAttached(InputDevice inputDevice)
@@ -176,6 +220,7 @@ public static class PlayerControlManager
 
         if(!controlAlreadyExists)
         {
+            playerControls.Add(new GamepadControl(inputDevice));
         }
 
     }
@@ -405,8 +450,7 @@ public static class PlayerControlManager
 	public static IEnumerable<IPlayerControl> GetCurrentPausedControllers()
 	{
 		List<IPlayerControl> pausedControllers = GetKeyboardControls().ToList();
-		// First throws when no WiiGamepadControl is registered.
-		pausedControllers.Add(PossiblePlayerControls.First(delegate(IPlayerControl playerControl)
+		pausedControllers.AddRange(PossiblePlayerControls.Where(delegate(IPlayerControl playerControl)
 			{
 			return playerControl is WiiGamepadControl;
 			}

@@ -11,9 +11,14 @@ public class ServiceLoader : MonoBehaviour
 
     void Awake()
     {
-        // Only the WiiU list is spawned here; the other lists are never used by this method.
-        Debug.Log("in UNITY_CAFE");
-        StartServicesFromList(WiiUServices);
+        switch (PlatformController.GetCurrentPlatform())
+        {
+            case CustomRuntimePlatforms.Standalone: StartServicesFromList(StandaloneServices); break;
+            case CustomRuntimePlatforms.PS3: StartServicesFromList(PS3Services); break;
+            case CustomRuntimePlatforms.PS4: StartServicesFromList(PS4Services); break;
+            case CustomRuntimePlatforms.XBox: StartServicesFromList(XboxOneServices); break;
+            default: StartServicesFromList(WiiUServices); break;
+        }
     }
 
 

@@ -1,16 +1,31 @@
 using UnityEngine;
+using ManagedSteam.SteamTypes;
 
 /// <summary>
-/// Every member returns a fixed value: never signed in, never online, and an empty name for any ID.
+/// The user of the platform's user service: Steam on Standalone, PSN on PS4, Xbox Live on Xbox One.
+/// Other platforms have none: never signed in, never online, and an empty name for any ID.
 /// </summary>
 public static class StarwhalUser {
-    public static bool IsSignedIn { get { return false; } }
+    public static bool IsSignedIn { get {
+        switch (PlatformController.GetCurrentPlatform()) {
+            case CustomRuntimePlatforms.Standalone: return Steamworks.SteamInterface != null;
+            case CustomRuntimePlatforms.PS4: return Sony.NP.User.IsSignedIn;
+            case CustomRuntimePlatforms.XBox: return XboxOnePrep.ActiveUserID != -1;
+            default: return false;
+        }
+    } }
 
     public static bool IsOnline () {
-        return false;
+        switch (PlatformController.GetCurrentPlatform()) {
+            case CustomRuntimePlatforms.PS4: return IsSignedIn && NPPrep.IsConnected;
+            case CustomRuntimePlatforms.XBox: return IsSignedIn && XboxOnePrep.OnlineState == ConsoleUtils.XboxOneOnlineState.Online;
+            default: return IsSignedIn;
+        }
     }
 
     public static string GetUsername(ulong userID) {
+        if (PlatformController.GetCurrentPlatform() == CustomRuntimePlatforms.Standalone)
+            return SteamUser.GetUserNickname(new SteamID(userID));
         return string.Empty;
     }
 }

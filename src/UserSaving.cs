@@ -75,11 +75,18 @@ public class UserSaving
     #endregion events
 
     /// <summary>
-    /// Always the Wii U backend, so HasSavingSystem is true after Initialize.
+    /// The backend of the current platform, so HasSavingSystem is true after Initialize.
     /// </summary>
     private static void SetSavingSystemType()
     {
-        _CurrentSavingSystem = new WiiUUserSaving();
+        switch (PlatformController.GetCurrentPlatform())
+        {
+            case CustomRuntimePlatforms.Standalone: _CurrentSavingSystem = new StandaloneUserSaving(); break;
+            case CustomRuntimePlatforms.PS3: _CurrentSavingSystem = new PlayerPrefsSaving(); break;
+            case CustomRuntimePlatforms.PS4: _CurrentSavingSystem = new PS4UserSaving(); break;
+            case CustomRuntimePlatforms.XBox: _CurrentSavingSystem = new XboxOneUserSaving(); break;
+            default: _CurrentSavingSystem = new WiiUUserSaving(); break;
+        }
     }
 
     public static void Initialize()

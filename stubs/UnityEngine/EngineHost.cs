@@ -150,6 +150,9 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool pressed) { Input.SetMouseButton(button, pressed); }
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 
+        /// <summary>The joysticks connected, by index (an empty name for an index with none).</summary>
+        public static void SetJoystickNames(params string[] names) { Input.joystickNames = names; }
+
         // ---- running ----
 
         public static void RunFrame()
@@ -202,6 +205,13 @@ namespace UnityEngine
             if (Directory.Exists(defaultPersistentPath)) Directory.Delete(defaultPersistentPath, true);
             Directory.CreateDirectory(defaultPersistentPath);
             PersistentDataPath = defaultPersistentPath;
+            // The other stand-ins' devices and services start over too.
+            UnityEngine.WiiUInput.ResetDevices();
+            InControl.InputManager.Clear();
+            Localization.Clear();
+            global::Steamworks.Shutdown();
+            Sony.PS4Host.Reset();
+            ConsoleUtils.XboxOneHost.Reset();
         }
 
         private static void FrameWork()

@@ -27,6 +27,10 @@ namespace UnityEngine
         private static readonly HashSet<int> mouseUp = new HashSet<int>();
         private static readonly Dictionary<int, bool> mousePending = new Dictionary<int, bool>();
         public static Vector3 mousePosition { get; internal set; }
+
+        // A joystick's name stands at its index while it is connected (an empty name once it is gone).
+        internal static string[] joystickNames = new string[0];
+        public static string[] GetJoystickNames() { return (string[])joystickNames.Clone(); }
         public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
         internal static void SetMouseButton(int button, bool pressed) { mousePending[button] = pressed; }
@@ -59,6 +63,7 @@ namespace UnityEngine
         {
             held.Clear(); down.Clear(); up.Clear(); pending.Clear(); axes.Clear();
             mouseHeld.Clear(); mouseDown.Clear(); mouseUp.Clear(); mousePending.Clear(); mousePosition = Vector3.zero;
+            joystickNames = new string[0];
         }
     }
 }
