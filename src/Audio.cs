@@ -403,7 +403,7 @@ public static class Audio
         if (audioContainer != null)
         {
             FadeMusic script = audioContainer.gameObject.AddComponent<FadeMusic>();
-            script.Initialize(volumeTo, _SourceAmbientGame.Volume, duration);
+            script.Initialize(volumeTo, source, duration);
         }
     }
 

@@ -178,6 +178,10 @@ public class ChallengeLevelManager : MonoBehaviour
 				_CurrentLevelInformation = nextNode.Value;
 			}
 		}
+		if (CurrentLevelUpdated != null)
+		{
+			CurrentLevelUpdated();
+		}
 	}
 
 	public static string GetCurrentLevelSystemName()

@@ -6,9 +6,6 @@ public class ChallengeLevelSelect : CarouselBaseScreen
 {
     public static ChallengeLevelDifficulty LevelDifficulty { get; set; }
 
-    /// <summary>
-    /// Counted in Update while loading but never compared with loadTimeoutAmt here.
-    /// </summary>
     private float loadTimeoutTimer;
     [SerializeField]
     private float loadTimeoutAmt = 10f;
@@ -51,6 +48,8 @@ public class ChallengeLevelSelect : CarouselBaseScreen
 
         _IsLoading = true;
         loadTimeoutTimer = 0;
+        if (StarwhalUser.IsOnline())
+            StartCoroutine(ParseGhostManager.LoadServerGhosts(ChallengeLevelManager.GetCurrentLevelSystemName()));
         TransitionEffectScreen.Instance.FadeOut(FadeOutComplete);
         base.ContinueToNextScreen();
     }
@@ -69,6 +68,8 @@ public class ChallengeLevelSelect : CarouselBaseScreen
     private IEnumerator DelayedSwitchState()
     {
         yield return null;
+        while (StarwhalUser.IsOnline() && !ParseGhostManager.ghostsLoaded && loadTimeoutTimer < loadTimeoutAmt)
+            yield return null;
         SetBackgroundState(false);
         _IsLoading = false;
         stateManager.ChangeState<ChallengePreGameState>();

@@ -19,6 +19,7 @@ public class ChallengeModeSelect : CarouselBaseScreen
         if (StarwhalUser.IsOnline())
         {
             StartCoroutine(UpdateLevelVersions());
+            StartCoroutine(ParseVersionManager.CheckGameVersions());
         }
     }
 

@@ -78,6 +78,8 @@ public class ChallengePlayScreen : BaseScreen
 
     public void FinishedLevel()
     {
+        if (pauseLock)
+            return;
         StartCoroutine(LevelCompleted());
     }
 

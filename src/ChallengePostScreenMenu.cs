@@ -55,6 +55,9 @@ public class ChallengePostScreenMenu : ScoreScreenMenu
 
         ChallengeLevelManager.SetCurrentLevelToNextLevel();
         _ShouldReloadGhost = true;
+        _loadTimeoutTimer = 0;
+        if (StarwhalUser.IsOnline())
+            StartCoroutine(ParseGhostManager.LoadServerGhosts(ChallengeLevelManager.GetCurrentLevelSystemName()));
         NewLevelItemTriggered();
     }
 
@@ -84,7 +87,7 @@ public class ChallengePostScreenMenu : ScoreScreenMenu
 
     /// <summary>
     /// Online with a new level, it waits for ghost data until loaded or until loadTimeoutAmt
-    /// seconds after Enter. UpdateState, not the wait itself, advances the timer.
+    /// seconds after Next Level. UpdateState, not the wait itself, advances the timer.
     /// </summary>
     private IEnumerator CRDelayedRespawnLoad()
     {

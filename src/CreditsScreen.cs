@@ -13,10 +13,10 @@ public class CreditsScreen : BaseMenuScreen
 	private float maxPosition = 1400f;
 
 	// Use this for initialization
-	void Start () {
-		// Saves this screen's own local position, and Enter puts the credits panel back to it on
+	void Awake () {
+		// Saves the credits panel's own local position, and Enter puts the panel back to it on
 		// each visit.
-		originalPosition = transform.localPosition;
+		originalPosition = creditsPanel.transform.localPosition;
 	}
 
 	public override void Enter ()

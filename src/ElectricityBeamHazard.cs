@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Runs the cycle Off, then Warmup (particles, WarmUpTime), then On (beam, WarmUpTime), then back
-/// to Off for Interval - WarmUpTime. With Interval 3 and WarmUpTime 1, that is 2s off, 1s warmup
-/// and 1s on. Interval must not be less than WarmUpTime.
+/// Runs the cycle Off, then Warmup (particles, WarmUpTime), then On (beam, TimeOn), then back
+/// to Off for Interval - WarmUpTime. With Interval 3, WarmUpTime 1 and TimeOn 1, that is 2s off,
+/// 1s warmup and 1s on. Interval must not be less than WarmUpTime.
 /// </summary>
 public class ElectricityBeamHazard : MonoBehaviour
 {
@@ -67,7 +67,7 @@ public class ElectricityBeamHazard : MonoBehaviour
         {
             DamageBeam.SetActive(true);
 
-            countdownTimer.StartTimer(WarmUpTime);
+            countdownTimer.StartTimer(TimeOn);
 
             beamState = BeamState.On;
 
@@ -83,10 +83,8 @@ public class ElectricityBeamHazard : MonoBehaviour
 
     public void SceneReset()
     {
-        // In the On state, the next timer tick turns the beam off, so after a reset the cycle
-        // restarts from Off once InitialDelay has passed.
-        DamageBeam.SetActive(true);
-        beamState = BeamState.On;
+        DamageBeam.SetActive(false);
+        beamState = BeamState.Off;
         countdownTimer.StartTimer(InitialDelay);
     }
 

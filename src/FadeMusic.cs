@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades game music volume once, then removes itself.
+/// Fades one ambient source's volume once, then removes itself.
 /// </summary>
 public class FadeMusic : MonoBehaviour
 {
+    private DualAudioSource source;
     private float volumeTo;
     private float startVolume;
     private float duration;
@@ -12,10 +13,11 @@ public class FadeMusic : MonoBehaviour
 	
     private bool isRunning;
 	
-    public void Initialize(float volumeTo, float startVolume, float duration)
+    public void Initialize(float volumeTo, DualAudioSource source, float duration)
     {
+        this.source = source;
         this.volumeTo = volumeTo;
-        this.startVolume = startVolume;
+        this.startVolume = source.Volume;
         this.duration = duration;
         isRunning = true;
     }
@@ -41,7 +43,7 @@ public class FadeMusic : MonoBehaviour
 	
             // Still applied on the last frame, so the final volume is written before the component
             // goes.
-            Audio.ChangeAmbientGameVolume(fade);
+            source.Volume = fade;
         }
     }
 }

@@ -120,6 +120,7 @@ public class GiantDeathLaser : MonoBehaviour
 
 	private void EnterRechargeState()
 	{
+		myLaser.SetActive(false);
 	}
 
 	private void UpdateRechargeState()

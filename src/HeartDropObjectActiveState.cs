@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts down the heart's life with physics on; when the timer ends the Gamepad side gets the
-/// result.
+/// Counts down the heart's life with physics on; a narwhal reaching the heart gives the Narwhal side
+/// the result, else the Gamepad side gets it when the timer ends.
 /// </summary>
 public class HeartDropObjectActiveState : HeartDropObjectBaseState {
 	[SerializeField] private float _MaxLaunchSpeed = 10f;
@@ -74,7 +74,9 @@ public class HeartDropObjectActiveState : HeartDropObjectBaseState {
 		_ActiveTargetArea.TargetTriggered += ActiveTargetArea_Triggered;
 	}
 
-	private void ActiveTargetArea_Triggered(){}
+	private void ActiveTargetArea_Triggered(){
+		InvokeActiveModeFinished(HeartDropPlayerPointType.Narwhal);
+	}
 
 	private void FixedUpdate(){
 		SetTargetAreaPosition();

@@ -20,5 +20,6 @@ public interface IPlayerControl
     bool CheckAIRemove();
     bool CheckTaunt();
     bool CheckLeaderboard();
+    bool CheckLeaderboardLeft();
     bool CheckLeaderboardRight();
 }

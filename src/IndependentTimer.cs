@@ -76,6 +76,7 @@ public class IndependentTimer : MonoBehaviour, IPausable
 	public void StartTimer()
 	{
 		this.startTime = Time.realtimeSinceStartup;
+		this.currentTime = this.startTime;
 		this.isRunning = true;
 		this.isGamePaused = false;
 		this.totalPauseTime = 0f;

@@ -193,6 +193,10 @@ public class LevelLeaderboardMenu : MonoBehaviour
                 ChangeLeaderboardView(KeyCode.RightArrow);
                 break;
             }
+            if(pControl.CheckLeaderboardLeft()){
+                ChangeLeaderboardView(KeyCode.LeftArrow);
+                break;
+            }
         }
     }
 

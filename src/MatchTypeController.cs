@@ -32,6 +32,7 @@ public class MatchTypeController : MonoBehaviour
     public static void ChangeMatchType(MatchType matchType)
     {
         CurrentMatchType = _VersusMatchTypes[matchType];
+        MatchOptions.CurrentMatchType = matchType;
     }
 
 	public static void SuspendCurrentMatch()

@@ -78,8 +78,7 @@ public class MatchTypeKingOfTheHill : MatchTypeBase
         List<GameObject> capturedZones = new List<GameObject>();
         foreach(KingOfTheHillCaptureZone zone in zones)
         {
-            // Zones are compared with the AIPlayer itself, not its MyPlayer.
-            if(zone.CurrentLeader != inAIPlayer)
+            if(zone.CurrentLeader != inAIPlayer.MyPlayer)
             {
                 capturedZones.Add(zone.gameObject);
             }

@@ -216,8 +216,7 @@ public class MatchTypeLastManStanding : MatchTypeBase {
           });
 
           // dead teams go at the bottom (i.e. Last)
-          _TeamDeathStack.Reverse();
-          foreach (TeamColor teamColor in _TeamDeathStack)
+          foreach (TeamColor teamColor in Enumerable.Reverse(_TeamDeathStack))
           {
               // Dead teams get -1/-1 so they never tie with a living team that has a valid 0/0
               // score.

@@ -7,6 +7,16 @@ using UnityEngine;
 /// </summary>
 public class MatchTypeUFO : MatchTypeBase {
 
+    public override void OnLoadedMatch()
+    {
+        base.OnLoadedMatch();
+
+        if (PlayerManager.UFOPlayer == null)
+        {
+            PlayerManager.PlayerSpawnerObj.SpawnUFO();
+        }
+    }
+
     public override bool IsComplete()
     {
         return base.IsComplete();

@@ -50,6 +50,7 @@ public class MusicPlayer : SingletonBase<MusicPlayer>
 	{
 		musicTimer = gameObject.AddComponent<IndependentTimer>();
 		musicTimer.IsPausable = false;
+		musicTimer.TimerFinished += SwitchToNextSong;
 		
 		heartTimer = gameObject.AddComponent<IndependentTimer>();
 		heartTimer.TimerFinished += HeartTimer_TimerFinished;

@@ -187,7 +187,7 @@ public class PSLeaderboard : LeaderboardBase
         if (rank.rank > 0)
         {
             // Centres a 10-entry window on the player: for rank 12 it asks for ranks 7 to 16.
-            GetRankingRange(lastLevelIDChecked, Mathf.Max(0, rank.rank - 5), 10);
+            GetRankingRange(lastLevelIDChecked, Mathf.Max(1, rank.rank - 5), 10);
         }
         else
         {

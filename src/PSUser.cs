@@ -62,12 +62,14 @@ public class PSUser : MonoBehaviour {
 		}
 
 		ErrorCode res = User.RequestUserProfile();
+		if (res != ErrorCode.NP_OK) OnUserProfileError(null);
 
 		PSUserLog ("completed GetUserProfile");
 	}
 
 	void OnGotUserProfile (Messages.PluginMessage msg) {
 		PSUserLog ("in OnGotUserProfile");
+		cachedUserProfile = User.GetCachedUserProfile();
 	}
 
 	public static void SignIn () {

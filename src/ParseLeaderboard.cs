@@ -32,9 +32,8 @@ public static class ParseLeaderboard
 	static void DeleteTestValues(){
 		Debug.Log("Clearing all leaderboard test scores below "+testNumberOfUsers);
 
-		// Only removes UserID 19 and below, despite the log text.
-		ParseQuery<ParseObject> query = new ParseQuery<ParseObject>("HighScoreData")
-			.WhereLessThanOrEqualTo ("UserID", 19);
+		ParseQuery<ParseObject> query = new ParseQuery<ParseObject>("ParseHighScoreData")
+			.WhereLessThan ("UserID", testNumberOfUsers);
 
 		query.FindAsync ().ContinueWith (t => {
 			foreach(ParseObject resultScores in  t.Result){

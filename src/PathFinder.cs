@@ -60,6 +60,7 @@ public class PathFinder : MonoBehaviour
         AIGraph.Connections.Add(conns);
 
         SceneAINode node = objectToAdd.AddComponent<SceneAINode>();
+        node.identifier = _SceneNodes.Count;
         _SceneNodes.Add(node);
 
         return node;
@@ -302,7 +303,8 @@ public class PathFinder : MonoBehaviour
                         continue;
                     }
 
-                    endNodeHeuristic = endNodeRecord.costSoFar - endNodeRecord.costSoFar;
+                    open.Remove(endNodeRecord);
+                    endNodeHeuristic = endNodeRecord.estimatedTotalCost - endNodeRecord.costSoFar;
                 } 
                 else
                 {

@@ -23,12 +23,11 @@ public class PathfindingList
         NodeRecord small = new NodeRecord();
         // Starts at int.MaxValue so any real record wins; on an empty list the sentinel comes
         // back.
-        small.costSoFar = int.MaxValue;
+        small.estimatedTotalCost = int.MaxValue;
 
         foreach( NodeRecord node in _InternalList )
         {
-            // Ordered by cost so far only, not by the estimated total.
-            if (node.costSoFar < small.costSoFar )
+            if (node.estimatedTotalCost < small.estimatedTotalCost )
             {
                 small = node;
             }

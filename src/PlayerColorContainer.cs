@@ -220,7 +220,7 @@ public class PlayerColorContainer : MonoBehaviour {
 
     /// <summary>
     /// Picks a colour from the first team in list order that has a free slot, not necessarily the
-    /// team passed in; teamColor changes only when that search finds nothing.
+    /// team passed in, and sets teamColor to that team.
     /// </summary>
     public static bool TryGetTeamColor(ref TeamColor teamColor, out PlayerColors targetColor) {
         if (TeamColorChanged != null)
@@ -229,6 +229,7 @@ public class PlayerColorContainer : MonoBehaviour {
         //If the team has the color teams available, use that color next
         foreach (TeamColors teamColors in instance._TeamColors) {
             if (DoesTeamHaveSlotsAvailable(teamColors._TeamColor)) {
+                teamColor = teamColors._TeamColor;
                 return teamColors.GetNextPlayerColor(out targetColor);
             }
         }

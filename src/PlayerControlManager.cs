@@ -101,6 +101,8 @@ public static class PlayerControlManager
 		SetupWiiUControls();
 		
 		SetupDefaultControllers();
+		SetupDefaultUFOControllerForTesting();
+		SetupDefaultHeartDropControl();
 
         SetupXboxOneControls();
 	}
@@ -420,9 +422,7 @@ public static class PlayerControlManager
 		foreach(IPlayerControl playerControl in PossiblePlayerControls)
 		{
 			bool isKeyboard = playerControl is KeyboardControl;
-			// The second assignment overwrites the first, so only the Wii U gamepad gets through
-			// here even when it is not active.
-			isKeyboard = playerControl is WiiGamepadControl;
+			isKeyboard = isKeyboard || playerControl is WiiGamepadControl;
 		
 			
 			if(ActivePlayerControls.Contains(playerControl) || isKeyboard)

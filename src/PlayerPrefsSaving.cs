@@ -49,7 +49,7 @@ public class PlayerPrefsSaving : IUserSaving
             ChallengeLevelStoredData levelData = ChallengeLevelManager.GetLevelFromID(pair.Key);
             // Scores are stored in milliseconds but saved as seconds, so 12345 becomes 12.345.
             PlayerPrefs.SetFloat(levelData.systemName, pair.Value * 0.001f);
-            PlayerPrefs.SetInt(levelData.systemName+"_version", levelData.version);
+            PlayerPrefs.SetInt(levelData.systemName+"_version", saveData.LevelVersions[pair.Key]);
         }
 
         // Saved
@@ -93,6 +93,7 @@ public class PlayerPrefsSaving : IUserSaving
             // A missing version reads back as -1.
             saveData.LevelVersions.Add(levelData.id, PlayerPrefs.GetInt(systemName + "_version", -1));
         }
+        ChallengeScoreController.Instance.SetTimes(saveData);
 
         // Loaded
         if(this.OnLoaded != null)

@@ -217,11 +217,9 @@ public class PlayerSelect : BasePlayerSelect
 
     private void CheckForPlayerAdd()
     {
-        // TakeWhile stops at the first pressing controller that is already active, so later new
-        // controllers wait for a following frame.
         foreach (var playerControl in PlayerControlManager.PossiblePlayerControls
                 .Where(playerControl => playerControl.CheckPlayerScreenAdd())
-                .TakeWhile(playerControl => !DoesControlAlreadyExist(playerControl)))
+                .Where(playerControl => !DoesControlAlreadyExist(playerControl)))
         {
             for (int i = 0; i < _SelectItems.Count; ++i)
             {

@@ -156,7 +156,7 @@ public class PreGameState : BaseScreen
 
         PlayerManager.Spawn();
         // Players are spawned as kinematic bodies before the fade-in and countdown.
-        PlayerManager.SetAllPlayersKinematic(true);
+        StartCoroutine(PlayerManager.SetAllPlayersKinematic(true));
         SingletonBase<TransitionEffectScreen>.Instance.FadeIn(FadeInComplete);   
     }
 

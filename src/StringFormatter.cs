@@ -52,10 +52,9 @@ public static class StringFormatter {
 
     public static string FormatGameTimeLessMillseconds(TimeSpan time)
     {
-        // D2 only pads, it never truncates, so milliseconds still print in full. Example: 5.05
-        // seconds gives "05.50".
+        // Hundredths of a second. Example: 5.05 seconds gives "05.05".
         return String.Format(CreateFormatter(time, "{3:D2}"),
-            time.Hours, time.Minutes, time.Seconds, time.Milliseconds);
+            time.Hours, time.Minutes, time.Seconds, time.Milliseconds / 10);
     }
 
     private static string CreateFormatter(TimeSpan time, string millisecondFormatter)

@@ -270,7 +270,7 @@ public class SystemSaving
         // 4 float
         newSave.SFXVolume = _reader.ReadSingle();
         // 4 Language
-        SystemLanguage savedLanguage = (SystemLanguage)_reader.ReadInt32();
+        newSave.Language = (InterfaceLanguage)_reader.ReadInt32();
         // 4 float
         newSave.GhostAlpha = _reader.ReadSingle();
 

@@ -36,13 +36,12 @@ public class VersusWinScreen : BaseScoreScreen {
 
 		SingletonBase<SFXManager>.Instance.PlaySound("SFX_UIsummaryPodiumsRise", 0.9f, false);
 
-		// Only objects whose player is active or defeated are shown, so unused slots stay hidden
-		// after the reset.
-		var activeResults = _ResultObjects.Where(r => PlayerManager.ActiveAndDefeatedPlayers.Any(p => p.PlayerNumber == r.PlayerNumber));
+		// Only objects whose player is active or defeated and ranked are shown, so unused slots stay
+		// hidden after the reset.
+		var activeResults = _ResultObjects.Where(r => PlayerManager.ActiveAndDefeatedPlayers.Any(p => p.PlayerNumber == r.PlayerNumber) && rankings.ContainsKey(r.PlayerNumber - 1));
 		foreach(PlayerResultsObject result in activeResults)
 		{
-			// Rankings are keyed by zero-based index while PlayerNumber starts at 1; a player
-			// missing from rankings throws here.
+			// Rankings are keyed by zero-based index while PlayerNumber starts at 1.
 			result.Rank = rankings[result.PlayerNumber - 1];
 			result.Show();
 		}

@@ -32,7 +32,7 @@ public class VolumeMenuItem : MonoBehaviour
         _VolumeBars.Sort((a, b) => { return string.Compare(a.name, b.name, System.StringComparison.Ordinal); });
     }
 
-	void Start () 
+	void OnEnable () 
     {
         GetTargetVolume();
 	}
@@ -64,18 +64,18 @@ public class VolumeMenuItem : MonoBehaviour
 
             volumeValue *= _VolumeBars.Count;
             targetVolumeLevel = Mathf.FloorToInt(volumeValue);
-            // The first display is forced so bars appear at once instead of fading in.
-            SetVolumeInfo(true);
+            // The display is forced so bars appear at once instead of fading in.
+            SetVolumeSprites(true);
         }
     }
 
     private void SetVolumeInfo(bool forceVolumeBarState)
     {
-        // The stored volume is rewritten as level over bar count, so a startup 0.55 with 10 bars
-        // saves as 0.5.
+        // The stored volume is rewritten as level over bar count, so 0.55 with 10 bars and one
+        // press down saves as 0.4.
         SetVolume();
         SetVolumeSprites(forceVolumeBarState);
-        // Plays a click on every change, including the startup read and presses at a limit.
+        // Plays a click on every change, including presses at a limit.
         SingletonBase<SFXManager>.Instance.PlaySound("SFX_UIclick", 1.0f, false);
     }
 

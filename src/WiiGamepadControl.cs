@@ -193,7 +193,7 @@ public class WiiGamepadControl : BaseGamepadControl, IControllerVibrate, IPlayer
 		gamePad = WiiUInput.GetGamePad();
 		return 
 		gamePad.GetButtonDown(WiiUGamePadButton.ZL) 
-		|| gamePad.GetButton(WiiUGamePadButton.ZR);
+		|| gamePad.GetButtonDown(WiiUGamePadButton.ZR);
 	}
 	
 	public bool CheckTaunt()
@@ -224,7 +224,6 @@ public class WiiGamepadControl : BaseGamepadControl, IControllerVibrate, IPlayer
 	
 	public void StopVibrate()
 	{
-		// This stops pad state 1, while Vibrate drives pad state 0.
-		WiiUInput.GamePadState(1).StopMotor();
+		WiiUInput.GamePadState(0).StopMotor();
 	}
 }

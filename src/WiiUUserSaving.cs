@@ -31,8 +31,8 @@ public class WiiUUserSaving : SystemSaving, IUserSaving
 
     #region Save
     /// <summary>
-    /// Failure cases report through OnLoaded with default data, not through OnSaved. Listeners then
-    /// treat a failed save as a fresh load.
+    /// Failure cases report through OnLoaded with the data given, not through OnSaved, so the save
+    /// in memory stays and a failed reset still ends the boot with defaults.
     /// </summary>
     public void Save(SaveData newSave)
     {
@@ -52,7 +52,7 @@ public class WiiUUserSaving : SystemSaving, IUserSaving
                 if (freeSpace < saveSizeNeed)
                 {
                     SavingLog("Not enough free space");
-                    OnLoaded(new SaveData());
+                    OnLoaded(newSave);
                 }
                 else
                 {
@@ -80,7 +80,7 @@ public class WiiUUserSaving : SystemSaving, IUserSaving
             else
             {
                 //ErrorhandlinginCaseSizecalculationfailure
-                OnLoaded(new SaveData());
+                OnLoaded(newSave);
             }
 
         }
@@ -117,6 +117,10 @@ public class WiiUUserSaving : SystemSaving, IUserSaving
                     ResetSave();
                 }
                 status = command.FlushQuota();
+            }
+            else
+            {
+                SetData(new SaveData(), OnLoaded);
             }
         }
     }

@@ -35,6 +35,9 @@ public class XboxOneOverlay : MonoBehaviour, IPlatformOverlay
     private void HookUpEvents()
     {
         _DialogController.OverlayToggled += SetOverlayState;
+        ConsoleUtilsManager.OnOnlineStateChanged += OnConnectionLost;
+        Users.UsersManager.OnUserSignOut += OnNoActiveUser;
+        Users.UsersManager.OnSignInComplete += UsersManager_OnSignInComplete;
     }
 
     private void UsersManager_OnSignInComplete(int resultType, int userId)
