@@ -82,8 +82,8 @@ public static partial class Levels
         ChallengeLevelStoredData data = ChallengeLevelManager.GetLevelFromSysName(sceneName);
         ChallengeLevel level = Common<ChallengeLevel>(sceneName, data.worldCategory);
         level.StartPoint = Point(level.gameObject, "StartPoint", new Vector3(-20, 0, 0));
-        ChallengeModeType type = ChallengeLevelManager.GetChallengeTypeLevels(ChallengeModeType.Target, l => l.systemName == sceneName).Any()
-            ? ChallengeModeType.Target : ChallengeModeType.Obstacle;
+        // The level loading is the current one; GetChallengeTypeLevels would reset the game's level lists.
+        ChallengeModeType type = ChallengeLevelManager.CurrentChallengeType;
         if (type == ChallengeModeType.Obstacle)
         {
             MainScene.Set(level, "_Goal", Point(level.gameObject, "Goal", new Vector3(20, 0, 0)));

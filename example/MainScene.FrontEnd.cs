@@ -8,6 +8,7 @@ public static partial class MainScene
     public static TitleScreen Title;
     public static OptionsScreen Options;
     public static CreditsScreen Credits;
+    public static GameObject CreditsPanel;
 
     /// <summary>The main camera (Camera.main); the versus area adds its CameraController.</summary>
     public static Camera MainCamera;
@@ -31,6 +32,21 @@ public static partial class MainScene
         XmlLevelStorage levelStorage = managers.AddComponent<XmlLevelStorage>();
         levelStorage.serializedLevelsDB = Resources.Load("ChallengeMode/SerializedLevelsDB") as TextAsset;
         Set(managers.AddComponent<ChallengeLevelManager>(), "XMLController", levelStorage);
+
+        // Each platform's ids of the achievements (scene data; here platform n's are n*100 + the achievement's number).
+        CustomRuntimePlatforms[] platforms = { CustomRuntimePlatforms.Standalone, CustomRuntimePlatforms.PS3, CustomRuntimePlatforms.PS4,
+            CustomRuntimePlatforms.XBox, CustomRuntimePlatforms.Wii };
+        for (int i = 0; i < platforms.Length; i++)
+        {
+            List<AchievementIDMapping> ids = new List<AchievementIDMapping>();
+            foreach (AchievementName achievement in System.Enum.GetValues(typeof(AchievementName)))
+            {
+                ids.Add(new AchievementIDMapping { achievement = achievement, achievementID = (i + 1) * 100 + (int)achievement });
+            }
+            AchievementMapper mapper = Add<AchievementMapper>(managers, "Achievements" + platforms[i]);
+            Set(mapper, "platform", platforms[i]);
+            Set(mapper, "achievementIDs", ids);
+        }
 
         TimeStepGroup step = new TimeStepGroup { TimeStep = 1f / 60f };
         Set(managers.AddComponent<TimeController>(), "_TimeSteps", new List<PlatformTimeStep>
@@ -147,7 +163,7 @@ public static partial class MainScene
         Changer(TitleItems["Options"].gameObject, Options, Title);
 
         Credits = Screen<CreditsScreen>(screens, "Credits");
-        Set(Credits, "creditsPanel", Child(Credits.gameObject, "CreditsPanel"));
+        Set(Credits, "creditsPanel", CreditsPanel = Child(Credits.gameObject, "CreditsPanel"));
         Set(Credits, "moveSpeed", 100f);
         BackChanger(Credits, Title);
         Changer(TitleItems["Credits"].gameObject, Credits, Title);
@@ -156,6 +172,80 @@ public static partial class MainScene
         {
             Screen<EngagementScreen>(screens, "Engagement");
         }
+
+        Program.Commands["fe"] = words => System.Console.WriteLine(FrontEndStatus());
+    }
+
+    /// <summary>
+    /// The front end as the "fe" command prints it: the screen and its selected item, the options, the music and
+    /// scene ambience (clip, volume), the sound effects playing, the saved stats, the overlay (the disconnected slots shown, the players locked), the screen mode, and what the Options screen's items show.
+    /// </summary>
+    public static string FrontEndStatus()
+    {
+        string selected = "-";
+        foreach (BaseMenuScreen screen in Screens.GetComponentsInChildren<BaseMenuScreen>(true))
+        {
+            if (screen.GetType().Name == Screens.GetCurrentStateName() && screen.SelectedMenuItem != null)
+            {
+                selected = screen.SelectedMenuItem.name;
+            }
+        }
+        string ui = "";
+        foreach (UIToggle toggle in Options.GetComponentsInChildren<UIToggle>(true))
+        {
+            ui += toggle.transform.parent.name + " " + toggle.value + ", ";
+        }
+        foreach (UILabel label in Options.GetComponentsInChildren<UILabel>(true))
+        {
+            if (label.name == "Value")
+            {
+                ui += label.transform.parent.name + " '" + label.text + "', ";
+            }
+        }
+        foreach (VolumeMenuItem volume in Options.GetComponentsInChildren<VolumeMenuItem>(true))
+        {
+            ui += volume.name + " bars " + System.Array.FindAll(volume.GetComponentsInChildren<VolumeBar>(true), bar => bar.IsEnabled).Length + ", ";
+        }
+        string overlay = "";
+        foreach (ControllerDisconnectOverlay disconnected in Object.FindObjectsOfType<ControllerDisconnectOverlay>())
+        {
+            foreach (UIWidget slot in disconnected.GetComponentsInChildren<UIWidget>())
+            {
+                overlay += " " + slot.name + " shown";
+            }
+        }
+        foreach (Player player in PlayerManager.ActivePlayers)
+        {
+            overlay += " " + player.name + (player.LockControls ? " locked" : " free");
+        }
+        string stats = "";
+        if (UserSaving.GameSaveData != null)
+        {
+            foreach (KeyValuePair<int, int> stat in UserSaving.GameSaveData.Stats)
+            {
+                stats += " " + (StatName)stat.Key + " " + stat.Value;
+            }
+        }
+        AudioContainer audio = (AudioContainer)Object.FindObjectOfType(typeof(AudioContainer));
+        DualAudioSource music = audio._AmbientAudioSourceTwo, ambience = audio._AmbientAudioSourceOne;
+        string effects = "";
+        foreach (FXAudioSource fx in audio.FXAudioSources)
+        {
+            if (fx.IsPlaying)
+            {
+                effects += " " + fx.CurrentAudioSource.Clip.name + " at " + fx.CurrentAudioSource.Volume.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            }
+        }
+        return string.Format(System.Globalization.CultureInfo.InvariantCulture,
+            "screen {0}, selected {1}\noptions: pause {2}, slowmo {3}, shake {4}, effects {5}, fullscreen {6}, xinput {7}, " +
+            "hud {8}, language {9}, ghost alpha {10}, music {11}, sfx {12}\nmusic {13} at {14} (playing {15}), ambience {16} at {17}, effects playing:{26}\n" +
+            "saved stats:{25}\noverlay {18}{24}, screen {19}x{20} full {21}, credits panel at y {23}\noptions screen: {22}",
+            Screens.GetCurrentStateName(), selected, GameOptions.AllowPause, GameOptions.AllowSlowMo, GameOptions.AllowCameraShake,
+            GameOptions.AllowScreenEffects, GameOptions.IsFullScreen, GameOptions.EnableXInput, GameOptions.InGameGUILayout,
+            GameOptions.Language, GameOptions.GhostAlpha, GameOptions.MusicVolume, GameOptions.SFXVolume,
+            music.Clip == null ? "-" : music.Clip.name, music.Volume, music.IsPlaying, ambience.Clip == null ? "-" : ambience.Clip.name,
+            ambience.Volume, PlatformOverlayController.IsOverlayOn, UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.Screen.fullScreen, ui.TrimEnd(',', ' '),
+            CreditsPanel.transform.localPosition.y, overlay, stats, effects);
     }
 
     /// <summary>

@@ -26,6 +26,7 @@ public static partial class MainScene
         GameObject overlay = Child(null, "PlatformOverlay");
         Dialogs = Add<DialogController>(overlay, "Dialogs");
         YesNoDialog yesNo = Dialog<YesNoDialog>(Dialogs.gameObject, "YesNoDialog");
+        yesNo.gameObject.AddComponent<MenuItemLinker>();
         MenuItemBase yes = Item(yesNo.gameObject, "Yes", 0);
         Set(yesNo, "_YesButton", yes);
         Set(yesNo, "_NoButton", Item(yesNo.gameObject, "No", -1));
@@ -38,8 +39,15 @@ public static partial class MainScene
         Set(Dialogs, "_OkDialog", ok);
 
         Overlay = overlay.AddComponent<PlatformOverlayController>();
-        Set(Overlay, "_PS4Overlay", Set(overlay.AddComponent<PS4Overlay>(), "_DialogController", Dialogs));
-        Set(Overlay, "_XboxOneOverlay", Set(overlay.AddComponent<XboxOneOverlay>(), "_DialogController", Dialogs));
+        // Each console's player holds only its own overlay (the two would replace each other's dialog mappings).
+        if (Platform == CustomRuntimePlatforms.PS4)
+        {
+            Set(Overlay, "_PS4Overlay", Set(overlay.AddComponent<PS4Overlay>(), "_DialogController", Dialogs));
+        }
+        if (Platform == CustomRuntimePlatforms.XBox)
+        {
+            Set(Overlay, "_XboxOneOverlay", Set(overlay.AddComponent<XboxOneOverlay>(), "_DialogController", Dialogs));
+        }
         ControllerDisconnectOverlay disconnected = Add<ControllerDisconnectOverlay>(overlay, "ControllerDisconnected");
         UIWidget[] slots = new UIWidget[4];
         for (int i = 0; i < slots.Length; i++)
@@ -47,6 +55,7 @@ public static partial class MainScene
             slots[i] = Add<UISprite>(disconnected.gameObject, "Player" + (i + 1));
         }
         Set(disconnected, "_PlayerDisplays", slots);
+        disconnected.gameObject.SetActive(false);
         Set(overlay.AddComponent<ControllerDisconnectController>(), "_Overlay", disconnected);
     }
 

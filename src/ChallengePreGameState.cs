@@ -80,6 +80,7 @@ public class ChallengePreGameState : BaseScreen
 		// The loaded level is cast straight to ChallengeLevel; a level of another type throws
 		// here.
 		ChallengeLevelManager.SetCurrentLevel((ChallengeLevel)levelLoaded);
+		SingletonBase<LevelManager>.Instance.SetActiveChallengeLevel(levelLoaded);
 	
 		StartCoroutine(SetupChallengeLevel());
 	}

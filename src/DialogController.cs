@@ -56,17 +56,18 @@ public class DialogController : MonoBehaviour
         // follow-up dialog.
         FireProperContextEvent(eventArgs);
 
-        SetOverlayState(false);
-
         _IsShowingDialog = false;
 
-        // The next dialog waits until end of frame so the closing dialog finishes its frame first.
+        // The overlay goes off and the next dialog shows at end of frame, so the closing press
+        // reaches no menu under the dialog in this frame.
         StartCoroutine(ShowNextDialog());
     }
 
     private IEnumerator ShowNextDialog()
     {
         yield return new WaitForEndOfFrame();
+
+        SetOverlayState(false);
 
         if (_DialogInfo.Count > 0)
         {

@@ -18,6 +18,14 @@ public class GameMatchVisual : MonoBehaviour
 
 	public virtual float Show()
 	{
+		return ShowBanner();
+	}
+
+	/// <summary>
+	/// Not virtual, so a subclass whose Show passes its text to Show(string) is not called again.
+	/// </summary>
+	private float ShowBanner()
+	{
 		NGUITools.SetActive(gameObject, true);
 		_IsShowing = true;
 		_HideTime = Time.time + _ShowTime;
@@ -34,7 +42,7 @@ public class GameMatchVisual : MonoBehaviour
 			}
 		}
 
-		return Show();
+		return ShowBanner();
 	}
 
 	public float Show(string textToShow)
@@ -44,7 +52,7 @@ public class GameMatchVisual : MonoBehaviour
 			_Label.text = textToShow;
 		}
 
-		return Show();
+		return ShowBanner();
 	}
 
 	/// <summary>

@@ -15,6 +15,8 @@ public class MatchTypeBall : MatchTypeBase
 	IEnumerator WaitToDisableHearts()
 	{
 		yield return new WaitForEndOfFrame();
+		// The players spawned at that end of frame set up their hearts in their Start, a frame later.
+		yield return null;
 		
 		PlayerManager.DisableAllHearts();
 	}

@@ -159,6 +159,12 @@ public class MusicPlayer : SingletonBase<MusicPlayer>
 	//output the volume back to normal
 	public static void ResetVolumes()
 	{
+		// A fade still running from ReduceVolumeCompletely would take the volumes down again.
+		foreach (FadeMusic fade in Object.FindObjectsOfType<FadeMusic>())
+		{
+			fade.enabled = false;
+			Destroy(fade);
+		}
 		Audio.ChangeAmbientGameVolume(GameOptions.MusicVolume);
 		Audio.ChangeAmbientSceneVolume(GameOptions.SFXVolume);
 		

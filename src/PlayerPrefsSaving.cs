@@ -89,7 +89,7 @@ public class PlayerPrefsSaving : IUserSaving
 		foreach (string systemName in ChallengeLevelManager.GetAllLevelSystemNames()) {
             ChallengeLevelStoredData levelData = ChallengeLevelManager.GetLevelFromSysName(systemName);
 			// A missing level reads back as -1 seconds, which becomes a score of -1000.
-			saveData.HighScores.Add(levelData.id, (int)(PlayerPrefs.GetFloat(systemName, -1) * 1000));
+			saveData.HighScores.Add(levelData.id, Mathf.RoundToInt(PlayerPrefs.GetFloat(systemName, -1) * 1000));
             // A missing version reads back as -1.
             saveData.LevelVersions.Add(levelData.id, PlayerPrefs.GetInt(systemName + "_version", -1));
         }

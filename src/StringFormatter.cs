@@ -32,13 +32,13 @@ public static class StringFormatter {
 
     public static string FormatGameTime(float timeInSeconds)
     {
-        TimeSpan ts = TimeSpan.FromSeconds(timeInSeconds);
+        TimeSpan ts = TimeSpan.FromMilliseconds(Math.Round(timeInSeconds * 1000d));
         return FormatGameTime(ts);
     }
     
     public static string FormatGameTimeLessMillseconds(float timeInSeconds)
     {
-        TimeSpan ts = TimeSpan.FromSeconds(timeInSeconds);
+        TimeSpan ts = TimeSpan.FromMilliseconds(Math.Round(timeInSeconds * 1000d));
         return FormatGameTimeLessMillseconds(ts);
     }
     

@@ -52,8 +52,6 @@ public class XboxOneLeaderboard : LeaderboardBase
             return;
         }
 
-        // Only this method updates lastLevelIDChecked, so results from the personal and friend
-        // requests are labelled with the level of the last global top call.
         lastLevelIDChecked = ChallengeLevelManager.GetIDFromSystemName(levelSystemName);
 
         Debug.Log("*** Global top leaderboard call on Xbox One");
@@ -71,6 +69,7 @@ public class XboxOneLeaderboard : LeaderboardBase
         }
 
         Debug.Log("*** global personal rank on Xbox One");
+        lastLevelIDChecked = ChallengeLevelManager.GetIDFromSystemName(levelSystemName);
         leaderboardData = Leaderboards.LeaderboardManager.GetLeaderboardWithSkipToUserAsync(
             currentUser.Id,
             ConsoleUtilsManager.PrimaryServiceConfigId(),
@@ -89,6 +88,7 @@ public class XboxOneLeaderboard : LeaderboardBase
 
         Debug.Log("*** friend ranks on Xbox one - User id:"+ currentUser.Id+". UID:"+ currentUser.UID + ". level:" + GetLeaderboardName(levelSystemName));
 
+        lastLevelIDChecked = ChallengeLevelManager.GetIDFromSystemName(levelSystemName);
         string statRequest = CreateXboxLevelStatRequest(levelSystemName);
 
         leaderboardData = Leaderboards.LeaderboardManager.GetLeaderboardForSocialGroupAsyncWithSortOrder(

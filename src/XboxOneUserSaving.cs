@@ -65,10 +65,6 @@ public class XboxOneUserSaving : SystemSaving, IUserSaving
 
         // Create the connected storage for this user
         Storage.ConnectedStorage.CreateAsync(userID, "MyStarwhalContainer", OnConnectedStorageCreated, mFlags);
-
-        // Set as soon as the request is sent, before storage exists. Load or Save before the
-        // callback would use a null mConnectedStorage.
-        isInitialized = true;
         
     }
     #endregion InitializeUser
@@ -79,6 +75,7 @@ public class XboxOneUserSaving : SystemSaving, IUserSaving
 		 if (op.Success)
 		 {
 			mConnectedStorage = storage;
+			isInitialized = true;
         
 			if ( mFlags == Storage.ConnectedStorageCreationFlags.None )
 			{

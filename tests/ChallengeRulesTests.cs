@@ -39,11 +39,12 @@ public class ChallengeRulesTests
     {
         string dir = NewDir();
         Boot(CustomRuntimePlatforms.Standalone, dir);
-        ChallengeScoreController.Instance.SetLevelScore(1, 12.5f, true);
+        // Saved as 4299 ms, kept in the preferences as 4.299 s.
+        ChallengeScoreController.Instance.SetLevelScore(1, 4.299992f, true);
 
         Boot(CustomRuntimePlatforms.Standalone, dir);
 
-        Assert.Equal(12.5f, ChallengeScoreController.Instance.GetLevelScore(1));
+        Assert.Equal(4.299f, ChallengeScoreController.Instance.GetLevelScore(1));
         // An unplayed level reads back as -1000 ms, i.e. no time.
         Assert.Null(ChallengeScoreController.Instance.GetLevelScore(2));
     }
@@ -97,7 +98,8 @@ public class ChallengeRulesTests
     [Theory]
     [InlineData(75.5f, "1:15.500", "1:15.50")]
     [InlineData(5.05f, "05.050", "05.05")]
-    public void TimesShowMillisecondsOrHundredths(float seconds, string full, string less)
+    [InlineData(3.066f, "03.066", "03.06")]
+    public void TimesShowRoundedMillisecondsOrHundredths(float seconds, string full, string less)
     {
         Assert.Equal(full, StringFormatter.FormatGameTime(seconds));
         Assert.Equal(less, StringFormatter.FormatGameTimeLessMillseconds(seconds));

@@ -155,4 +155,58 @@ public class FrontEndRulesTests
         Assert.False(MainScene.Options.gameObject.activeSelf);
         Assert.True(GameObject.Find("CreditsPanel").transform.localPosition.y > creditsAt.y);
     }
+
+    /// <summary>
+    /// A Yes/No dialog over the title (PS4, whose overlay takes the menus' input while a dialog is up): the cursor moves
+    /// to No and A answers it; an Ok asked for meanwhile waits its turn; no press reaches the menu under them.
+    /// </summary>
+    [Fact]
+    public void DialogsAnswerByControlsOneAtATime()
+    {
+        FrontEndJobTests.Run(CustomRuntimePlatforms.PS4);
+        FrontEndJobTests.Play("wait 10", "Pad.Cross", "wait 60");
+        List<string> answers = new List<string>();
+        MainScene.Dialogs.AddEventMappings(new List<DialogContextMapping>
+        {
+            new DialogContextMapping(PS4DialogContext.ResetSaveWarning, DialogEventType.Yes, () => answers.Add("yes")),
+            new DialogContextMapping(PS4DialogContext.ResetSaveWarning, DialogEventType.No, () => answers.Add("no")),
+            new DialogContextMapping(PS4DialogContext.ResetSave, DialogEventType.Ok, () => answers.Add("ok"))
+        });
+
+        MainScene.Dialogs.TryShowDialog(new ModalDialogInfo(ModalDialogType.YesNo, PS4DialogContext.ResetSaveWarning));
+        MainScene.Dialogs.TryShowDialog(new ModalDialogInfo(ModalDialogType.Ok, PS4DialogContext.ResetSave));
+        FrontEndJobTests.Play("wait 2", "Pad.Down", "Pad.Cross", "wait 2");
+        Assert.Equal(new[] { "no" }, answers);
+        Assert.True(PlatformOverlayController.IsOverlayOn);
+
+        FrontEndJobTests.Play("Pad.Cross", "wait 2");
+        Assert.Equal(new[] { "no", "ok" }, answers);
+        Assert.False(PlatformOverlayController.IsOverlayOn);
+        Assert.Equal("TitleScreen", GameHost.CurrentScreen);
+        Assert.Equal("Versus", FrontEndJobTests.Selected());
+    }
+
+    /// <summary>Silencing fades the music and the scene ambience each from its own volume; the reset stops the fades.</summary>
+    [Fact]
+    public void SilencingFadesEachSourceAndTheResetStopsIt()
+    {
+        FrontEndJobTests.Run(CustomRuntimePlatforms.Wii);
+        FrontEndJobTests.Play("wait 10");
+        AudioContainer audio = (AudioContainer)Object.FindObjectOfType(typeof(AudioContainer));
+        GameOptions.SFXVolume = 0.6f;
+
+        MusicPlayer.ReduceVolumeCompletely();
+        FrontEndJobTests.Play("wait 30");
+        Assert.Equal(new[] { 0.5f, 0.3f }, new[] { audio._AmbientAudioSourceTwo.Volume, audio._AmbientAudioSourceOne.Volume }, new ToleranceComparer());
+
+        MusicPlayer.ResetVolumes();
+        FrontEndJobTests.Play("wait 60");
+        Assert.Equal(new[] { 1f, 0.6f }, new[] { audio._AmbientAudioSourceTwo.Volume, audio._AmbientAudioSourceOne.Volume });
+    }
+
+    private class ToleranceComparer : IEqualityComparer<float>
+    {
+        public bool Equals(float a, float b) { return Mathf.Abs(a - b) < 0.03f; }
+        public int GetHashCode(float f) { return 0; }
+    }
 }

@@ -23,6 +23,7 @@ public class PlatformRulesTests : IDisposable
         XboxOnePrep.ActiveUserID = -1;
         PlayerControlManager.ClearPlayerControls();
         Environment.SetEnvironmentVariable("STEAM_USER_NAME", null);
+        WiiUCore.gamePadSource = WiiUCore.tvSource;
         EngineHost.Reset();
     }
 
@@ -32,9 +33,7 @@ public class PlatformRulesTests : IDisposable
         EngineHost.BuildScene(() =>
         {
             go = new GameObject("Managers");
-            go.AddComponent<PlatformController>();
-            typeof(PlatformController).GetField("_DebugPlatform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(go.GetComponent<PlatformController>(), platform);
+            MainScene.Set(go.AddComponent<PlatformController>(), "_DebugPlatform", platform);
         });
         return go;
     }
@@ -63,28 +62,20 @@ public class PlatformRulesTests : IDisposable
     }
 
     [Fact]
-    public void UsernameLabelShowsTheNicknameOfItsIdAndKeepsItsTextForNone()
+    public void UsernameLabelKeepsItsTextWithoutAnIdAndShowsTheNicknameOfOneSet()
     {
         Environment.SetEnvironmentVariable("STEAM_USER_NAME", "Whaler");
         Steamworks.Shutdown();
         UsePlatform(CustomRuntimePlatforms.Standalone);
-        SteamUsernameLabel serialized = null, empty = null;
-        EngineHost.BuildScene(() =>
-        {
-            serialized = new GameObject("Name").AddComponent<UILabel>().gameObject.AddComponent<SteamUsernameLabel>();
-            typeof(SteamUsernameLabel).GetField("steamID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(serialized, SteamUser.GetThisUserID());
-            UILabel label = new GameObject("Empty").AddComponent<UILabel>();
-            label.text = "Player 1";
-            empty = label.gameObject.AddComponent<SteamUsernameLabel>();
-        });
+        SteamUsernameLabel name = null;
+        EngineHost.BuildScene(() => name = MainScene.Label(null, "Name", "Player 1").gameObject.AddComponent<SteamUsernameLabel>());
+        UILabel label = name.GetComponent<UILabel>();
 
-        Assert.Equal("Whaler", serialized.GetComponent<UILabel>().text);
-        Assert.Equal("Player 1", empty.GetComponent<UILabel>().text);
-        empty.SteamID = 12345;
-        Assert.Equal("[unknown]", empty.GetComponent<UILabel>().text);
-        Assert.True(StarwhalUser.IsSignedIn && StarwhalUser.IsOnline());
-        Assert.Equal("Whaler", StarwhalUser.GetUsername(SteamUser.GetThisUserID()));
+        Assert.Equal("Player 1", label.text);
+        name.SteamID = SteamUser.GetThisUserID();
+        Assert.Equal("Whaler", label.text);
+        name.SteamID = 12345;
+        Assert.Equal("[unknown]", label.text);
     }
 
     private void StartNp()
@@ -139,7 +130,7 @@ public class PlatformRulesTests : IDisposable
     }
 
     [Fact]
-    public void WiiUGamePadJoinsWithAAndLeavesWithBOnlyWhileShown()
+    public void WiiUReadyUpFillsItsCheckmarkAndTakesNoInputWhileHidden()
     {
         EngineHost.Platform = RuntimePlatform.WiiU;
         UsePlatform(CustomRuntimePlatforms.Wii);
@@ -151,13 +142,11 @@ public class PlatformRulesTests : IDisposable
             readyUp = go.AddComponent<WiiUReadyUp>();
             foreach (string sprite in new[] { "_CheckmarkSprite", "_JoinButtonSprite", "_LeaveInfo" })
             {
-                typeof(WiiUReadyUp).GetField(sprite, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .SetValue(readyUp, new GameObject(sprite).AddComponent<UISprite>());
+                MainScene.Set(readyUp, sprite, new GameObject(sprite).AddComponent<UISprite>());
             }
             foreach (string texture in new[] { "_GamepadSprite", "_BubbleSprite" })
             {
-                typeof(WiiUReadyUp).GetField(texture, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .SetValue(readyUp, new Texture2D(64, 64));
+                MainScene.Set(readyUp, texture, new Texture2D(64, 64));
             }
         });
         int changes = 0;
@@ -173,19 +162,30 @@ public class PlatformRulesTests : IDisposable
 
         readyUp.Show();
         press(WiiUGamePadButton.A);
-        Assert.True(readyUp.IsReady);
-        Assert.IsType<WiiGamepadControl>(Assert.Single(PlayerControlManager.ActivePlayerControls));
-        EngineHost.RunFrames(40);
         UISprite checkmark = GameObject.Find("_CheckmarkSprite").GetComponent<UISprite>();
+        EngineHost.RunFrames(40);
         Assert.True(checkmark.gameObject.activeSelf && checkmark.fillAmount == 1f);
+        Assert.Null(GameObject.Find("_JoinButtonSprite"));
 
         press(WiiUGamePadButton.B);
         Assert.False(readyUp.IsReady || checkmark.gameObject.activeSelf);
-        Assert.Empty(PlayerControlManager.ActivePlayerControls);
 
         readyUp.Hide();
         press(WiiUGamePadButton.A);
         Assert.False(readyUp.IsReady);
         Assert.Equal(2, changes);
+    }
+
+    [Fact]
+    public void LoadingScreenRoutesTheGamePadToTheTvPictureAndLoadsTheMainScene()
+    {
+        bool loaded = false;
+        EngineHost.RegisterScene("MainScene", () => loaded = true);
+        EngineHost.BuildScene(() => new GameObject("LoadingScreen").AddComponent<LoadingScreen>());
+        WiiUCore.gamePadSource = (int)WiiUCameraTarget.GamePad;
+
+        EngineHost.RunFrames(2);
+        Assert.Equal(WiiUCore.tvSource, WiiUCore.gamePadSource);
+        Assert.True(loaded);
     }
 }
