@@ -1,8 +1,7 @@
 // The main scene's challenge part: the screens from the challenge lobby to the after-run menu (player select, type
 // and difficulty carousels with the level lists and the leaderboard panel, pre-game countdown, play with its clock,
 // medal times, penalty labels and ghosts, pause, results, after-run menu) and what they reach (the version tracker
-// the Parse version check reads). The level placeholders get a spawn point facing the goal, a hazard giving penalty
-// seconds, a deadly one, and breakable targets (Levels.ChallengeParts).
+// the Parse version check reads); the levels' parts are in Levels.Challenge.cs.
 // Commands: `ch` prints what the challenge screens show; `fly X Y` carries the first narwhal by (X, Y) as its flight
 // would, `ram NAME` flies it into a level object (a target), `hazard NAME` puts it in a hazard; the Parse and
 // platform leaderboard commands play the online side (see AddOnlineCommands).
@@ -26,7 +25,6 @@ public static partial class MainScene
     public static ChallengePauseScreen ChallengePause;
     public static LevelLeaderboardMenu LeaderboardPanel;
     public static GhostPlayerManager Ghosts;
-    public static readonly Dictionary<string, MenuItemBase> ChallengeItems = new Dictionary<string, MenuItemBase>();
 
     /// <summary>The game version this build reports (WorldManager's VersionTracker).</summary>
     public static string GameVersion = "1.0";
@@ -34,16 +32,7 @@ public static partial class MainScene
     static partial void AddChallenge()
     {
         Areas.Add(BuildChallenge);
-        Levels.ChallengeParts[ChallengeModeType.Obstacle] = ChallengeCommon;
-        Levels.ChallengeParts[ChallengeModeType.Target] = level =>
-        {
-            ChallengeCommon(level);
-            foreach (GameObject target in level.Targets)
-            {
-                gridGlass glass = target.AddComponent<gridGlass>();
-                glass.hitsUntilShatter = 1;
-            }
-        };
+        Levels.AddChallengeParts();
         Program.Commands["ch"] = words => Console.WriteLine(ChallengeStatus());
         Program.Commands["fly"] = words => Fly(Float(words[1]), Float(words[2]));
         Program.Commands["ram"] = words => Ram(words[1]);
@@ -56,26 +45,8 @@ public static partial class MainScene
         return float.Parse(text, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>What both challenge types have: the start point facing the goal, a hazard and a deadly hazard.</summary>
-    private static void ChallengeCommon(ChallengeLevel level)
-    {
-        Set(level.StartPoint.gameObject.AddComponent<PlayerSpawnPosition>(), "_Direction", SpawnDirection.Right);
-        Hazard(level, "Spikes", new Vector3(0, -8, 0), 0, 3);
-        Hazard(level, "Lava", new Vector3(0, -15, 0), 100, 0);
-    }
-
-    private static void Hazard(ChallengeLevel level, string name, Vector3 position, int damage, int penalty)
-    {
-        DamagePlayer hazard = Add<DamagePlayer>(level.gameObject, name);
-        hazard.transform.position = position;
-        hazard.gameObject.AddComponent<SphereCollider>();
-        hazard.howMuchDamage = damage;
-        hazard.TimePenalty = penalty;
-    }
-
     private static void BuildChallenge(GameObject screens)
     {
-        ChallengeItems.Clear();
         GameObject tracker = Child(Managers, "VersionTracker");
         tracker.AddComponent<VersionTracker>().VersionNumber = GameVersion;
         Set(Managers.GetComponent<WorldManager>(), "_VersionTracker", tracker.GetComponent<VersionTracker>());
@@ -132,7 +103,7 @@ public static partial class MainScene
     {
         CarouselSelector selector = Add<CarouselSelector>(screen.gameObject, "Carousel");
         Set(screen, "_Selector", selector);
-        Set(screen, "_Background", Child(screen.gameObject, "Background2"));
+        Set(screen, "_Background", Child(screen.gameObject, "CarouselBackground"));
         PathRoot path = Add<PathRoot>(selector.gameObject, "Path");
         path.PathNodes = new[] { Child(path.gameObject, "Left").transform, Child(path.gameObject, "Right").transform };
         path.PathNodes[1].position = new Vector3(10, 0, 0);
@@ -273,8 +244,7 @@ public static partial class MainScene
         string[] pauseFields = { "resumeItem", "_RestartItem", "_LevelSelectItem", "_ModeSelectItem", "_PlayerSelectItem", "_ExitItem" };
         for (int i = 0; i < pauseItems.Length; i++)
         {
-            ChallengeItems["Pause" + pauseItems[i]] = Item(items, pauseItems[i], -i);
-            Set(ChallengePause, pauseFields[i], ChallengeItems["Pause" + pauseItems[i]]);
+            Set(ChallengePause, pauseFields[i], Item(items, pauseItems[i], -i));
         }
         Set(ChallengePause, "_TitleObject", new AnimatedChangeItemState { TargetState = Title, ClipName = "In" });
         Set(ChallengePause, "_GhostPlayerManager", Ghosts);
@@ -316,11 +286,10 @@ public static partial class MainScene
         string[] fields = { "rematchItem", "_NextLevelItem", "levelSelectItem", "modeSelectItem", "playerSelectItem", "exitItem" };
         for (int i = 0; i < names.Length; i++)
         {
-            ChallengeItems["After" + names[i]] = Item(items, names[i], -i);
-            Set(menu, fields[i], ChallengeItems["After" + names[i]]);
+            Set(menu, fields[i], Item(items, names[i], -i));
         }
         Set(menu, "menuContainer", items);
-        Set(menu, "title", Child(menu.gameObject, "Title2"));
+        Set(menu, "title", Child(menu.gameObject, "MenuTitle"));
         Set(menu, "MenuBackground", Child(menu.gameObject, "MenuBackground"));
         Set(menu, "_TitleObject", new AnimatedChangeItemState { TargetState = Title, ClipName = "In" });
         Set(menu, "_GhostPlayerManager", Ghosts);

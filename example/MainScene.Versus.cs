@@ -216,6 +216,11 @@ public static partial class MainScene
                 Vector3 at = player.GetPlayerPosition();
                 text.Append(" | " + player.name + " lives " + player.Lives + " score " + player.Score + (player.IsDefeated ? " defeated" : "")
                     + " at " + at.x.ToString("0.0") + "," + at.y.ToString("0.0"));
+                AIPlayer ai = player.GetComponent<AIPlayer>();
+                if (ai != null && ai.enabled)
+                {
+                    text.Append(" AI to " + (ai.TargetNode != null ? ai.TargetNode.name : "-") + " chasing " + (ai.TargetObject != null ? ai.TargetObject.name : "-"));
+                }
             }
         }
         text.Append(" | options time " + MatchOptions.GameTimeOption + " lives " + MatchOptions.GameLives + " score " + MatchOptions.ScoreToWin

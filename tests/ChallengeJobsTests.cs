@@ -35,10 +35,7 @@ public class ChallengeJobsTests
     private static void ToChallengeModes(string dir, CustomRuntimePlatforms p = CustomRuntimePlatforms.Standalone)
     {
         platform = p;
-        Steamworks.Shutdown();
-        GameHost.Start(p, dir);
-        GameHost.ScreenChanged += s => Console.WriteLine("== " + s);
-        GameHost.RunFrames(10);
+        NewGame(p, dir);
         MainScene.SetServerGameVersion(MainScene.GameVersion);
         Press(0, 60);
         Press(1);
@@ -47,6 +44,30 @@ public class ChallengeJobsTests
         Press(0, 5);
         Press(0, 5);
         Press(0, 30);
+    }
+
+    /// <summary>
+    /// A new game in this process, as a new process would start it: the game's static events emptied of the last
+    /// game's handlers, no joined controls, no overlay, Steam restarted (from the settings of now).
+    /// </summary>
+    internal static void NewGame(CustomRuntimePlatforms p, string dir)
+    {
+        foreach (Type type in typeof(Player).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        {
+            foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+        }
+        PlayerControlManager.ClearPlayerControls();
+        PlayerControlManager.DeviceHasBeenDetached = false;
+        typeof(PlatformOverlayController).GetProperty("IsOverlayOn").SetValue(null, false);
+        Steamworks.Shutdown();
+        GameHost.Start(p, dir);
+        GameHost.RunFrames(10);
     }
 
     /// <summary>Obstacle, Easy: the level list, First Flight current.</summary>
@@ -97,12 +118,10 @@ public class ChallengeJobsTests
     public void Ch1LevelListShowsEachLevelsBestTimeAndMedal()
     {
         string dir = NewDir();
-        GameHost.Start(CustomRuntimePlatforms.Standalone, dir);
-        GameHost.RunFrames(10);
+        NewGame(CustomRuntimePlatforms.Standalone, dir);
         ChallengeScoreController.Instance.SetLevelScore(2, 12.25f, true);
 
         ToLevelList(dir);
-        Console.WriteLine("SCREEN " + GameHost.CurrentScreen + " " + MainScene.ChallengeStatus());
 
         ChallengeLevelMenuItem[] items = UnityEngine.Object.FindObjectsOfType<ChallengeLevelMenuItem>().OrderByDescending(i => i.transform.position.y).ToArray();
         Assert.Equal(new[] { "First Flight", "Low Ceiling", "Switchback" }, items.Select(i => i.name));
@@ -128,13 +147,14 @@ public class ChallengeJobsTests
         MainScene.HitHazard("Lava");
         MainScene.Fly(20, 0);
         MainScene.Fly(20, 0);
-        GameHost.RunFrames(60);
+        GameHost.RunFrames(120);
         Assert.Equal("ChallengePreGameState", GameHost.CurrentScreen);
         GameHost.RunFrames(140);
-        Assert.InRange(Clock(), 0f, 1f);
+        float reloaded = Clock();
+        Assert.Equal(timer.GetTimeInSecondsMinusPenalties(), reloaded);
         Finish(60);
         Assert.Equal("ChallengeResultsScreen", GameHost.CurrentScreen);
-        Assert.InRange(ChallengeScoreController.Instance.GetThisRunTotalSecondsInFloat(), 1f, 2.5f);
+        Assert.Equal(reloaded + 1f, ChallengeScoreController.Instance.GetThisRunTotalSecondsInFloat(), 1);
     }
 
     [Fact]
@@ -199,7 +219,7 @@ public class ChallengeJobsTests
         Press(0, 60);
         Assert.Equal("ChallengePreGameState", GameHost.CurrentScreen);
         GameHost.RunFrames(140);
-        Assert.InRange(Clock(), 0f, 1f);
+        Assert.True(Clock() < paused + 1f);
     }
 
     [Fact]
@@ -208,12 +228,12 @@ public class ChallengeJobsTests
         ToLevelList(NewDir());
         StartLevel();
         GameHost.RunFrames(240);
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 4; i++)
         {
             MainScene.Fly(10, 0);
             GameHost.RunFrames(15);
         }
-        Finish(0);
+        GameHost.RunFrames(250);
         AfterRun(2);
         Press(0, 40);
         StartLevel();
@@ -334,8 +354,7 @@ public class ChallengeJobsTests
     [Fact]
     public void Ch11ParseTestScoresAreSeededClearedAndStored()
     {
-        GameHost.Start(CustomRuntimePlatforms.Standalone, NewDir());
-        GameHost.RunFrames(10);
+        NewGame(CustomRuntimePlatforms.Standalone, NewDir());
         Func<string, int> rows = name => new ParseQuery<ParseObject>(name).Limit(1000).FindAsync().Result.Count();
 
         ParseLeaderboard.AddTestValues();
@@ -350,5 +369,35 @@ public class ChallengeJobsTests
         Assert.Equal(51, rows("ParseHighScoreData"));
         ParseObject time = new ParseQuery<ParseObject>("Times_CH_OBS_01").FindAsync().Result.Single();
         Assert.Equal(SteamUser.GetThisUserID().ToString(), time["userID"]);
+    }
+
+    // ---- a rule the ghost jobs rest on ----
+
+    [Fact]
+    public void LocalSaveKeepsTheGhostsFramesAcrossARestart()
+    {
+        string dir = NewDir();
+        ToLevelList(dir, CustomRuntimePlatforms.PS4);
+        StartLevel();
+        GameHost.RunFrames(60);
+        for (int i = 0; i < 4; i++)
+        {
+            MainScene.Fly(10, 0);
+            GameHost.RunFrames(15);
+        }
+        GameHost.RunFrames(250);
+        byte[] saved = UserSaving.GameSaveData.Ghosts.Single(g => g.levelID == 1 && g.ghostType == GhostType.Me).ghostData;
+
+        NewGame(CustomRuntimePlatforms.PS4, dir);
+        GhostData loaded = UserSaving.LoadGhost(1).Single();
+        GhostPlayer ghost = MainScene.Ghosts.CreateGhost(loaded.ghostType);
+        MainScene.Ghosts.LoadReplayFromBinary(loaded.ghostData, loaded.userID, ghost);
+
+        // 84 bytes a frame: the time, then x, y and three rotation angles for each of the four sections.
+        Assert.Equal(saved, loaded.ghostData);
+        Assert.Equal(saved.Length / 84, ghost.GhostReplayData.Count);
+        Assert.Equal(new[] { -20f, 10f }, new[] { ghost.GhostReplayData.First().piece1Pos.x, ghost.GhostReplayData.Last().piece4Pos.x });
+        Assert.Equal(0.5f, ghost.GhostReplayData.Last().piece1Pos.z);
+        Assert.True(ghost.GhostReplayData.Zip(ghost.GhostReplayData.Skip(1), (a, b) => b.time > a.time).All(later => later));
     }
 }

@@ -9,8 +9,7 @@ public class ChallengeRulesTests
     /// <summary>Starts the game on platform with its data in dir (kept across a restart) and lets the save load.</summary>
     private static void Boot(CustomRuntimePlatforms platform, string dir)
     {
-        GameHost.Start(platform, dir);
-        GameHost.RunFrames(10);
+        ChallengeJobsTests.NewGame(platform, dir);
     }
 
     private static string NewDir()
@@ -27,7 +26,7 @@ public class ChallengeRulesTests
     [InlineData(30.5f, MedalType.none)]
     public void MedalIsTheBestThresholdTheTimeIsWithin(float time, MedalType expected)
     {
-        GameHost.Start(CustomRuntimePlatforms.Wii);
+        Boot(CustomRuntimePlatforms.Wii, NewDir());
         // CH_OBS_01 ships with 10 / 15 / 20 / 30 seconds; no time (-1 here) earns none.
         MedalTimes medals = ChallengeLevelManager.GetLevelFromID(1).medalTimes;
 

@@ -27,7 +27,7 @@ public class FrontEndJobTests
 
     /// <summary>
     /// A new run of the program on the platform (data folder: dataPath, else a fresh one), the game's static events,
-    /// joined controls and overlay state emptied as a new process has them; the log is kept.
+    /// joined controls, overlay state and achievement counts emptied as a new process has them; the log is kept.
     /// </summary>
     internal static void Run(CustomRuntimePlatforms platform, string dataPath = null)
     {
@@ -44,6 +44,7 @@ public class FrontEndJobTests
         PlayerControlManager.ClearPlayerControls();
         PlayerControlManager.DeviceHasBeenDetached = false;
         typeof(PlatformOverlayController).GetProperty("IsOverlayOn").SetValue(null, false);
+        AchievementsController.SetAchievementUser(0);
         GameHost.Start(platform, dataPath);
         EngineHost.LogToStdout = false;
         log.Clear();

@@ -111,6 +111,12 @@ public class VersusJobsTests
 
         Assert.Equal("PlayerSelect", GameHost.CurrentScreen);
         Assert.Equal(new[] { type, AssignedControlType.AI }, PlayerControlManager.ActivePlayerControls.Select(c => c.ControllerType));
+        if (platform == CustomRuntimePlatforms.Wii)
+        {
+            Play("Pro1.A", "wait 5", "Remote1.A", "wait 5");
+            Assert.Equal(new[] { AssignedControlType.WiiUProController, AssignedControlType.Wiimote },
+                PlayerControlManager.ActivePlayerControls.Skip(2).Select(c => c.ControllerType));
+        }
     }
 
     [Fact]
@@ -215,6 +221,9 @@ public class VersusJobsTests
         Play("wait 120");
         Assert.True(P(2).GetComponent<AIPlayer>().enabled);
         Assert.True((P(2).GetPlayerPosition() - before).magnitude > 1f);
+        // Entering a level node, it asks the path finder for the next node towards its target (Player1, by Node0).
+        Play("trigger Player2/Body/Section0 Node1");
+        Assert.Equal("Node0", P(2).GetComponent<AIPlayer>().TargetNode.name);
     }
 
     [Fact]

@@ -37,4 +37,79 @@ public class VersusRulesTests
         SceneAINode added = finder.AddSceneAINode(new GameObject("PlayerNode"));
         Assert.Equal(4, added.identifier);
     }
+
+    private static void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            string[] w = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+            if (w[0] == "wait") GameHost.RunFrames(int.Parse(w[1]));
+            else if (w[0] == "trigger") { GameHost.Trigger(GameHost.Find(w[1]), GameHost.Find(w[2]), true); GameHost.RunFrame(); }
+            else GameHost.Press(w[0]);
+        }
+    }
+
+    [Fact]
+    public void TeamModeStartsOnlyWithTwoTeams()
+    {
+        VersusJobsTests.NewGame(CustomRuntimePlatforms.Standalone);
+        Play("wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 60", "RightArrow", "wait 5", "Return", "wait 60",
+            "Return", "wait 5", "Return", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5", "Return", "wait 5", "Pad.A", "wait 5", "Return", "wait 5");
+        Assert.Equal(TeamColor.Red, MainScene.Lobby.SelectItems[1].Settings._Team);
+        Assert.Equal("PlayerSelect", GameHost.CurrentScreen);
+        Play("Pad.B", "wait 5", "Pad.Right", "wait 5", "Pad.A", "wait 5", "Return", "wait 60");
+        Assert.Equal(TeamColor.Blue, MainScene.Lobby.SelectItems[1].Settings._Team);
+        Assert.Equal("LevelSelect", GameHost.CurrentScreen);
+    }
+
+    [Fact]
+    public void EqualScoresShareARank()
+    {
+        VersusJobsTests.NewGame(CustomRuntimePlatforms.Standalone);
+        Play("wait 5", "Return", "wait 60", "Return", "wait 60", "RightArrow", "wait 20", "Return", "wait 60", "Return", "wait 60",
+            "Return", "wait 5", "Equals", "wait 5", "Equals", "wait 5", "Return", "wait 5", "Return", "wait 5", "Return", "wait 60",
+            "Return", "wait 60", "Return", "wait 400");
+        Play("trigger Player1/Tusk Player2/Heart", "wait 70", "trigger Player3/Tusk Player2/Heart", "wait 70");
+        Dictionary<int, int> ranking = MatchTypeController.CurrentMatchType.ReportRanking();
+        Assert.Equal(new[] { 1, 3, 1 }, new[] { ranking[0], ranking[1], ranking[2] });
+    }
+
+    [Theory]
+    [InlineData(false, 1)]
+    [InlineData(true, 0)]
+    public void BombAttackNarwhalsHurtEachOtherOnlyWithFriendlyFire(bool friendlyFire, int livesLeft)
+    {
+        VersusJobsTests.NewGame(CustomRuntimePlatforms.Wii);
+        Play("wait 5", "Pad.A", "wait 60", "Pad.A", "wait 60");
+        for (int i = 0; i < 6; i++)
+        {
+            Play("Pad.Right", "wait 20");
+        }
+        Play("Pad.A", "wait 60", "Pad.Left", "wait 5");
+        if (friendlyFire)
+        {
+            Play("Pad.Down", "wait 5", "Pad.Down", "wait 5", "Pad.Down", "wait 5", "Pad.Right", "wait 5");
+        }
+        Play("Pad.A", "wait 60", "Pad.A", "wait 5", "Pro1.A", "wait 5", "Pro1.A", "wait 5", "Pro1.A", "wait 5",
+            "Pro2.A", "wait 5", "Pro2.A", "wait 5", "Pro2.A", "wait 5", "Pro1.A", "wait 60", "Pad.A", "wait 60", "Pad.A", "wait 400");
+        Assert.Equal(friendlyFire, PlayerSettingsContainer.IsFriendlyFireEnabled);
+        Play("trigger Player1/Tusk Player2/Heart", "wait 5");
+        Assert.Equal(livesLeft, PlayerManager.ActiveAndDefeatedPlayers.Find(p => p.PlayerNumber == 2).Lives);
+    }
+
+    [Fact]
+    public void LastManStandingRanksDeadTeamsByTheirDeathOrderEveryTime()
+    {
+        VersusJobsTests.NewGame(CustomRuntimePlatforms.Standalone);
+        Play("wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 60", "RightArrow", "wait 5", "DownArrow", "wait 5",
+            "LeftArrow", "wait 5", "Return", "wait 60", "Return", "wait 5", "Return", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5",
+            "Pad.Right", "wait 5", "Pad.Right", "wait 5", "Equals", "wait 5", "Return", "wait 5", "Pad.A", "wait 5");
+        Assert.Equal(new[] { TeamColor.Red, TeamColor.Green, TeamColor.Blue }, MainScene.Lobby.SelectItems.Take(3).Select(slot => slot.Settings._Team));
+        Play("Return", "wait 60", "Return", "wait 60", "Return", "wait 400",
+            "trigger Player1/Tusk Player3/Heart", "wait 70", "trigger Player1/Tusk Player2/Heart", "wait 300");
+        Assert.Equal("VersusWinScreen", GameHost.CurrentScreen);
+        Assert.Equal(new[] { 1, 2, 3 }, Object.FindObjectsOfType<PlayerResultsObject>().OrderBy(r => r.PlayerNumber).Select(r => r.Rank));
+        Dictionary<int, int> again = MatchTypeController.CurrentMatchType.ReportRanking();
+        Assert.Equal(new[] { 1, 2, 3 }, new[] { again[0], again[1], again[2] });
+    }
 }
