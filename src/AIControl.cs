@@ -106,11 +106,6 @@ public class AIControl : IPlayerControl
 		return false;
 	}
 
-	public bool CheckToggleTeamMode()
-	{
-		return false;
-	}
-
 	public bool CheckTaunt()
 	{
 		return false;

@@ -3,10 +3,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The scenery behind the levels and the title: one background per world, index 0 being the first
-/// world's (also shown at the title). Loading a background switches it on and reports it, after a
-/// frame, to the given callback or, without one, to LevelLoader.BackgroundFinishedLoading. Each
-/// background's BackgroundCameras give it parallax over the level being played.
+/// The scenery behind the levels and the title, one background per world (index 0 also at the
+/// title). A loaded background is reported a frame later to the callback, else to LevelLoader.
 /// </summary>
 public class BackgroundManager : SingletonBase<BackgroundManager>
 {

@@ -142,7 +142,7 @@ public class BaseScreen : BaseState
     /// <summary>
     /// An item reports that it entered (true) or left (false) its editing mode.
     /// </summary>
-    public virtual void CurrentItemTriggered(bool isActive)
+    public void CurrentItemTriggered(bool isActive)
     {
         _IsCurrentItemActive = isActive;
     }

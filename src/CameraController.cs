@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The gameplay camera. It follows the middle of the players in the match (and the UFO), kept
-/// inside the current level's camera boundary, and in versus zooms out as they spread apart
-/// (the challenge screens set their own size). It shakes for impacts and shakes the UI camera for
-/// menu jolts, both only while the camera shake option is on.
+/// The gameplay camera: follows the middle of the players inside the level's camera boundary and,
+/// in versus, zooms out as they spread apart. Shakes only while the camera shake option is on.
 /// </summary>
 public class CameraController : SingletonBase<CameraController>
 {

@@ -30,9 +30,9 @@ public class CarouselSceneObject : MonoBehaviour
     private float _PathPercent = 0.5f;
     private PathRoot _Path;
 
-    public int Index { get; set; }
+    public int Index { get; private set; }
 
-    public CarouselSelector ParentSelector { get; set; }
+    public CarouselSelector ParentSelector { get; private set; }
 
     /// <summary>
     /// Without assigned sprites the icon's own widgets are used; without an assigned container the
@@ -71,7 +71,7 @@ public class CarouselSceneObject : MonoBehaviour
     /// <summary>
     /// Icons locked out of the current game version cannot be triggered.
     /// </summary>
-    public virtual bool IsSelectable()
+    public bool IsSelectable()
     {
         DemoMenuItem demoItem = GetComponent<DemoMenuItem>();
         if (demoItem != null)

@@ -39,7 +39,8 @@ public class DampingArea : MonoBehaviour
     void CreateBubbles()
     {
         bubbleParticles = new List<GameObject>();
-        // Each bubble's slot is PlayerNumber - 1, so the list holds one entry per possible player.
+        // Each bubble's slot is PlayerNumber - 1, so the list needs one entry per player number in
+        // use.
         for (int i = 0; i < PlayerManager.MaxPlayers; i++)
         {
             var tempBubble = Instantiate(BubbleParticlePrefab, transform.position, Quaternion.identity) as GameObject;

@@ -9,7 +9,6 @@ public static class DemoManager
     public static VersionType GameVersionType
     {
         get { return _GameVersionType; }
-        set { _GameVersionType = value; }
     }
 
     /// <summary>

@@ -58,8 +58,7 @@ public class DialogController : MonoBehaviour
 
         _IsShowingDialog = false;
 
-        // The overlay goes off and the next dialog shows at end of frame, so the closing press
-        // reaches no menu under the dialog in this frame.
+        // The next dialog waits until end of frame so the closing dialog finishes its frame first.
         StartCoroutine(ShowNextDialog());
     }
 

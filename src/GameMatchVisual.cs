@@ -1,10 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A banner shown between rounds and at the end of a match or run. It stays up for _ShowTime
-/// seconds and then hides itself; Show returns that time so the caller can wait for it. A child
-/// named after an EndGameType (e.g. "Timeout") is the art for that ending: Show(EndGameType) shows
-/// that child and hides the others.
+/// A banner shown between rounds and at the end of a match or run; Show returns how long it stays
+/// up. A child named after an EndGameType is the art Show(EndGameType) shows for that ending.
 /// </summary>
 public class GameMatchVisual : MonoBehaviour
 {

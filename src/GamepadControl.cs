@@ -2,10 +2,7 @@ using UnityEngine;
 using InControl;
 
 /// <summary>
-/// A PC gamepad read through InControl, laid out like the Xbox pad: A (Action1) propels and
-/// confirms, B (Action2) goes back, X (Action3) taunts, Y (Action4) opens the leaderboard, the
-/// bumpers add and remove AI and page the leaderboard, Start pauses. Menu buttons fire on the
-/// frame they are pressed.
+/// A PC gamepad read through InControl. Menu buttons fire on the frame they are pressed.
 /// </summary>
 public class GamepadControl : BaseGamepadControl, IControllerConnected, IPlayerControl
 {
@@ -140,11 +137,6 @@ public class GamepadControl : BaseGamepadControl, IControllerConnected, IPlayerC
 	public bool CheckAIRemove()
 	{
 		return _Device.LeftBumper.WasPressed;
-	}
-
-	public bool CheckToggleTeamMode()
-	{
-		return _Device.LeftTrigger.WasPressed;
 	}
 
 	public bool CheckTaunt()

@@ -1,11 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The heart of a narwhal: a trigger that another narwhal's tusk (a collider tagged "Spear", or
-/// its tip "collisionspot") pierces. The hit goes to the current match type, whose rules decide
-/// what it costs or scores. A hit that counts cracks the heart, makes the victim invulnerable for
-/// a moment and, if the match type allows it, slows time. Hazards aimed at hearts (lasers,
-/// heart-only damage) arrive as the ProjectileHit message.
+/// The heart of a narwhal: a trigger that another narwhal's tusk pierces; the current match type
+/// rules what the hit costs or scores. Hazards aimed at hearts arrive as the ProjectileHit message.
 /// </summary>
 public class HeartTarget : MonoBehaviour
 {

@@ -1,15 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The keyboard as one player (AssignedControlType.Arrows). Flying reads held keys; every menu
-/// action fires on the frame its key goes down, so one press moves one step.
-///
-/// Up: propel (menus: up)             Left / Right: turn (menus: left / right)
-/// Down: menus: down                  Return: continue, join, start
-/// Backspace: back, leave (held 0.6 s: hold-back)   Escape: pause
-/// T: taunt                           = / -: add / remove an AI
-/// L: leaderboard                     Q / E: leaderboard or options panel left / right
-/// C: controls help                   Tab: team mode
+/// The keyboard as one player. Flying reads held keys; every menu action fires on the frame its
+/// key goes down, so one press moves one step.
 /// </summary>
 public class KeyboardControl : IPlayerControl
 {
@@ -113,11 +106,6 @@ public class KeyboardControl : IPlayerControl
 	public bool CheckAIRemove()
 	{
 		return Input.GetKeyDown(KeyCode.Minus);
-	}
-
-	public bool CheckToggleTeamMode()
-	{
-		return Input.GetKeyDown(KeyCode.Tab);
 	}
 
 	public bool CheckTaunt()

@@ -154,7 +154,7 @@ public class PauseScreen : BaseMenuScreen
         base.ExitStatePressed();
     }
 
-    protected virtual void ResumeItem_ItemTriggeredEvent(MenuItemBase item)
+    private void ResumeItem_ItemTriggeredEvent(MenuItemBase item)
     {
         if (isLocked)
         {

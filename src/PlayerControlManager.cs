@@ -157,9 +157,7 @@ public static class PlayerControlManager
 			{
 				DeviceAttached(inputDevice);
 			}
-			InputManager.OnDeviceAttached -= DeviceAttached;
 			InputManager.OnDeviceAttached += DeviceAttached;
-			InputManager.OnDeviceDetached -= DeviceDetached;
 			InputManager.OnDeviceDetached += DeviceDetached;
 		}
 	}

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One lobby slot. Its stages are the BaseReadyUpState components below it: unjoined, joined,
-/// costume, controls (suspended over the stage it came from), ready, and AI ready. The slot's own
-/// control steps through them: continue goes joined, costume, ready; back goes one stage back; the
-/// remove button leaves the slot from joined.
+/// One lobby slot; its stages are the BaseReadyUpState components below it, stepped through by
+/// the slot's own control.
 /// </summary>
 public class PlayerReadyUp : BaseStateManager
 {

@@ -13,12 +13,13 @@ public class ServiceLoader : MonoBehaviour
     {
         switch (PlatformController.GetCurrentPlatform())
         {
-            case CustomRuntimePlatforms.Standalone: StartServicesFromList(StandaloneServices); break;
-            case CustomRuntimePlatforms.PS3: StartServicesFromList(PS3Services); break;
-            case CustomRuntimePlatforms.PS4: StartServicesFromList(PS4Services); break;
-            case CustomRuntimePlatforms.XBox: StartServicesFromList(XboxOneServices); break;
-            default: StartServicesFromList(WiiUServices); break;
+            case CustomRuntimePlatforms.Standalone: StartServicesFromList(StandaloneServices); return;
+            case CustomRuntimePlatforms.PS3: StartServicesFromList(PS3Services); return;
+            case CustomRuntimePlatforms.PS4: StartServicesFromList(PS4Services); return;
+            case CustomRuntimePlatforms.XBox: StartServicesFromList(XboxOneServices); return;
         }
+        Debug.Log("in UNITY_CAFE");
+        StartServicesFromList(WiiUServices);
     }
 
 

@@ -81,12 +81,12 @@ public class UserSaving
     {
         switch (PlatformController.GetCurrentPlatform())
         {
-            case CustomRuntimePlatforms.Standalone: _CurrentSavingSystem = new StandaloneUserSaving(); break;
-            case CustomRuntimePlatforms.PS3: _CurrentSavingSystem = new PlayerPrefsSaving(); break;
-            case CustomRuntimePlatforms.PS4: _CurrentSavingSystem = new PS4UserSaving(); break;
-            case CustomRuntimePlatforms.XBox: _CurrentSavingSystem = new XboxOneUserSaving(); break;
-            default: _CurrentSavingSystem = new WiiUUserSaving(); break;
+            case CustomRuntimePlatforms.Standalone: _CurrentSavingSystem = new StandaloneUserSaving(); return;
+            case CustomRuntimePlatforms.PS3: _CurrentSavingSystem = new PlayerPrefsSaving(); return;
+            case CustomRuntimePlatforms.PS4: _CurrentSavingSystem = new PS4UserSaving(); return;
+            case CustomRuntimePlatforms.XBox: _CurrentSavingSystem = new XboxOneUserSaving(); return;
         }
+        _CurrentSavingSystem = new WiiUUserSaving();
     }
 
     public static void Initialize()

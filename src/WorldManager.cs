@@ -2,12 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The registry of level objects that a reset puts back between rounds. Reset objects (moving
-/// pieces, hazards, zones, spawners) receive "SceneReset". Dynamic objects are those a round can
-/// knock out of the level (shattered glass): they are switched back on and receive "RoundReset".
-/// Round instances (penalty labels) belong to one round only and are destroyed. Objects register
-/// themselves again when they are enabled or a match is loaded, so ClearResetCollections only
-/// empties the registry.
+/// The level objects that a reset puts back between rounds: reset objects get "SceneReset",
+/// dynamic objects are switched back on and get "RoundReset", round instances are destroyed.
 /// </summary>
 public class WorldManager : SingletonBase<WorldManager>
 {
@@ -21,7 +17,6 @@ public class WorldManager : SingletonBase<WorldManager>
 	public VersionTracker VersionTrackerObject
 	{
 		get { return _VersionTracker; }
-		set { _VersionTracker = value; }
 	}
 
 	/// <summary>

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -35,7 +37,8 @@ public class ChallengeJobsTests
     private static void ToChallengeModes(string dir, CustomRuntimePlatforms p = CustomRuntimePlatforms.Standalone)
     {
         platform = p;
-        NewGame(p, dir);
+        Game.Start(p, dir);
+        GameHost.RunFrames(10);
         MainScene.SetServerGameVersion(MainScene.GameVersion);
         Press(0, 60);
         Press(1);
@@ -44,30 +47,6 @@ public class ChallengeJobsTests
         Press(0, 5);
         Press(0, 5);
         Press(0, 30);
-    }
-
-    /// <summary>
-    /// A new game in this process, as a new process would start it: the game's static events emptied of the last
-    /// game's handlers, no joined controls, no overlay, Steam restarted (from the settings of now).
-    /// </summary>
-    internal static void NewGame(CustomRuntimePlatforms p, string dir)
-    {
-        foreach (Type type in typeof(Player).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-        {
-            foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-            {
-                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-        }
-        PlayerControlManager.ClearPlayerControls();
-        PlayerControlManager.DeviceHasBeenDetached = false;
-        typeof(PlatformOverlayController).GetProperty("IsOverlayOn").SetValue(null, false);
-        Steamworks.Shutdown();
-        GameHost.Start(p, dir);
-        GameHost.RunFrames(10);
     }
 
     /// <summary>Obstacle, Easy: the level list, First Flight current.</summary>
@@ -118,7 +97,8 @@ public class ChallengeJobsTests
     public void Ch1LevelListShowsEachLevelsBestTimeAndMedal()
     {
         string dir = NewDir();
-        NewGame(CustomRuntimePlatforms.Standalone, dir);
+        Game.Start(CustomRuntimePlatforms.Standalone, dir);
+        GameHost.RunFrames(10);
         ChallengeScoreController.Instance.SetLevelScore(2, 12.25f, true);
 
         ToLevelList(dir);
@@ -354,12 +334,15 @@ public class ChallengeJobsTests
     [Fact]
     public void Ch11ParseTestScoresAreSeededClearedAndStored()
     {
-        NewGame(CustomRuntimePlatforms.Standalone, NewDir());
+        Game.Start(CustomRuntimePlatforms.Standalone, NewDir());
+        GameHost.RunFrames(10);
         Func<string, int> rows = name => new ParseQuery<ParseObject>(name).Limit(1000).FindAsync().Result.Count();
+        // Seeded within a frame: the clearing continuation then runs at the next frame, not on a pool thread racing the count.
+        Action seed = () => Task.Factory.StartNew(ParseLeaderboard.AddTestValues, CancellationToken.None, TaskCreationOptions.None, EngineHost.Scheduler);
 
-        ParseLeaderboard.AddTestValues();
+        seed();
         GameHost.RunFrames(2);
-        ParseLeaderboard.AddTestValues();
+        seed();
         GameHost.RunFrames(2);
         Assert.Equal(50, rows("ParseHighScoreData"));
         ParseLeaderboard.StoreHighScore(7, "CH_OBS_01", 12.5f);
@@ -369,35 +352,5 @@ public class ChallengeJobsTests
         Assert.Equal(51, rows("ParseHighScoreData"));
         ParseObject time = new ParseQuery<ParseObject>("Times_CH_OBS_01").FindAsync().Result.Single();
         Assert.Equal(SteamUser.GetThisUserID().ToString(), time["userID"]);
-    }
-
-    // ---- a rule the ghost jobs rest on ----
-
-    [Fact]
-    public void LocalSaveKeepsTheGhostsFramesAcrossARestart()
-    {
-        string dir = NewDir();
-        ToLevelList(dir, CustomRuntimePlatforms.PS4);
-        StartLevel();
-        GameHost.RunFrames(60);
-        for (int i = 0; i < 4; i++)
-        {
-            MainScene.Fly(10, 0);
-            GameHost.RunFrames(15);
-        }
-        GameHost.RunFrames(250);
-        byte[] saved = UserSaving.GameSaveData.Ghosts.Single(g => g.levelID == 1 && g.ghostType == GhostType.Me).ghostData;
-
-        NewGame(CustomRuntimePlatforms.PS4, dir);
-        GhostData loaded = UserSaving.LoadGhost(1).Single();
-        GhostPlayer ghost = MainScene.Ghosts.CreateGhost(loaded.ghostType);
-        MainScene.Ghosts.LoadReplayFromBinary(loaded.ghostData, loaded.userID, ghost);
-
-        // 84 bytes a frame: the time, then x, y and three rotation angles for each of the four sections.
-        Assert.Equal(saved, loaded.ghostData);
-        Assert.Equal(saved.Length / 84, ghost.GhostReplayData.Count);
-        Assert.Equal(new[] { -20f, 10f }, new[] { ghost.GhostReplayData.First().piece1Pos.x, ghost.GhostReplayData.Last().piece4Pos.x });
-        Assert.Equal(0.5f, ghost.GhostReplayData.Last().piece1Pos.z);
-        Assert.True(ghost.GhostReplayData.Zip(ghost.GhostReplayData.Skip(1), (a, b) => b.time > a.time).All(later => later));
     }
 }

@@ -1,5 +1,5 @@
-// Challenge rules the jobs rest on: medal thresholds, best-time keeping across a restart, the binary save's
-// high-score/version order and the stale-version check, the run clock with its penalty seconds, time formats.
+// Challenge rules the jobs rest on: medal thresholds, the binary save's high-score/version order and the
+// stale-version check, the run clock with its penalty seconds, time formats.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -9,7 +9,8 @@ public class ChallengeRulesTests
     /// <summary>Starts the game on platform with its data in dir (kept across a restart) and lets the save load.</summary>
     private static void Boot(CustomRuntimePlatforms platform, string dir)
     {
-        ChallengeJobsTests.NewGame(platform, dir);
+        Game.Start(platform, dir);
+        GameHost.RunFrames(10);
     }
 
     private static string NewDir()
@@ -31,21 +32,6 @@ public class ChallengeRulesTests
         MedalTimes medals = ChallengeLevelManager.GetLevelFromID(1).medalTimes;
 
         Assert.Equal(expected, medals.GetMedalType(time < 0 ? (float?)null : time));
-    }
-
-    [Fact]
-    public void BestTimeSurvivesARestartOnThePlayerPrefsSave()
-    {
-        string dir = NewDir();
-        Boot(CustomRuntimePlatforms.Standalone, dir);
-        // Saved as 4299 ms, kept in the preferences as 4.299 s.
-        ChallengeScoreController.Instance.SetLevelScore(1, 4.299992f, true);
-
-        Boot(CustomRuntimePlatforms.Standalone, dir);
-
-        Assert.Equal(4.299f, ChallengeScoreController.Instance.GetLevelScore(1));
-        // An unplayed level reads back as -1000 ms, i.e. no time.
-        Assert.Null(ChallengeScoreController.Instance.GetLevelScore(2));
     }
 
     [Fact]

@@ -5,48 +5,16 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class FrontEndJobTests
 {
     private static readonly List<string> log = new List<string>();
 
-    internal static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            switch (w[0])
-            {
-                case "wait": GameHost.RunFrames(int.Parse(w[1])); break;
-                case "hold": GameHost.Hold(w[1], int.Parse(w[2])); break;
-                case "trigger": GameHost.Trigger(GameHost.Find(w[1]), GameHost.Find(w[2]), true); GameHost.RunFrame(); break;
-                default: GameHost.Press(w[0]); break;
-            }
-        }
-    }
-
-    /// <summary>
-    /// A new run of the program on the platform (data folder: dataPath, else a fresh one), the game's static events,
-    /// joined controls, overlay state and achievement counts emptied as a new process has them; the log is kept.
-    /// </summary>
+    /// <summary>A new run of the program on the platform (Game.Start), its log kept.</summary>
     internal static void Run(CustomRuntimePlatforms platform, string dataPath = null)
     {
-        foreach (Type type in typeof(Player).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-        {
-            foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-            {
-                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-        }
-        PlayerControlManager.ClearPlayerControls();
-        PlayerControlManager.DeviceHasBeenDetached = false;
-        typeof(PlatformOverlayController).GetProperty("IsOverlayOn").SetValue(null, false);
-        AchievementsController.SetAchievementUser(0);
-        GameHost.Start(platform, dataPath);
-        EngineHost.LogToStdout = false;
+        Game.Start(platform, dataPath);
         log.Clear();
         EngineHost.Log += (kind, text) => log.Add(text);
     }

@@ -30,32 +30,24 @@ public class LevelDataTests
         return writer.ToString();
     }
 
-    private static CreateLevelFromXML BuildLevel(string xml)
+    /// <summary>The program's xmllevel command on a file holding xml: the level it builds.</summary>
+    private static Transform BuildLevel(string xml)
     {
-        File.WriteAllText(Path.Combine(NewDataPath(), "Resources", "Level.xml"), xml);
-        CreateLevelFromXML level = null;
-        EngineHost.BuildScene(() =>
-        {
-            GameObject go = new GameObject("Level");
-            go.transform.position = new Vector3(100f, 0f, 0f);
-            level = go.AddComponent<CreateLevelFromXML>();
-            level._Block = EngineHost.CreatePrefab("Block");
-            level._Corner = EngineHost.CreatePrefab("Corner");
-            level._Nub = EngineHost.CreatePrefab("Nub");
-            level._LevelXML = Resources.Load("Level") as TextAsset;
-        });
-        return level;
+        string file = Path.Combine(Application.persistentDataPath, "Level.xml");
+        File.WriteAllText(file, xml);
+        Program.Commands["xmllevel"](new[] { "xmllevel", file });
+        return GameObject.Find("XmlLevel").transform;
     }
 
     [Fact]
-    public void LevelIsBuiltFromItsXmlAtTheSavedWorldPlaces()
+    public void LD1_LevelIsBuiltFromItsXmlAtTheSavedPlaces()
     {
-        EngineHost.Reset();
-        Transform level = BuildLevel(LevelXml(BlockType.Block, BlockType.RoundedCorner, BlockType.RoundedNub)).transform;
+        Game.Start(CustomRuntimePlatforms.Standalone);
+        Transform level = BuildLevel(LevelXml(BlockType.Block, BlockType.RoundedCorner, BlockType.RoundedNub));
 
-        Assert.Equal(4, level.GetComponentsInChildren<Transform>().Length);
-        Assert.Equal(new[] { "Block(Clone)", "Corner(Clone)", "Nub(Clone)" },
+        Assert.Equal(new[] { "Block(Clone)", "RoundedCorner(Clone)", "RoundedNub(Clone)" },
             new[] { level.GetChild(0).name, level.GetChild(1).name, level.GetChild(2).name });
+        Assert.Equal(4, level.GetComponentsInChildren<Transform>().Length);
         Assert.Equal(new Vector3(4f, 2f, 0f), level.GetChild(2).position);
         Assert.Equal(180f, level.GetChild(2).rotation.eulerAngles.z, 3);
     }
@@ -63,11 +55,11 @@ public class LevelDataTests
     [Fact]
     public void UnreadableLevelXmlIsLoggedAndBuildsNothing()
     {
-        EngineHost.Reset();
+        Game.Start(CustomRuntimePlatforms.Standalone);
         List<string> errors = new List<string>();
         EngineHost.Log += (kind, text) => { if (kind != "Log") errors.Add(text); };
 
-        Transform level = BuildLevel("<LevelXMLInfo><_BlockData>").transform;
+        Transform level = BuildLevel("<LevelXMLInfo><_BlockData>");
 
         Assert.Single(level.GetComponentsInChildren<Transform>());
         Assert.Contains(errors, e => e.StartsWith("Couldn't load levels."));

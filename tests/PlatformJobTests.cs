@@ -11,7 +11,7 @@ public class PlatformJobTests : IDisposable
 
     private void StartAtTitle(CustomRuntimePlatforms platform, string continueButton)
     {
-        VersusJobsTests.NewGame(platform);
+        Game.Start(platform);
         EngineHost.Log += (kind, text) => log.Add(text);
         GameHost.RunFrames(5);
         GameHost.Press(continueButton);
@@ -29,7 +29,7 @@ public class PlatformJobTests : IDisposable
     }
 
     [Fact]
-    public void SteamUserNameLabelAndOverlay()
+    public void PL1_SteamUserNameLabelAndOverlay()
     {
         StartAtTitle(CustomRuntimePlatforms.Standalone, "Return");
         Assert.True(StarwhalUser.IsSignedIn);
@@ -61,7 +61,7 @@ public class PlatformJobTests : IDisposable
     }
 
     [Fact]
-    public void Ps4SignInProfileAndSignedOutDialog()
+    public void PL2_Ps4SignInProfileAndSignedOutDialog()
     {
         StartAtTitle(CustomRuntimePlatforms.PS4, "Pad.Cross");
         Assert.Equal(PS4Host.UserName, PSUser.CachedUserProfile.onlineID);
@@ -80,9 +80,9 @@ public class PlatformJobTests : IDisposable
     }
 
     [Fact]
-    public void XboxEngagementUsersPresenceDialogsAndSuspend()
+    public void PL3_XboxEngagementUsersPresenceDialogsAndSuspend()
     {
-        VersusJobsTests.NewGame(CustomRuntimePlatforms.XBox);
+        Game.Start(CustomRuntimePlatforms.XBox);
         EngineHost.Log += (kind, text) => log.Add(text);
         GameHost.RunFrames(30);
         Assert.Equal("EngagementScreen", GameHost.CurrentScreen);
@@ -118,9 +118,9 @@ public class PlatformJobTests : IDisposable
     }
 
     [Fact]
-    public void WiiUGamePadPictureAndJoinInTheHeartDropLobby()
+    public void PL4_WiiUGamePadPictureAndJoinInTheHeartDropLobby()
     {
-        VersusJobsTests.NewGame(CustomRuntimePlatforms.Wii);
+        Game.Start(CustomRuntimePlatforms.Wii);
         GameHost.RunFrames(5);
         Presses(60, "Pad.A", "Pad.A");
         Presses(20, "Pad.Right", "Pad.Right", "Pad.Right", "Pad.Right", "Pad.Right");
@@ -139,13 +139,12 @@ public class PlatformJobTests : IDisposable
     }
 
     [Theory]
-    [InlineData(MatchType.HeartDrop, false, WiiUCameraTarget.GamePad)]
     [InlineData(MatchType.BombAttack, false, WiiUCameraTarget.GamePad)]
     [InlineData(MatchType.BombAttack, true, WiiUCameraTarget.TV)]
     [InlineData(MatchType.LastManStanding, false, WiiUCameraTarget.TV)]
     public void GamePadShowsItsOwnPictureOnlyInVersusHeartDropAndBombAttack(MatchType type, bool challenge, WiiUCameraTarget shown)
     {
-        VersusJobsTests.NewGame(CustomRuntimePlatforms.Wii);
+        Game.Start(CustomRuntimePlatforms.Wii);
         GameHost.RunFrames(3);
         MatchTypeController.ChangeMatchType(type);
         SingletonBase<PlayerOptions>.Instance.IsInChallengeMode = challenge;

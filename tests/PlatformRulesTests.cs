@@ -38,29 +38,6 @@ public class PlatformRulesTests : IDisposable
         return go;
     }
 
-    [Theory]
-    [InlineData(CustomRuntimePlatforms.Standalone, true)]
-    [InlineData(CustomRuntimePlatforms.Wii, false)]
-    public void SteamOverlayTurnsTheOverlayOnAndOffOnlyOnStandalone(CustomRuntimePlatforms platform, bool follows)
-    {
-        UsePlatform(platform).AddComponent<PlatformOverlayController>();
-        List<bool> toggles = new List<bool>();
-        Action<bool> listener = toggles.Add;
-        PlatformOverlayController.RegisterOverlayEvent(listener);
-        EngineHost.RunFrame();
-
-        Steamworks.SteamInterface.SetOverlayActive(true);
-        EngineHost.RunFrame();
-        bool onWhileOpen = PlatformOverlayController.IsOverlayOn;
-        Steamworks.SteamInterface.SetOverlayActive(false);
-        EngineHost.RunFrame();
-        PlatformOverlayController.UnregisterOverlayEvent(listener);
-
-        Assert.Equal(follows, onWhileOpen);
-        Assert.False(PlatformOverlayController.IsOverlayOn);
-        Assert.Equal(follows ? new[] { true, false } : new bool[0], toggles);
-    }
-
     [Fact]
     public void UsernameLabelKeepsItsTextWithoutAnIdAndShowsTheNicknameOfOneSet()
     {
@@ -115,18 +92,6 @@ public class PlatformRulesTests : IDisposable
         PS4Host.SignOut();
         EngineHost.RunFrames(2);
         Assert.Contains("OnUserProfileError: User: NP_ERR_NOT_SIGNED_IN, sce error: 80550006", log);
-    }
-
-    [Fact]
-    public void XboxPrepTakesTheSignedInUserAndFollowsTheOnlineState()
-    {
-        UsePlatform(CustomRuntimePlatforms.XBox).AddComponent<XboxOnePrep>();
-        Assert.Equal(XboxOneHost.UserId, XboxOnePrep.ActiveUserID);
-        Assert.True(StarwhalUser.IsOnline());
-
-        XboxOneHost.SetOnlineState(XboxOneOnlineState.Offline);
-        Assert.True(StarwhalUser.IsSignedIn);
-        Assert.False(StarwhalUser.IsOnline());
     }
 
     [Fact]

@@ -4,56 +4,13 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class VersusJobsTests
 {
-    /// <summary>Runs command lines as the example reads them: wait, hold, trigger, collide, or a key/button press.</summary>
-    private static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            switch (w[0])
-            {
-                case "wait": GameHost.RunFrames(int.Parse(w[1])); break;
-                case "hold": GameHost.Hold(w[1], int.Parse(w[2])); break;
-                case "trigger": GameHost.Trigger(GameHost.Find(w[1]), GameHost.Find(w[2]), true); GameHost.RunFrame(); break;
-                case "collide": GameHost.Collide(GameHost.Find(w[1]), GameHost.Find(w[2]), new Vector3(10, 0, 0)); GameHost.RunFrame(); break;
-                default: GameHost.Press(w[0]); break;
-            }
-        }
-    }
-
-    /// <summary>
-    /// A new game in this process: the game's static events still hold the handlers of the last game's objects (a
-    /// second PlayerManager would map each collider twice), so they are emptied first, as a new process has them;
-    /// so are the joined controls, the round wins and the overlay state.
-    /// </summary>
-    public static void NewGame(CustomRuntimePlatforms platform)
-    {
-        foreach (Type type in typeof(Player).Assembly.GetTypes())
-        {
-            foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-            {
-                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral && !type.IsGenericTypeDefinition)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-        }
-        // The last game's joined controls (a console's pads would read as unplugged here) and its overlay state.
-        PlayerControlManager.ClearPlayerControls();
-        PlayerControlManager.DeviceHasBeenDetached = false;
-        RoundWinController.Reset();
-        typeof(PlatformOverlayController).GetProperty("IsOverlayOn").SetValue(null, false);
-        GameHost.Start(platform);
-        EngineHost.LogToStdout = false;
-    }
-
     private static void Start(CustomRuntimePlatforms platform = CustomRuntimePlatforms.Standalone)
     {
-        NewGame(platform);
-        EngineHost.LogToStdout = false;
+        Game.Start(platform);
         Play("wait 5", "Return", "wait 60", "Return", "wait 60");
     }
 
@@ -106,7 +63,7 @@ public class VersusJobsTests
     [InlineData(CustomRuntimePlatforms.Wii, "Pad.A", "Pad.Plus", AssignedControlType.WiiGamePad)]
     public void VS1_EachPlatformsPadWorksTheMenusAndJoins(CustomRuntimePlatforms platform, string confirm, string addAI, AssignedControlType type)
     {
-        NewGame(platform);
+        Game.Start(platform);
         Play("wait 5", confirm, "wait 60", confirm, "wait 60", confirm, "wait 60", confirm, "wait 60", confirm, "wait 5", addAI, "wait 5");
 
         Assert.Equal("PlayerSelect", GameHost.CurrentScreen);
@@ -183,7 +140,7 @@ public class VersusJobsTests
     }
 
     [Fact]
-    public void VS6_VS18_TheReefsPiecesPushHurtAndRunOnTheirTimers()
+    public void VS18_TheReefsPiecesPushHurtAndRunOnTheirTimers()
     {
         ToLobby(0, "DownArrow", "RightArrow");
         Play("Return", "wait 5", "Equals", "wait 5", "Return", "wait 5", "Return", "wait 5", "Return", "wait 60",
@@ -280,7 +237,7 @@ public class VersusJobsTests
     /// <summary>On wii, the GamePad readies as the dropper/bomber and Pro Controllers join, for the mode rights steps.</summary>
     private static void ToWiiMatch(int modeRights, string optionKey, params string[] pros)
     {
-        NewGame(CustomRuntimePlatforms.Wii);
+        Game.Start(CustomRuntimePlatforms.Wii);
         Play("wait 5", "Pad.A", "wait 60", "Pad.A", "wait 60");
         for (int i = 0; i < modeRights; i++)
         {

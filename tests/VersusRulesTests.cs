@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class VersusRulesTests
 {
@@ -38,21 +39,10 @@ public class VersusRulesTests
         Assert.Equal(4, added.identifier);
     }
 
-    private static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            string[] w = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-            if (w[0] == "wait") GameHost.RunFrames(int.Parse(w[1]));
-            else if (w[0] == "trigger") { GameHost.Trigger(GameHost.Find(w[1]), GameHost.Find(w[2]), true); GameHost.RunFrame(); }
-            else GameHost.Press(w[0]);
-        }
-    }
-
     [Fact]
     public void TeamModeStartsOnlyWithTwoTeams()
     {
-        VersusJobsTests.NewGame(CustomRuntimePlatforms.Standalone);
+        Game.Start(CustomRuntimePlatforms.Standalone);
         Play("wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 60", "RightArrow", "wait 5", "Return", "wait 60",
             "Return", "wait 5", "Return", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5", "Return", "wait 5", "Pad.A", "wait 5", "Return", "wait 5");
         Assert.Equal(TeamColor.Red, MainScene.Lobby.SelectItems[1].Settings._Team);
@@ -65,7 +55,7 @@ public class VersusRulesTests
     [Fact]
     public void EqualScoresShareARank()
     {
-        VersusJobsTests.NewGame(CustomRuntimePlatforms.Standalone);
+        Game.Start(CustomRuntimePlatforms.Standalone);
         Play("wait 5", "Return", "wait 60", "Return", "wait 60", "RightArrow", "wait 20", "Return", "wait 60", "Return", "wait 60",
             "Return", "wait 5", "Equals", "wait 5", "Equals", "wait 5", "Return", "wait 5", "Return", "wait 5", "Return", "wait 60",
             "Return", "wait 60", "Return", "wait 400");
@@ -79,7 +69,7 @@ public class VersusRulesTests
     [InlineData(true, 0)]
     public void BombAttackNarwhalsHurtEachOtherOnlyWithFriendlyFire(bool friendlyFire, int livesLeft)
     {
-        VersusJobsTests.NewGame(CustomRuntimePlatforms.Wii);
+        Game.Start(CustomRuntimePlatforms.Wii);
         Play("wait 5", "Pad.A", "wait 60", "Pad.A", "wait 60");
         for (int i = 0; i < 6; i++)
         {
@@ -100,7 +90,7 @@ public class VersusRulesTests
     [Fact]
     public void LastManStandingRanksDeadTeamsByTheirDeathOrderEveryTime()
     {
-        VersusJobsTests.NewGame(CustomRuntimePlatforms.Standalone);
+        Game.Start(CustomRuntimePlatforms.Standalone);
         Play("wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 60", "RightArrow", "wait 5", "DownArrow", "wait 5",
             "LeftArrow", "wait 5", "Return", "wait 60", "Return", "wait 5", "Return", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5",
             "Pad.Right", "wait 5", "Pad.Right", "wait 5", "Equals", "wait 5", "Return", "wait 5", "Pad.A", "wait 5");

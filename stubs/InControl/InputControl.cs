@@ -1,6 +1,6 @@
 // Stand-in for InControl's InputControl and TwoAxisInputControl: a control's value as the host sets it
 // (SetValue / SetPressed; stick: SetValue(x, y)). Like Unity's Input, a change set between frames (or during
-// frame N) takes effect at the next frame; WasPressed/WasReleased are true only in that frame
+// frame N) takes effect at the next frame; WasPressed is true only in that frame
 // (UnityEngine.Time.frameCount). A button is pressed when its value is above 0.5.
 using UnityEngine;
 
@@ -21,8 +21,6 @@ namespace InControl
         public bool IsPressed { get { return Value > PressThreshold; } }
 
         public bool WasPressed { get { return IsPressed && mChangeFrame == Time.frameCount; } }
-
-        public bool WasReleased { get { return !IsPressed && mChangeFrame == Time.frameCount; } }
 
         // Host: the control's new value (a button 0 or 1, an axis -1..1), effective from the next frame.
         public void SetValue(float value)

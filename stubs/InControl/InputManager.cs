@@ -16,11 +16,8 @@ namespace InControl
 
         public static List<InputDevice> Devices { get { return sDevices; } }
 
-        public static bool IsSetup { get; private set; }
-
         public static void Setup()
         {
-            IsSetup = true;
             foreach (InputDevice device in sDevices.ToArray())
             {
                 if (OnDeviceAttached != null)
@@ -63,7 +60,6 @@ namespace InControl
             sDevices.Clear();
             OnDeviceAttached = null;
             OnDeviceDetached = null;
-            IsSetup = false;
         }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's EventDelegate (a callback in a widget's onChange list: a delegate, or a method named on a
-// behaviour as the scene wires it, called by reflection) and UIWidgetContainer (base of toggles, bars, popups).
+// Stand-in for NGUI's EventDelegate (a callback in a widget's onChange list: a method named on a behaviour as the
+// scene wires it, called by reflection) and UIWidgetContainer (base of toggles, bars, popups).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -7,14 +7,8 @@ using UnityEngine;
 
 public class EventDelegate
 {
-    private readonly Action mCallback;
     private readonly MonoBehaviour mTarget;
     private readonly string mMethodName;
-
-    public EventDelegate(Action callback)
-    {
-        mCallback = callback;
-    }
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -22,17 +16,9 @@ public class EventDelegate
         mMethodName = methodName;
     }
 
-    public MonoBehaviour target { get { return mTarget; } }
-    public string methodName { get { return mMethodName; } }
-
-    // Calls the callback; a method on a destroyed or disabled target is skipped.
+    // Calls the method; a method on a destroyed or disabled target is skipped.
     public void Execute()
     {
-        if (mCallback != null)
-        {
-            mCallback();
-            return;
-        }
         if (mTarget == null || !mTarget.enabled || string.IsNullOrEmpty(mMethodName))
         {
             return;
@@ -61,11 +47,6 @@ public class EventDelegate
         {
             del.Execute();
         }
-    }
-
-    public static void Add(List<EventDelegate> list, Action callback)
-    {
-        list.Add(new EventDelegate(callback));
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIPanel (alpha and the height of its area) and UIDrawCall (holds its dynamic material).
+// Stand-in for NGUI's UIPanel (alpha and the height of its area, the screen's) and UIDrawCall (holds its dynamic material).
 using UnityEngine;
 
 public class UIPanel : UIRect
@@ -11,11 +11,8 @@ public class UIPanel : UIRect
         set { mAlpha = value < 0f ? 0f : (value > 1f ? 1f : value); }
     }
 
-    // Height of the clipped area; 0 means no clipping.
-    public float clipHeight;
-
-    // The clipped height, or the screen's height for a panel that does not clip.
-    public float height { get { return clipHeight > 0f ? clipHeight : Screen.height; } }
+    // The screen's height: the panel does not clip.
+    public float height { get { return Screen.height; } }
 }
 
 public class UIDrawCall : MonoBehaviour

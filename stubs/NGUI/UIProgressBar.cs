@@ -1,15 +1,12 @@
 // Stand-in for NGUI's UIProgressBar, UISlider and UIScrollBar: a value from 0 to 1 whose change calls the onChange
 // list. A slider (laid out left to right) also takes the "OnKey" message that menus broadcast: left steps it down,
-// right steps it up, by one of numberOfSteps (or by an eighth when it has no steps).
+// right steps it up, by an eighth.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIProgressBar : UIWidgetContainer
 {
     public List<EventDelegate> onChange = new List<EventDelegate>();
-
-    // 0 or 1: any value; otherwise the value snaps to that many evenly spaced steps.
-    public int numberOfSteps;
 
     private float mValue = 1f;
 
@@ -19,10 +16,6 @@ public class UIProgressBar : UIWidgetContainer
         set
         {
             float clamped = value < 0f ? 0f : (value > 1f ? 1f : value);
-            if (numberOfSteps > 1)
-            {
-                clamped = Mathf.RoundToInt(clamped * (numberOfSteps - 1)) / (float)(numberOfSteps - 1);
-            }
             if (clamped == mValue)
             {
                 return;
@@ -41,7 +34,7 @@ public class UISlider : UIProgressBar
         {
             return;
         }
-        float step = numberOfSteps > 1 ? 1f / (numberOfSteps - 1) : 0.125f;
+        float step = 0.125f;
         if (key == KeyCode.LeftArrow)
         {
             value = value - step;

@@ -19,7 +19,6 @@ namespace Parse
         internal string ClassName;
         internal string ObjectId;
         internal DateTime? CreatedAt;
-        internal DateTime? UpdatedAt;
 
         public ParseObject()
         {

@@ -42,11 +42,6 @@ namespace Parse
             return Where(row => { int? c = Compare(row.Lookup(key), value); return c.HasValue && c.Value < 0; });
         }
 
-        public ParseQuery<T> WhereLessThanOrEqualTo(string key, object value)
-        {
-            return Where(row => { int? c = Compare(row.Lookup(key), value); return c.HasValue && c.Value <= 0; });
-        }
-
         public ParseQuery<T> Limit(int count)
         {
             return new ParseQuery<T>(className, constraints, count);

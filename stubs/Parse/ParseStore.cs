@@ -62,7 +62,6 @@ namespace Parse
                 Write(classes);
                 obj.ObjectId = row.ObjectId;
                 obj.CreatedAt = row.CreatedAt;
-                obj.UpdatedAt = row.UpdatedAt;
             }
         }
 
@@ -91,7 +90,6 @@ namespace Parse
                 T obj = ParseObject.Create<T>(className);
                 obj.ObjectId = row.ObjectId;
                 obj.CreatedAt = row.CreatedAt;
-                obj.UpdatedAt = row.UpdatedAt;
                 foreach (KeyValuePair<string, object> field in row.Fields)
                     obj.Fields[field.Key] = field.Value;
                 return obj;

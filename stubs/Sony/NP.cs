@@ -11,8 +11,7 @@ namespace Sony.NP
         NP_ERR_NOT_INITIALIZED,
         NP_ERR_NOT_SIGNED_IN,
         NP_ERR_NOT_CONNECTED,
-        NP_ERR_BUSY,
-        NP_ERR_FAILED
+        NP_ERR_BUSY
     }
 
     public struct ResultCode
@@ -47,8 +46,7 @@ namespace Sony.NP
             RankingNotBestScore,
             RankingGotOwnRank,
             RankingGotFriendRank,
-            RankingGotRankList,
-            RankingError
+            RankingGotRankList
         }
 
         public class PluginMessage
@@ -152,7 +150,6 @@ namespace Sony.NP
         public enum EnumConnectionStatus
         {
             Disconnected,
-            Connecting,
             Connected
         }
 

@@ -1,6 +1,6 @@
 // Stand-in host API for the PS4 SDK stand-ins (not part of Sony's SDK): the settings of the simulated
 // console account (read from environment variables, changeable by the host), the events a console
-// would raise on its own (sign-out, connection lost), and the player's answer to a saved-game system dialog.
+// would raise on its own (sign-out, connection lost).
 using System;
 using System.Collections.Generic;
 
@@ -71,30 +71,6 @@ namespace Sony
         {
             Online = up;
             NP.System.RaiseConnection(up);
-        }
-
-        /// <summary>The next ranking request fails with this SCE error code (e.g. 0x8055000B, 0x8055000F).</summary>
-        public static void FailNextRanking(int sceError)
-        {
-            NP.Ranking.FailNext(sceError);
-        }
-
-        /// <summary>True while a saved-game system dialog (a request with useDialogs) waits for AnswerDialog.</summary>
-        public static bool DialogOpen
-        {
-            get { return PS4.SavedGame.SaveLoad.DialogOpen; }
-        }
-
-        /// <summary>The player answers the open saved-game dialog: OK carries the request out, cancel raises OnCanceled.</summary>
-        public static void AnswerDialog(bool ok)
-        {
-            PS4.SavedGame.SaveLoad.AnswerDialog(ok);
-        }
-
-        /// <summary>Puts another player's score on a ranking board (kept if it is that player's best).</summary>
-        public static void AddRankingScore(int boardId, string onlineId, ulong score)
-        {
-            NP.Ranking.Store(boardId, onlineId, score, string.Empty);
         }
 
         private static string Env(string name, string fallback)

@@ -41,7 +41,6 @@ namespace Sony.NP
         private static Rank[] friendRanks = new Rank[0];
         private static Rank[] rankList = new Rank[0];
         private static int countOnServer;
-        private static int failNext;
         private static ResultCode lastError;
 
         private static string FilePath
@@ -59,10 +58,6 @@ namespace Sony.NP
             string name = PS4Host.UserName;
             Main.Enqueue(delegate
             {
-                if (Failed())
-                {
-                    return;
-                }
                 bool best = Store(boardId, name, score, comment);
                 ownRank = Find(boardId, name);
                 Raise(best ? OnRegisteredNewBestScore : OnNotBestScore, best ? Messages.MessageType.RankingNewBestScore : Messages.MessageType.RankingNotBestScore);
@@ -82,10 +77,6 @@ namespace Sony.NP
             Main.Enqueue(delegate
             {
                 ownBusy = false;
-                if (Failed())
-                {
-                    return;
-                }
                 ownRank = Find(boardId, name);
                 Raise(OnGotOwnRank, Messages.MessageType.RankingGotOwnRank);
             });
@@ -105,10 +96,6 @@ namespace Sony.NP
             Main.Enqueue(delegate
             {
                 friendBusy = false;
-                if (Failed())
-                {
-                    return;
-                }
                 friendRanks = Ranked(boardId).Where(r => names.Contains(r.onlineId)).ToArray();
                 Raise(OnGotFriendRank, Messages.MessageType.RankingGotFriendRank);
             });
@@ -127,10 +114,6 @@ namespace Sony.NP
             Main.Enqueue(delegate
             {
                 listBusy = false;
-                if (Failed())
-                {
-                    return;
-                }
                 List<Rank> all = Ranked(boardId);
                 countOnServer = all.Count;
                 rankList = all.Skip(global::System.Math.Max(1, firstIndex) - 1).Take(global::System.Math.Max(0, count)).ToArray();
@@ -167,13 +150,8 @@ namespace Sony.NP
             return ErrorCode.NP_OK;
         }
 
-        internal static void FailNext(int sceError)
-        {
-            failNext = sceError;
-        }
-
         /// <summary>Keeps the player's best score on the board; true when this one is the new best.</summary>
-        internal static bool Store(int boardId, string onlineId, ulong score, string comment)
+        private static bool Store(int boardId, string onlineId, ulong score, string comment)
         {
             List<Entry> entries = Load();
             Entry mine = entries.FirstOrDefault(e => e.board == boardId && e.onlineId == onlineId);
@@ -202,7 +180,7 @@ namespace Sony.NP
             ownBusy = friendBusy = listBusy = false;
             ownRank = null;
             friendRanks = rankList = new Rank[0];
-            countOnServer = failNext = 0;
+            countOnServer = 0;
             lastError = new ResultCode();
         }
 
@@ -219,19 +197,6 @@ namespace Sony.NP
                 lastError = new ResultCode("Ranking", code, unchecked((int)0x80550006));
             }
             return code;
-        }
-
-        /// <summary>Raises OnRankingError instead of the result when the host asked for a failure.</summary>
-        private static bool Failed()
-        {
-            if (failNext == 0)
-            {
-                return false;
-            }
-            lastError = new ResultCode("Ranking", ErrorCode.NP_ERR_FAILED, failNext);
-            failNext = 0;
-            Raise(OnRankingError, Messages.MessageType.RankingError);
-            return true;
         }
 
         private static void Raise(Messages.EventHandler handler, Messages.MessageType type)

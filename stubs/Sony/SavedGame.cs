@@ -1,7 +1,7 @@
 // Stand-in for Sony's PS4 saved-games plug-in (Sony.PS4.SavedGame): each slot is a file under
 // Application.persistentDataPath/ps4-savedata/user<id>/<dirName>/<fileName>. Save, load and delete
 // requests are carried out and their events raised on the next Main.Update(), the per-frame pump the
-// game calls; a request with useDialogs waits first for the player's answer (Sony.PS4Host.AnswerDialog).
+// game calls; no system dialog is shown (the game asks for none).
 using System.Collections.Generic;
 using System.IO;
 
@@ -10,8 +10,7 @@ namespace Sony.PS4.SavedGame
     public enum ErrorCode
     {
         SG_OK = 0,
-        SG_ERR_NOT_INITIALISED,
-        SG_ERR_BUSY
+        SG_ERR_NOT_INITIALISED
     }
 
     public class Messages
@@ -27,8 +26,7 @@ namespace Sony.PS4.SavedGame
             LoadComplete,
             LoadError,
             LoadNoData,
-            DeleteComplete,
-            Canceled
+            DeleteComplete
         }
 
         public class PluginMessage
@@ -127,14 +125,11 @@ namespace Sony.PS4.SavedGame
         public static event Messages.EventHandler OnLoadNoData;
 
         private static byte[] loadedGame;
-        private static global::System.Action awaitingDialog;
-
-        internal static bool DialogOpen { get { return awaitingDialog != null; } }
 
         public static ErrorCode SaveGame(byte[] data, SavedGameSlotParams slotParams, bool useDialogs)
         {
             byte[] copy = (byte[])data.Clone();
-            return Request(useDialogs, delegate
+            return Request(delegate
             {
                 string path = PathOf(slotParams);
                 if (slotParams.sizeKiB > 0 && copy.Length > slotParams.sizeKiB * 1024L)
@@ -160,7 +155,7 @@ namespace Sony.PS4.SavedGame
 
         public static ErrorCode LoadGame(SavedGameSlotParams slotParams, bool useDialogs)
         {
-            return Request(useDialogs, delegate
+            return Request(delegate
             {
                 string path = PathOf(slotParams);
                 if (!File.Exists(path))
@@ -184,7 +179,7 @@ namespace Sony.PS4.SavedGame
 
         public static ErrorCode Delete(SavedGameSlotParams slotParams, bool useDialogs)
         {
-            return Request(useDialogs, delegate
+            return Request(delegate
             {
                 string path = PathOf(slotParams);
                 try
@@ -212,48 +207,20 @@ namespace Sony.PS4.SavedGame
             return loadedGame;
         }
 
-        internal static void AnswerDialog(bool ok)
-        {
-            global::System.Action request = awaitingDialog;
-            awaitingDialog = null;
-            if (request == null)
-            {
-                return;
-            }
-            if (ok)
-            {
-                Main.Enqueue(request);
-            }
-            else
-            {
-                Main.Enqueue(delegate { Raise(OnCanceled, Messages.MessageType.Canceled, "canceled by the user"); });
-            }
-        }
-
         internal static void ResetState()
         {
             OnGameSaved = OnGameLoaded = OnGameDeleted = OnCanceled = null;
             OnSaveError = OnLoadError = OnLoadNoData = null;
             loadedGame = null;
-            awaitingDialog = null;
         }
 
-        private static ErrorCode Request(bool useDialogs, global::System.Action request)
+        private static ErrorCode Request(global::System.Action request)
         {
             if (!Main.Initialised)
             {
                 return ErrorCode.SG_ERR_NOT_INITIALISED;
             }
-            if (!useDialogs)
-            {
-                Main.Enqueue(request);
-                return ErrorCode.SG_OK;
-            }
-            if (awaitingDialog != null)
-            {
-                return ErrorCode.SG_ERR_BUSY;
-            }
-            awaitingDialog = request;
+            Main.Enqueue(request);
             return ErrorCode.SG_OK;
         }
 

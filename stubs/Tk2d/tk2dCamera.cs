@@ -1,5 +1,5 @@
 // Stand-in for 2D Toolkit's tk2dCamera and tk2dCameraSettings: a camera whose settings (field of view) live on
-// its settings root, which is the camera itself unless another tk2dCamera is set as its inheritance root.
+// its settings root, the camera itself.
 using UnityEngine;
 
 public class tk2dCameraSettings
@@ -11,9 +11,7 @@ public class tk2dCamera : MonoBehaviour
 {
     [SerializeField] private tk2dCameraSettings _CameraSettings = new tk2dCameraSettings();
 
-    public tk2dCamera InheritConfig;
-
-    public tk2dCamera SettingsRoot { get { return InheritConfig != null ? InheritConfig.SettingsRoot : this; } }
+    public tk2dCamera SettingsRoot { get { return this; } }
 
     public tk2dCameraSettings CameraSettings { get { return _CameraSettings; } }
 }

@@ -12,9 +12,6 @@ public class tk2dBaseSprite : MonoBehaviour
 
     public Vector3 scale { get { return _Scale; } set { _Scale = value; } }
 
-    // The name of the sprite shown (read by the host and tests).
-    public string CurrentSpriteName { get { return _SpriteName; } }
-
     public void SetSprite(string spriteName)
     {
         _SpriteName = spriteName;

@@ -101,14 +101,6 @@ namespace UnityEngine
     {
         private StateSet _States;
 
-        /// <summary>Adds clip under newName (for the host that builds the object).</summary>
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            List<AnimationState> states = States();
-            states.RemoveAll(state => state.name == newName);
-            states.Add(new AnimationState(clip, newName));
-        }
-
         public bool isPlaying
         {
             get

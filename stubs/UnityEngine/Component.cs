@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { hostObject.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { hostObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object parameter) { hostObject.BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { hostObject.BroadcastMessage(methodName, parameter, options); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { hostObject.BroadcastMessage(methodName, null, options); }
     }

@@ -1,7 +1,7 @@
 // The host side of the Unity engine stand-in (not a Unity type): what the Unity player does around the game's
 // scripts. A host (the example, a test) builds objects, sets input, and calls RunFrame once per frame.
 //
-// One frame (RunFrame), at a simulated step of FrameStep seconds; nothing sleeps:
+// One frame (RunFrame), at a simulated step of FrameStep (1/60) seconds; nothing sleeps:
 //   1. task continuations queued during the last frame run (see Scheduler);
 //   2. time advances (Time.deltaTime = FrameStep x timeScale), key changes take effect, level loads asked for
 //      in an earlier frame happen;
@@ -39,7 +39,7 @@ namespace UnityEngine
         internal const int RandomSeed = 12345;
         private const float MaxFixedCatchUp = 1f / 3f;
 
-        private static float frameStep = 1f / 60f;
+        private const float FrameStep = 1f / 60f;
         private static readonly string defaultPersistentPath = Path.Combine(Path.GetTempPath(), "enginehost-" + Environment.ProcessId);
         private static readonly FrameScheduler scheduler = new FrameScheduler();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -58,17 +58,10 @@ namespace UnityEngine
             Platform = RuntimePlatform.WindowsPlayer;
             PersistentDataPath = defaultPersistentPath;
             LogToStdout = true;
-            Time.Reset(frameStep);
+            Time.Reset(FrameStep);
         }
 
         // ---- settings the host makes ----
-
-        /// <summary>Seconds of unscaled time per frame (default 1/60); setting it also sets Time.fixedDeltaTime.</summary>
-        public static float FrameStep
-        {
-            get { return frameStep; }
-            set { frameStep = value; Time.fixedDeltaTime = value; }
-        }
 
         /// <summary>What Application.platform returns (default WindowsPlayer).</summary>
         public static RuntimePlatform Platform { get; set; }
@@ -188,8 +181,7 @@ namespace UnityEngine
             deferWake = 0;
             fixedAccumulator = 0f;
             tick = 0;
-            frameStep = 1f / 60f;
-            Time.Reset(frameStep);
+            Time.Reset(FrameStep);
             Input.Reset();
             Random.Reseed(RandomSeed);
             Screen.Reset();
@@ -219,9 +211,9 @@ namespace UnityEngine
             scheduler.RunQueued();
 
             Time.frameCount++;
-            Time.deltaTime = frameStep * Time.timeScale;
+            Time.deltaTime = FrameStep * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += frameStep;
+            Time.realtimeSinceStartup += FrameStep;
             Input.BeginFrame();
             CompleteLoads();
             StartPass();

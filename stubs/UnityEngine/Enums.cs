@@ -1,4 +1,4 @@
-// Stand-in for Unity's small enums: SendMessageOptions, Space, KeyCode, RuntimePlatform, SystemLanguage.
+// Stand-in for Unity's small enums: SendMessageOptions, Space, KeyCode, RuntimePlatform.
 // Only the members src names, plus the platforms the host can report (PS3, PS4, XboxOne).
 namespace UnityEngine
 {
@@ -11,7 +11,7 @@ namespace UnityEngine
         None, Backspace, R,
         Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
         KeypadPeriod, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow,
-        Return, Escape, Tab, Minus, Equals, C, E, L, Q, T,
+        Return, Escape, Minus, Equals, C, E, L, Q, T,
         // The pad buttons the PlayStation and Xbox controls read, joysticks 1 to 4.
         Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4, Joystick1Button5, Joystick1Button7,
         Joystick2Button0, Joystick2Button1, Joystick2Button2, Joystick2Button3, Joystick2Button4, Joystick2Button5, Joystick2Button7,
@@ -20,7 +20,4 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { WindowsEditor, WindowsPlayer, WiiU, PS3, PS4, XboxOne }
-
-    // src only casts a saved int to this type.
-    public enum SystemLanguage { }
 }

@@ -47,6 +47,5 @@ namespace UnityEngine
         }
 
         public string text { get { return Encoding.UTF8.GetString(content); } }
-        internal byte[] bytes { get { return content; } }
     }
 }

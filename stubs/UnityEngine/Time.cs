@@ -1,4 +1,4 @@
-// Stand-in for Unity's Time: simulated time that EngineHost.RunFrame advances by EngineHost.FrameStep.
+// Stand-in for Unity's Time: simulated time that EngineHost.RunFrame advances by a step of 1/60 s.
 namespace UnityEngine
 {
     public static class Time

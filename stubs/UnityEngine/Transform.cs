@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        internal Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 
         public Vector3 position
         {
@@ -91,7 +90,6 @@ namespace UnityEngine
             }
         }
 
-        internal int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
 

@@ -4,9 +4,7 @@ namespace UnityAOT
 {
     public enum AsyncStatus
     {
-        Started,
         Completed,
-        Canceled,
         Error
     }
 

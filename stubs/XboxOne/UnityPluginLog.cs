@@ -7,7 +7,6 @@ namespace UnityPluginLog
     public enum LogChannels
     {
         LogChannelInfo,
-        LogChannelWarning,
         LogChannelError,
         LogChannelFatal
     }

@@ -1,9 +1,9 @@
 // Stand-in for the iTween tweening library: each static call adds an iTween component to its target that runs in
 // Update on the engine's simulated time (scaled, or unscaled with "ignoretimescale") and moves, scales, rotates,
-// shakes or punches the target's transform, or (ValueTo) computes a float/Vector2/Vector3/Color/Rect value.
+// shakes or punches the target's transform, or (ValueTo) computes a float/Vector2/Vector3/Color value.
 // Arguments come from the hashtable: time (or speed), delay, easetype (enum or name), looptype, name, islocal,
 // position/scale/rotation/amount/path, from/to, and the callbacks onstart/onupdate/oncomplete with their
-// *target (default: the tweened object) and *params, sent by SendMessage. ValueTo's onupdate gets the value.
+// *target (default: the tweened object), sent by SendMessage. ValueTo's onupdate gets the value.
 // A new move/scale/rotate/shake/punch replaces a running one of the same kind on the same object.
 // Defaults: time 1 s, delay 0, easetype easeOutExpo, no loop, world space.
 using System;
@@ -290,7 +290,7 @@ public class iTween : MonoBehaviour
             float speed = ToFloat(mArgs["speed"]);
             mTime = speed > 0f ? Distance() / speed : 0f;
         }
-        Callback("onstart", mArgs["onstartparams"]);
+        Callback("onstart", null);
     }
 
     private void SetupPath()
@@ -338,10 +338,6 @@ public class iTween : MonoBehaviour
         {
             Color a = (Color)from, b = (Color)to;
             return (new Vector3(b.r - a.r, b.g - a.g, b.b - a.b)).magnitude;
-        }
-        if (from is Rect)
-        {
-            return 0f;
         }
         return Math.Abs(ToFloat(to) - ToFloat(from));
     }
@@ -441,7 +437,7 @@ public class iTween : MonoBehaviour
     {
         if (mKind != Kind.Value)
         {
-            return mArgs["onupdateparams"];
+            return null;
         }
         float e = Ease(mEase, percent);
         object from = mValueFrom, to = mValueTo;
@@ -458,11 +454,6 @@ public class iTween : MonoBehaviour
         {
             Color a = (Color)from, b = (Color)to;
             return new Color(a.r + (b.r - a.r) * e, a.g + (b.g - a.g) * e, a.b + (b.b - a.b) * e, a.a + (b.a - a.a) * e);
-        }
-        if (from is Rect)
-        {
-            Rect a = (Rect)from, b = (Rect)to;
-            return new Rect(a.x + (b.x - a.x) * e, a.y + (b.y - a.y) * e, a.width + (b.width - a.width) * e, a.height + (b.height - a.height) * e);
         }
         float f = ToFloat(from);
         return f + (ToFloat(to) - f) * e;
@@ -483,10 +474,6 @@ public class iTween : MonoBehaviour
         if (receiver == null)
         {
             return;
-        }
-        if (key != "onupdate")
-        {
-            value = mArgs[key + "params"];
         }
         receiver.SendMessage((string)method, value, SendMessageOptions.DontRequireReceiver);
     }
