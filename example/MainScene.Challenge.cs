@@ -306,9 +306,10 @@ public static partial class MainScene
     {
         Program.Commands["parse-version"] = words => SetServerGameVersion(words[1]);
         Program.Commands["version"] = words => Console.WriteLine("version check: " + ParseVersionManager.gameVersionCheck);
-        Program.Commands["parse-seed"] = words => ParseLeaderboard.AddTestValues();
-        Program.Commands["parse-score"] = words => ParseLeaderboard.StoreHighScore(int.Parse(words[1], CultureInfo.InvariantCulture), words[2], Float(words[3]));
-        Program.Commands["parse-time"] = words => ParseLeaderboard.InsertLevelTime(words[1], Float(words[2]));
+        // The test-score tools run on the game's main thread (next frame), so their continuations follow in later frames.
+        Program.Commands["parse-seed"] = words => OnMainThread(ParseLeaderboard.AddTestValues);
+        Program.Commands["parse-score"] = words => OnMainThread(() => ParseLeaderboard.StoreHighScore(int.Parse(words[1], CultureInfo.InvariantCulture), words[2], Float(words[3])));
+        Program.Commands["parse-time"] = words => OnMainThread(() => ParseLeaderboard.InsertLevelTime(words[1], Float(words[2])));
         Program.Commands["parse-rows"] = words =>
         {
             List<ParseObject> rows = new ParseQuery<ParseObject>(words[1]).Limit(1000).FindAsync().Result.ToList();
@@ -318,6 +319,12 @@ public static partial class MainScene
                 Console.WriteLine("  " + string.Join(", ", words.Skip(2).Select(field => field + " " + row[field])));
             }
         };
+    }
+
+    private static void OnMainThread(Action action)
+    {
+        System.Threading.Tasks.Task.Factory.StartNew(action, System.Threading.CancellationToken.None,
+            System.Threading.Tasks.TaskCreationOptions.None, EngineHost.Scheduler);
     }
 
     /// <summary>The Parse server's game version row (one).</summary>

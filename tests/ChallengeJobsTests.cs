@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Threading.Tasks;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -337,8 +335,7 @@ public class ChallengeJobsTests
         Game.Start(CustomRuntimePlatforms.Standalone, NewDir());
         GameHost.RunFrames(10);
         Func<string, int> rows = name => new ParseQuery<ParseObject>(name).Limit(1000).FindAsync().Result.Count();
-        // Seeded within a frame: the clearing continuation then runs at the next frame, not on a pool thread racing the count.
-        Action seed = () => Task.Factory.StartNew(ParseLeaderboard.AddTestValues, CancellationToken.None, TaskCreationOptions.None, EngineHost.Scheduler);
+        Action seed = () => Program.Commands["parse-seed"](new[] { "parse-seed" });
 
         seed();
         GameHost.RunFrames(2);
