@@ -1,16 +1,7 @@
 // The host: what the Unity player does around the game's scripts, as a small API for the example program and
 // the tests. It starts a game on a platform (engine reset, platform, data folder, pads connected, scene builder
 // for level loads, the main scene), runs frames at 1/60 s, and presses and holds named keys and buttons.
-//
-// Input names (case-insensitive):
-//   a Unity KeyCode name: Return, Backspace, Escape, UpArrow, Q, E, Joystick1Button0, ...
-//   PadN.NAME (N = 1-4; Pad.NAME is Pad1.NAME): the platform's pads —
-//     Standalone: InControl pads: A B X Y (Action1-4), LB RB LT RT, Start (Menu), Up Down Left Right (d-pad)
-//     wii: Pad1 is the Wii U GamePad: A B X Y L R ZL ZR Plus Minus Up Down Left Right; and ProN.NAME, the Pro
-//          Controllers (A B X Y ZL ZR R Plus Minus), RemoteN.NAME, the Wii Remotes (A B One Two Left Right Up
-//          Down Plus Minus)
-//     ps4, ps3: joystick N: Cross Circle Square Triangle L1 R1 Start (Button0-5, 7), Up Down Left Right (d-pad axes)
-//     xbox: joystick N: A B X Y LB RB Start (Button0-5, 7), Up Down Left Right (d-pad axes)
+// Input names: a Unity KeyCode name, or the platform's pads as README.md ("The start") lists them.
 using System;
 using System.Collections.Generic;
 using InControl;
@@ -259,7 +250,7 @@ public static class GameHost
     }
 
     /// <summary>
-    /// The platform's pads, named PadN.* (Pad.* is Pad1.*) as listed at the top of this file. On Standalone four
+    /// The platform's pads, named PadN.* (Pad.* is Pad1.*). On Standalone four
     /// InControl pads are attached at start; on the consoles pad 1 is connected at start and another pad, Pro
     /// Controller or Remote when it is first used.
     /// </summary>

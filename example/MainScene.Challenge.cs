@@ -212,8 +212,6 @@ public static partial class MainScene
         ChallengeCountdown controller = countdown.AddComponent<ChallengeCountdown>();
         CountdownObject ready = Add<CountdownObject>(countdown, "Ready", c => Set(c, "_ReportsToCountdown", true));
         CountdownObject go = Add<CountdownObject>(countdown, "Go");
-        Label(ready.gameObject, "Label", "Ready");
-        Label(go.gameObject, "Label", "Go");
         Set(controller, "_ReadyLabel", ready);
         Set(controller, "_GoLabel", go);
         Set(ChallengePreGame, "_CountdownParent", countdown);

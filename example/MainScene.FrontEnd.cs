@@ -178,7 +178,7 @@ public static partial class MainScene
 
     /// <summary>
     /// The front end as the "fe" command prints it: the screen and its selected item, the options, the music and
-    /// scene ambience (clip, volume), the sound effects playing, the saved stats, the overlay (the disconnected slots shown, the players locked), the screen mode, and what the Options screen's items show.
+    /// ambience, the sound effects playing, the saved stats, the overlay, the screen mode and the Options items.
     /// </summary>
     public static string FrontEndStatus()
     {
@@ -251,8 +251,7 @@ public static partial class MainScene
     /// <summary>
     /// Options: a Game panel (pause allowed, slow motion, camera shake, ghost transparency), a Display panel
     /// (full screen, screen effects, HUD layout, language, and on Windows the resolution list), a Sound panel
-    /// (music, effects) and a Controls panel (XInput). The toggles and the slider report to the screen through their onChange, as wired in the
-    /// scene.
+    /// (music, effects) and a Controls panel (XInput). The toggles and the slider report through their onChange.
     /// </summary>
     private static void BuildOptions(GameObject screens)
     {

@@ -5,13 +5,12 @@ using UnityEngine;
 
 public static partial class MainScene
 {
-    public static ServiceLoader Services;
     public static PlatformOverlayController Overlay;
     public static DialogController Dialogs;
 
     private static void BuildServices(GameObject managers)
     {
-        ServiceLoader loader = Services = Add<ServiceLoader>(managers, "Services");
+        ServiceLoader loader = Add<ServiceLoader>(managers, "Services");
         loader.StandaloneServices = new List<GameObject> { Prefab<ParseExtraInitialize>("ParseServices") };
         loader.PS4Services = new List<GameObject> { Prefab<NPPrep>("NPPrep"), Prefab<PSUser>("PSUser") };
         loader.PS3Services = new List<GameObject>();

@@ -10,7 +10,6 @@ public static partial class MainScene
     public static ModeSelect Modes;
     public static PlayerSelect Lobby;
     public static LevelSelect LevelScreen;
-    public static GameScreen Game;
     public static GameObject PlayerPrefab;
 
     /// <summary>The modes in the carousel, in its order.</summary>
@@ -67,13 +66,13 @@ public static partial class MainScene
         pre.blastopusPierceText = Add<PierceText>(pre.gameObject, "BlastopusPierceText", p => { p.gameObject.AddComponent<UILabel>(); p.gameObject.AddComponent<UILocalize>(); });
         Set(pre, "_PreRoundVisual", Visual<PreRoundVisual>(pre.gameObject, "PreRound"));
 
-        Game = Screen<GameScreen>(screens, "Game");
-        Set(Game, "gameTimer", timer);
-        Set(Game, "pierceText", pre.pierceText.gameObject);
-        Set(Game, "_InGameGUIs", new[] { hud });
-        Set(Game, "_ModeSelect", Modes);
-        Set(Game, "_LevelSelect", LevelScreen);
-        Set(Game, "_EndGameVisual", Visual<EndGameVisual>(Game.gameObject, "EndGame"));
+        GameScreen game = Screen<GameScreen>(screens, "Game");
+        Set(game, "gameTimer", timer);
+        Set(game, "pierceText", pre.pierceText.gameObject);
+        Set(game, "_InGameGUIs", new[] { hud });
+        Set(game, "_ModeSelect", Modes);
+        Set(game, "_LevelSelect", LevelScreen);
+        Set(game, "_EndGameVisual", Visual<EndGameVisual>(game.gameObject, "EndGame"));
 
         BuildPause(screens, timer);
         BuildResults(screens, timer);

@@ -1,16 +1,5 @@
-// The start: plays the Unity player's part. `dotnet run --project example -- [platform] < commands`.
-// The platform is read as the game reads it (wii, ps4, ps3, xbox, else Standalone); the saves go to
-// EXAMPLE_DATA_PATH, else <local application data>/example-game/<platform>. Commands (one a line, # comments):
-//   NAME            press a key or button for one frame (then a frame with it released)
-//   hold NAME N     hold it N frames (then a frame with it released)
-//   wait N          run N frames
-//   axis NAME V N   set the input axis NAME (may hold spaces) to V for N frames, then back to 0
-//   collide A B [V] the host's physics: objects A and B (paths as GameHost.Find reads them, e.g. Player1/Tusk)
-//                   collide, A moving at V (default 10) towards B; then a frame runs
-//   trigger A B     A enters B's trigger (OnTriggerEnter on both); untrigger A B: it leaves; then a frame runs
-//   connect PAD     plug in PadN (or on the Wii U ProN, RemoteN); disconnect PAD: pull it out; then a frame runs
-//   quit            stop (as does the end of input, or the game's Application.Quit)
-// More commands come from the areas (Commands). Each screen change is printed as "== Screen", the game's log as is.
+// The start: plays the Unity player's part. `dotnet run --project example -- [platform] < commands`; the commands
+// are listed in README.md ("The start"). Each screen change is printed as "== Screen", the game's log as is.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -74,10 +63,10 @@ public static class Program
             case "quit":
                 return false;
             case "wait":
-                GameHost.RunFrames(Count(words, 1, 1));
+                GameHost.RunFrames(Count(words, 1));
                 return true;
             case "hold":
-                GameHost.Hold(Name(words[1]), Count(words, 2, 1));
+                GameHost.Hold(Name(words[1]), Count(words, 2));
                 return true;
             case "collide":
                 GameObject a = FindObject(words[1]);
@@ -98,7 +87,7 @@ public static class Program
                 return true;
             case "axis":
                 GameHost.HoldAxis(string.Join(" ", words, 1, words.Length - 3),
-                    float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), Count(words, words.Length - 1, 1));
+                    float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), Count(words, words.Length - 1));
                 return true;
         }
         if (Commands.TryGetValue(words[0].ToLowerInvariant(), out command))
@@ -129,8 +118,8 @@ public static class Program
         return name;
     }
 
-    private static int Count(string[] words, int index, int fallback)
+    private static int Count(string[] words, int index)
     {
-        return words.Length > index ? int.Parse(words[index], CultureInfo.InvariantCulture) : fallback;
+        return words.Length > index ? int.Parse(words[index], CultureInfo.InvariantCulture) : 1;
     }
 }
