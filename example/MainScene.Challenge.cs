@@ -98,7 +98,7 @@ public static partial class MainScene
         Set(ChallengeLobby, "_ReadyUp", BuildSlot(ChallengeLobby.gameObject, 0));
     }
 
-    /// <summary>A carousel on screen with its path, as the versus carousels.</summary>
+    /// <summary>A carousel on screen with its path (the versus and challenge carousels).</summary>
     private static CarouselSelector Carousel(CarouselBaseScreen screen)
     {
         CarouselSelector selector = Add<CarouselSelector>(screen.gameObject, "Carousel");

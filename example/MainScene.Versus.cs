@@ -400,13 +400,7 @@ public static partial class MainScene
 
     private static void BuildModeSelect()
     {
-        CarouselSelector selector = Add<CarouselSelector>(Modes.gameObject, "Carousel");
-        Set(Modes, "_Selector", selector);
-        Set(Modes, "_Background", Child(Modes.gameObject, "ModeBackground"));
-        PathRoot path = Add<PathRoot>(selector.gameObject, "Path");
-        path.PathNodes = new[] { Child(path.gameObject, "Left").transform, Child(path.gameObject, "Right").transform };
-        path.PathNodes[1].position = new Vector3(10, 0, 0);
-        Set(selector, "_IconPath", path);
+        CarouselSelector selector = Carousel(Modes);
         for (int i = 0; i < VersusModes.Length; i++)
         {
             MatchType type = VersusModes[i];
@@ -479,12 +473,7 @@ public static partial class MainScene
 
     private static void BuildLevelSelect()
     {
-        CarouselSelector selector = Add<CarouselSelector>(LevelScreen.gameObject, "Carousel");
-        Set(LevelScreen, "_Selector", selector);
-        Set(LevelScreen, "_Background", Child(LevelScreen.gameObject, "LevelBackground"));
-        PathRoot path = Add<PathRoot>(selector.gameObject, "Path");
-        path.PathNodes = new[] { Child(path.gameObject, "Left").transform, Child(path.gameObject, "Right").transform };
-        Set(selector, "_IconPath", path);
+        CarouselSelector selector = Carousel(LevelScreen);
 
         for (int i = 1; i <= BackgroundCount; i++)
         {
