@@ -10,12 +10,12 @@ using Xunit;
 
 public class ChallengeJobsTests
 {
-    /// <summary>Continue, down, leaderboard, next view, previous view, pause: per platform.</summary>
+    /// <summary>Continue, down, leaderboard, next view, previous view, pause, back, right: per platform.</summary>
     private static readonly Dictionary<CustomRuntimePlatforms, string[]> Keys = new Dictionary<CustomRuntimePlatforms, string[]>
     {
-        { CustomRuntimePlatforms.Standalone, new[] { "Return", "DownArrow", "L", "E", "Q", "Escape" } },
-        { CustomRuntimePlatforms.PS4, new[] { "Pad.Cross", "Pad.Down", "Pad.Triangle", "Pad.R1", "Pad.L1", "Pad.Start" } },
-        { CustomRuntimePlatforms.XBox, new[] { "Pad.A", "Pad.Down", "Pad.Y", "Pad.RB", "Pad.LB", "Pad.Start" } }
+        { CustomRuntimePlatforms.Standalone, new[] { "Return", "DownArrow", "L", "E", "Q", "Escape", "Backspace", "RightArrow" } },
+        { CustomRuntimePlatforms.PS4, new[] { "Pad.Cross", "Pad.Down", "Pad.Triangle", "Pad.R1", "Pad.L1", "Pad.Start", "Pad.Circle", "Pad.Right" } },
+        { CustomRuntimePlatforms.XBox, new[] { "Pad.A", "Pad.Down", "Pad.Y", "Pad.RB", "Pad.LB", "Pad.Start", "Pad.B", "Pad.Right" } }
     };
 
     private static CustomRuntimePlatforms platform;
@@ -281,6 +281,16 @@ public class ChallengeJobsTests
         LeaderboardMenuItem row = UnityEngine.Object.FindObjectsOfType<LeaderboardMenuItem>().Single();
         Assert.Equal("1", MainScene.Text(row.gameObject, "Rank"));
         Assert.Equal(StringFormatter.FormatGameTime(ChallengeScoreController.Instance.GetLevelScore(1).Value), MainScene.Text(row.gameObject, "Time"));
+        // Target, Easy: Ice Breaker's board has no time yet.
+        Press(2, 30);
+        Press(6, 30);
+        Press(6, 30);
+        Press(7, 30);
+        Press(0, 30);
+        Press(0, 40);
+        Press(2, 90);
+        Assert.Equal("CH_TGT_01", ChallengeLevelManager.CurrentLevelInformation.systemName);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<LeaderboardMenuItem>());
     }
 
     [Fact]

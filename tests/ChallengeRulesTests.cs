@@ -40,24 +40,24 @@ public class ChallengeRulesTests
         string dir = NewDir();
         Boot(CustomRuntimePlatforms.Wii, dir);
         ChallengeScoreController scores = ChallengeScoreController.Instance;
-        scores.SetLevelScore(103, 40f, false);
+        scores.SetLevelScore(12, 40f, false);
         scores.SetLevelScore(2, 21.25f, false);
-        scores.SetLevelScore(101, 9f, false);
+        scores.SetLevelScore(10, 9f, false);
         // Level 2's best was set on an older version of the level.
         UserSaving.GameSaveData.LevelVersions[2] = 0;
         UserSaving.Save();
 
         Boot(CustomRuntimePlatforms.Wii, dir);
         SaveData save = UserSaving.GameSaveData;
-        Assert.Equal(new[] { 103, 2, 101 }, save.HighScores.Keys);
-        Assert.Equal(new[] { 1, 0, 1 }, new[] { save.LevelVersions[103], save.LevelVersions[2], save.LevelVersions[101] });
+        Assert.Equal(new[] { 12, 2, 10 }, save.HighScores.Keys);
+        Assert.Equal(new[] { 1, 0, 1 }, new[] { save.LevelVersions[12], save.LevelVersions[2], save.LevelVersions[10] });
         Assert.Equal(21.25f, scores.GetLevelScore(2));
 
         scores.CheckSaveVersions();
 
         Assert.Null(scores.GetLevelScore(2));
         Assert.Equal(-1000, UserSaving.GameSaveData.HighScores[2]);
-        Assert.Equal(40f, scores.GetLevelScore(103));
+        Assert.Equal(40f, scores.GetLevelScore(12));
     }
 
     [Fact]
