@@ -42,7 +42,7 @@ public class ChallengeScoreController : SingletonBase<ChallengeScoreController>
     }
 
     /// <summary>
-    /// The time goes into the save as whole milliseconds, with the level's current version.
+    /// The time goes into the save in milliseconds, rounded as the screens show it, with the level's current version.
     /// </summary>
     public void SetLevelScore(int levelID, float timeInSeconds, bool save)
     {
@@ -153,7 +153,7 @@ public class ChallengeScoreController : SingletonBase<ChallengeScoreController>
             return;
         }
 
-        saveData.HighScores[levelID] = (int)(timeInSeconds * 1000);
+        saveData.HighScores[levelID] = (int)System.Math.Round(timeInSeconds * 1000d);
         saveData.LevelVersions[levelID] = ChallengeLevelManager.GetLevelFromID(levelID).version;
 
         if (!saveData.LevelVersions.Keys.SequenceEqual(saveData.HighScores.Keys))

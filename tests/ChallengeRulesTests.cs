@@ -42,16 +42,19 @@ public class ChallengeRulesTests
         ChallengeScoreController scores = ChallengeScoreController.Instance;
         scores.SetLevelScore(12, 40f, false);
         scores.SetLevelScore(2, 21.25f, false);
-        scores.SetLevelScore(10, 9f, false);
+        scores.SetLevelScore(10, 9.0166f, false);
         // Level 2's best was set on an older version of the level.
         UserSaving.GameSaveData.LevelVersions[2] = 0;
         UserSaving.Save();
 
         Boot(CustomRuntimePlatforms.Wii, dir);
+        scores = ChallengeScoreController.Instance;
         SaveData save = UserSaving.GameSaveData;
         Assert.Equal(new[] { 12, 2, 10 }, save.HighScores.Keys);
         Assert.Equal(new[] { 1, 0, 1 }, new[] { save.LevelVersions[12], save.LevelVersions[2], save.LevelVersions[10] });
         Assert.Equal(21.25f, scores.GetLevelScore(2));
+        // The best reads back as the results screen showed it.
+        Assert.Equal("09.017", StringFormatter.FormatGameTime(scores.GetLevelScore(10).Value));
 
         scores.CheckSaveVersions();
 
