@@ -3,8 +3,8 @@
 // medal times, penalty labels and ghosts, pause, results, after-run menu) and what they reach (the version tracker
 // the Parse version check reads); the levels' parts are in Levels.Challenge.cs.
 // Commands: `ch` prints what the challenge screens show; `fly X Y` carries the first narwhal by (X, Y) as its flight
-// would, `ram NAME` flies it into a level object (a target), `hazard NAME` puts it in a hazard; the Parse and
-// platform leaderboard commands play the online side (see AddOnlineCommands).
+// would, `ram NAME` flies it into a level object (a target), `hazard NAME` puts it in a hazard; the Parse
+// commands play the online side (see AddOnlineCommands).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -67,10 +67,6 @@ public static partial class MainScene
         BuildChallengeLevels();
         BuildChallengePlay();
         BuildChallengeAfterRun();
-        if (Platform == CustomRuntimePlatforms.XBox)
-        {
-            ConfigureXboxLive();
-        }
         Changer(TitleItems["Challenge"].gameObject, ChallengeLobby, Title);
         BackChanger(ChallengeLobby, Title);
         BackChanger(ChallengeModes, ChallengeLobby);
@@ -333,57 +329,6 @@ public static partial class MainScene
             row.DeleteAsync();
         }
         new ParseGameVersion { VersionNumber = version }.SaveAsync();
-    }
-
-    /// <summary>
-    /// Xbox Live's side of the title's configuration: the FinishedChallengeLevel event (user, session, level, time in
-    /// ms) keeps the user's best time in the stat ChallengeModeStat.LevelID.N, and each level's leaderboard (named as
-    /// the game asks for it) ranks that stat, lowest first.
-    /// </summary>
-    private static void ConfigureXboxLive()
-    {
-        // The boards are defined once the game has its level table (the level list raises CurrentLevelUpdated).
-        ChallengeLevelManager.CurrentLevelUpdated -= DefineXboxBoards;
-        ChallengeLevelManager.CurrentLevelUpdated += DefineXboxBoards;
-        ConsoleUtils.XboxOneHost.EventSent -= XboxEventSent;
-        ConsoleUtils.XboxOneHost.EventSent += XboxEventSent;
-    }
-
-    private static void DefineXboxBoards()
-    {
-        XboxOneLeaderboard board = Managers.GetComponentsInChildren<XboxOneLeaderboard>(true)[0];
-        System.Reflection.MethodInfo boardName = typeof(XboxOneLeaderboard).GetMethod("GetLeaderboardName",
-            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        HashSet<string> defined = new HashSet<string>();
-        foreach (ChallengeLevelStoredData level in ChallengeLevelManager.GetAllLevels())
-        {
-            // A level the game has no board name for gets the first board's; that board keeps its own level.
-            string name = (string)boardName.Invoke(board, new object[] { level.systemName });
-            if (defined.Add(name))
-            {
-                ConsoleUtils.XboxOneHost.DefineLeaderboard(name, "ChallengeModeStat.LevelID." + level.id, true);
-            }
-        }
-    }
-
-    private static readonly Dictionary<string, long> XboxBestTimes = new Dictionary<string, long>();
-
-    private static void XboxEventSent(string name, object[] parameters)
-    {
-        if (name != "FinishedChallengeLevel")
-        {
-            return;
-        }
-        string xuid = (string)parameters[0];
-        string stat = "ChallengeModeStat.LevelID." + Convert.ToInt64(parameters[2]);
-        long time = Convert.ToInt64(parameters[3]);
-        long best;
-        if (XboxBestTimes.TryGetValue(stat + "/" + xuid, out best) && best <= time)
-        {
-            return;
-        }
-        XboxBestTimes[stat + "/" + xuid] = time;
-        ConsoleUtils.XboxOneHost.SetStat(stat, xuid, ConsoleUtils.XboxOneHost.UserName, time);
     }
 
     // ---- host commands ----

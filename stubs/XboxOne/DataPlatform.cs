@@ -1,6 +1,6 @@
-// Stand-in for the Xbox One data-platform plug-in (DataPlatform): title events (logged, and passed to
-// ConsoleUtils.XboxOneHost.EventSent), rich presence (logged, completing on a later frame), and the
-// leaderboard result types that Leaderboards.LeaderboardManager fills.
+// Stand-in for the Xbox One data-platform plug-in (DataPlatform): title events (logged, and made into stats
+// by Leaderboards.LeaderboardManager as the title's stat rules do), rich presence (logged, completing on a
+// later frame), and the leaderboard result types that Leaderboards.LeaderboardManager fills.
 using System;
 using System.Collections.Generic;
 using UnityAOT;
@@ -65,7 +65,7 @@ namespace DataPlatform
                 return;
             }
             UnityEngine.Debug.Log("*Xbox event* " + name + "(" + string.Join(", ", parameters) + ")");
-            ConsoleUtils.XboxOneHost.RaiseEventSent(name, parameters.ToArray());
+            Leaderboards.LeaderboardManager.EventSent(name, parameters.ToArray());
         }
     }
 

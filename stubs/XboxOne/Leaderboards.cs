@@ -1,7 +1,8 @@
-// Stand-in for the Xbox One leaderboards plug-in (Leaderboards.LeaderboardManager): stats kept locally
-// in a file under Application.persistentDataPath (set by the host, ConsoleUtils.XboxOneHost.SetStat),
-// leaderboards over them (global, skip to a user, the user's social group) ranked here. A request fails
-// before Create, for a user not signed in, with another service config id, or while offline; it completes at once.
+// Stand-in for the Xbox One leaderboards plug-in (Leaderboards.LeaderboardManager) and the Xbox Live side
+// behind it, as the title's service configuration sets it up: the title's events become stats, kept locally
+// in a file under Application.persistentDataPath, and the title's leaderboards over them (global, skip to a
+// user, the user's social group) are ranked here. A request fails before Create, for a user not signed in,
+// with another service config id, or while offline; it completes at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,8 +25,19 @@ namespace Leaderboards
             public long value;
         }
 
+        /// <summary>
+        /// The title's leaderboards: the one at index N - 1 ranks the stat of level N, ChallengeModeStat.LevelID.N,
+        /// lowest time first.
+        /// </summary>
+        private static readonly string[] levelBoards =
+        {
+            "EZEZ", "FullThrottle", "Escalation", "SpinCycle", "SlippinSlide", "StreamSailor", "DangerZone", "SludgeSewer",
+            "TorchingTunnel", "Hustlin", "LavaLoop", "HotHallway", "IceAndFire", "CarefulClimb", "Gauntlet", "Centrifuge",
+            "Crossroads", "Pitfall", "Wave", "Liftoff", "Sharp", "BigBouncyStairs", "Rebound", "SoMany",
+            "Windmill", "Gyroscope", "Tegrat", "Scorch", "Turtle", "RenameItLater", "EasyDoesIt", "Factory"
+        };
+
         private static bool created;
-        private static readonly Dictionary<string, KeyValuePair<string, bool>> boards = new Dictionary<string, KeyValuePair<string, bool>>();
 
         private static string FilePath
         {
@@ -40,17 +52,17 @@ namespace Leaderboards
         /// <summary>The whole leaderboard, best first.</summary>
         public static GetObjectAsyncOp<LeaderboardResults> GetLeaderboardAsync(int userId, string serviceConfigId, string leaderboardName, object callback)
         {
-            KeyValuePair<string, bool> board = Board(leaderboardName);
-            return Request(userId, serviceConfigId, callback, delegate { return Ranked(Entries(board.Key), board.Value); });
+            string stat = BoardStat(leaderboardName);
+            return Request(userId, serviceConfigId, callback, delegate { return Ranked(Entries(stat), true); });
         }
 
         /// <summary>A page of maxItems rows around the user with this XUID; no rows when the user has no score.</summary>
         public static GetObjectAsyncOp<LeaderboardResults> GetLeaderboardWithSkipToUserAsync(int userId, string serviceConfigId, string leaderboardName, string skipToXuid, int maxItems, object callback)
         {
-            KeyValuePair<string, bool> board = Board(leaderboardName);
+            string stat = BoardStat(leaderboardName);
             return Request(userId, serviceConfigId, callback, delegate
             {
-                List<LeaderboardResultRow> rows = Ranked(Entries(board.Key), board.Value);
+                List<LeaderboardResultRow> rows = Ranked(Entries(stat), true);
                 int index = rows.FindIndex(r => r.Xuid == skipToXuid);
                 if (index < 0)
                 {
@@ -74,10 +86,25 @@ namespace Leaderboards
             });
         }
 
-        internal static void SetStat(string statName, string xuid, string gamertag, long value)
+        /// <summary>
+        /// The title's stat rule: FinishedChallengeLevel (user XUID, session, level id, time in ms) keeps the user's
+        /// lowest time on the level in the stat ChallengeModeStat.LevelID.N; other events make no stat.
+        /// </summary>
+        internal static void EventSent(string name, object[] parameters)
         {
+            if (name != "FinishedChallengeLevel")
+            {
+                return;
+            }
+            string xuid = (string)parameters[0];
+            string statName = "ChallengeModeStat.LevelID." + parameters[2];
+            long value = Convert.ToInt64(parameters[3]);
             List<Entry> all = Load();
             Entry entry = all.FirstOrDefault(e => e.stat == statName && e.xuid == xuid);
+            if (entry != null && entry.value <= value)
+            {
+                return;
+            }
             if (entry == null)
             {
                 entry = new Entry();
@@ -85,32 +112,23 @@ namespace Leaderboards
                 entry.xuid = xuid;
                 all.Add(entry);
             }
-            entry.gamertag = gamertag;
+            Users.User user = Users.UsersManager.Users.Find(u => u.UID == xuid);
+            entry.gamertag = user == null ? xuid : user.GameDisplayName;
             entry.value = value;
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             File.WriteAllLines(FilePath, all.Select(e => e.stat + "\t" + e.xuid + "\t" + e.gamertag + "\t" + e.value).ToArray());
         }
 
-        internal static void Define(string leaderboardName, string statName, bool ascending)
-        {
-            boards[leaderboardName] = new KeyValuePair<string, bool>(statName, ascending);
-        }
-
         internal static void Reset()
         {
             created = false;
-            boards.Clear();
         }
 
-        /// <summary>The stat and order of a leaderboard; one not defined ranks the stat of its own name.</summary>
-        private static KeyValuePair<string, bool> Board(string leaderboardName)
+        /// <summary>The stat a leaderboard of the title ranks; null (no rows) for a name the title has no leaderboard of.</summary>
+        private static string BoardStat(string leaderboardName)
         {
-            KeyValuePair<string, bool> board;
-            if (boards.TryGetValue(leaderboardName, out board))
-            {
-                return board;
-            }
-            return new KeyValuePair<string, bool>(leaderboardName, ConsoleUtils.XboxOneHost.LeaderboardsAscending);
+            int index = Array.IndexOf(levelBoards, leaderboardName);
+            return index < 0 ? null : "ChallengeModeStat.LevelID." + (index + 1);
         }
 
         private static GetObjectAsyncOp<LeaderboardResults> Request(int userId, string serviceConfigId, object callback, Func<List<LeaderboardResultRow>> query)

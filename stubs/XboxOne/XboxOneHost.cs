@@ -1,7 +1,6 @@
 // Stand-in host API for the Xbox One SDK stand-ins (not part of the SDK): the settings of the simulated
-// console (read from environment variables, changeable by the host), users signing in and out, the
-// online state, and the stats that the title's leaderboards rank (on a console the service computes
-// them from the title's events; here the host sets them, e.g. from EventSent).
+// console (read from environment variables, changeable by the host), users signing in and out, and the
+// online state.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -25,22 +24,16 @@ namespace ConsoleUtils
         public static string ServiceConfigId;
         /// <summary>Gamertags (or XUIDs) of the user's friends, the "People" social group. XBOX_FRIENDS, comma-separated.</summary>
         public static List<string> Friends;
-        /// <summary>Sort order of leaderboards not defined with DefineLeaderboard. XBOX_LEADERBOARD_ORDER, default ascending.</summary>
-        public static bool LeaderboardsAscending;
-
-        /// <summary>Raised with the name and parameters of each event the title sends (DynamicEvent.Send).</summary>
-        public static event Action<string, object[]> EventSent;
 
         static XboxOneHost()
         {
             LoadSettings();
         }
 
-        /// <summary>Settings back to the environment's; users, events and plug-in state back to the start (between tests).</summary>
+        /// <summary>Settings back to the environment's; users and plug-in state back to the start (between tests).</summary>
         public static void Reset()
         {
             LoadSettings();
-            EventSent = null;
             Users.UsersManager.Reset(SignedIn, UserId, UserXuid, UserName);
             ConsoleUtilsManager.Reset();
             UnityPluginLog.PluginLogManager.Reset();
@@ -67,26 +60,6 @@ namespace ConsoleUtils
         {
             OnlineState = state;
             ConsoleUtilsManager.RaiseOnlineStateChanged(state);
-        }
-
-        /// <summary>Sets a player's value of a stat (kept in a file under persistentDataPath).</summary>
-        public static void SetStat(string statName, string xuid, string gamertag, long value)
-        {
-            Leaderboards.LeaderboardManager.SetStat(statName, xuid, gamertag, value);
-        }
-
-        /// <summary>Defines a global leaderboard over a stat, with its sort order.</summary>
-        public static void DefineLeaderboard(string leaderboardName, string statName, bool ascending)
-        {
-            Leaderboards.LeaderboardManager.Define(leaderboardName, statName, ascending);
-        }
-
-        internal static void RaiseEventSent(string name, object[] parameters)
-        {
-            if (EventSent != null)
-            {
-                EventSent(name, parameters);
-            }
         }
 
         /// <summary>Runs a plug-in callback on the engine's main thread in a later frame; its exception is logged.</summary>
@@ -123,7 +96,6 @@ namespace ConsoleUtils
                     Friends.Add(name.Trim());
                 }
             }
-            LeaderboardsAscending = Env("XBOX_LEADERBOARD_ORDER", "ascending").ToLowerInvariant() != "descending";
         }
 
         private static string Env(string name, string fallback)
