@@ -300,17 +300,43 @@ public static partial class MainScene
     {
         Program.Commands["parse-version"] = words => SetServerGameVersion(words[1]);
         Program.Commands["version"] = words => Console.WriteLine("version check: " + ParseVersionManager.gameVersionCheck);
-        // The test-score tools run on the game's main thread (next frame), so their continuations follow in later frames.
+        // The test-score tools run on the game's main thread (next frame), so their continuations follow in later frames;
+        // their arguments are read first, so a bad one is reported with its line.
         Program.Commands["parse-seed"] = words => OnMainThread(ParseLeaderboard.AddTestValues);
-        Program.Commands["parse-score"] = words => OnMainThread(() => ParseLeaderboard.StoreHighScore(int.Parse(words[1], CultureInfo.InvariantCulture), words[2], Float(words[3])));
-        Program.Commands["parse-time"] = words => OnMainThread(() => ParseLeaderboard.InsertLevelTime(words[1], Float(words[2])));
+        Program.Commands["parse-score"] = words =>
+        {
+            int user;
+            if (!int.TryParse(words[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out user))
+            {
+                throw new ArgumentException("not a user number (an int): " + words[1]);
+            }
+            float seconds = Float(words[3]);
+            OnMainThread(() => ParseLeaderboard.StoreHighScore(user, words[2], seconds));
+        };
+        Program.Commands["parse-time"] = words =>
+        {
+            float seconds = Float(words[2]);
+            OnMainThread(() => ParseLeaderboard.InsertLevelTime(words[1], seconds));
+        };
         Program.Commands["parse-rows"] = words =>
         {
             List<ParseObject> rows = new ParseQuery<ParseObject>(words[1]).Limit(1000).FindAsync().Result.ToList();
             Console.WriteLine("parse " + words[1] + ": " + rows.Count + " rows");
             foreach (ParseObject row in rows.Take(5))
             {
-                Console.WriteLine("  " + string.Join(", ", words.Skip(2).Select(field => field + " " + row[field])));
+                // Only the fields the row has (an offline ghost has no UserID).
+                List<string> fields = new List<string>();
+                foreach (string field in words.Skip(2))
+                {
+                    try
+                    {
+                        fields.Add(field + " " + row[field]);
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                    }
+                }
+                Console.WriteLine("  " + string.Join(", ", fields));
             }
         };
     }

@@ -359,5 +359,19 @@ public class ChallengeJobsTests
         Assert.Equal(51, rows("ParseHighScoreData"));
         ParseObject time = new ParseQuery<ParseObject>("Times_CH_OBS_01").FindAsync().Result.Single();
         Assert.Equal(SteamUser.GetThisUserID().ToString(), time["userID"]);
+        // A bad argument is reported; a row is listed with only the fields it has.
+        Assert.Throws<ArgumentException>(() => Program.Commands["parse-score"](new[] { "parse-score", "x", "CH_OBS_01", "4" }));
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Program.Commands["parse-rows"](new[] { "parse-rows", "Times_CH_OBS_01", "UserID", "userID" });
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.EndsWith("  userID " + time["userID"], output.ToString().Trim());
     }
 }
