@@ -121,11 +121,13 @@ public class ChallengeJobsTests
         GameTimerChallengeMode timer = GameObject.Find("ChallengeTimer").GetComponent<GameTimerChallengeMode>();
         Assert.Equal(3f, timer.GetTimeInSeconds() - timer.GetTimeInSecondsMinusPenalties(), 3);
         GameHost.RunFrames(90);
-        // Dead, and at the goal within the death delay: the death counts, the finish doesn't.
+        // Dead, and the scattered narwhal at the goal within the death delay: the death counts, the finish doesn't.
         MainScene.HitHazard("Lava");
-        MainScene.Fly(20, 0);
-        MainScene.Fly(20, 0);
-        GameHost.RunFrames(120);
+        Vector3 toGoal = ChallengeLevelManager.CurrentLevel.Goal.position - PlayerManager.ActivePlayers[0].GetPlayerPosition();
+        MainScene.Fly(toGoal.x, toGoal.y);
+        GameHost.RunFrames(30);
+        Assert.Equal(0f, ChallengeScoreController.Instance.GetThisRunTotalSecondsInFloat());
+        GameHost.RunFrames(90);
         Assert.Equal("ChallengePreGameState", GameHost.CurrentScreen);
         GameHost.RunFrames(140);
         float reloaded = Clock();
