@@ -20,18 +20,13 @@ public class ChallengeMatchTypeObstacles : IChallengeMatchType
     {
         ChallengeLevel level = ChallengeLevelManager.CurrentLevel;
 
-        if (_IsFinished || level == null || level.Goal == null)
+        if (_IsFinished)
         {
             return;
         }
 
         foreach (Player player in PlayerManager.ActivePlayers)
         {
-            if (player == null)
-            {
-                continue;
-            }
-
             Vector3 offset = player.GetPlayerPosition() - level.Goal.position;
             offset.z = 0f;
 

@@ -2,8 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Target run: finished once every target of the level is broken, i.e. deactivated or
-/// destroyed.
+/// Target run: finished once every target of the level is broken, i.e. deactivated.
 /// </summary>
 public class ChallengeMatchTypeTargets : IChallengeMatchType
 {
@@ -20,14 +19,14 @@ public class ChallengeMatchTypeTargets : IChallengeMatchType
     {
         ChallengeLevel level = ChallengeLevelManager.CurrentLevel;
 
-        if (_IsFinished || level == null || level.Targets == null)
+        if (_IsFinished)
         {
             return;
         }
 
         foreach (GameObject target in level.Targets)
         {
-            if (target != null && target.activeSelf)
+            if (target.activeSelf)
             {
                 return;
             }
