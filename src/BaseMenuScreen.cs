@@ -118,13 +118,19 @@ public class BaseMenuScreen : BaseScreen
     }
 
     /// <summary>
-    /// Back first ends the editing of the current item; only then does it leave the screen.
+    /// Back first ends the editing of the current item; only then does it leave the screen. While a
+    /// state changer of the screen is switched off (a list open over it), the screen stays.
     /// </summary>
     private void BackPressed()
     {
         if (IsCurrentItemActive && selectedMenuItem != null)
         {
             selectedMenuItem.ItemTriggered();
+            return;
+        }
+
+        if (System.Array.Exists(GetComponentsInChildren<ScreenStateChanger>(), changer => !changer.IsActive))
+        {
             return;
         }
 

@@ -121,7 +121,7 @@ public class FrontEndJobTests
     }
 
     [Fact]
-    public void FE5_TheResolutionListChangesTheResolution()
+    public void FE5_TheResolutionListChangesTheResolutionAndBackClosesOnlyIt()
     {
         ToTitle(CustomRuntimePlatforms.Standalone, "Return");
         Play("DownArrow", "DownArrow", "Return", "wait 30", "E", "DownArrow", "DownArrow", "DownArrow", "DownArrow", "Return", "wait 5");
@@ -132,6 +132,11 @@ public class FrontEndJobTests
         Resolution second = Screen.resolutions[1];
         Assert.Equal(new[] { second.width, second.height }, new[] { Screen.width, Screen.height });
         Assert.Equal("Resolution", Selected());
+
+        Play("Return", "wait 5", "DownArrow", "Backspace", "wait 10");
+        Assert.Equal(new object[] { "OptionsScreen", "Resolution", second.width }, new object[] { GameHost.CurrentScreen, Selected(), Screen.width });
+        Play("Backspace", "wait 40");
+        Assert.Equal("TitleScreen", GameHost.CurrentScreen);
     }
 
     [Fact]
