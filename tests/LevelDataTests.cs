@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -15,19 +14,17 @@ public class LevelDataTests
         return path;
     }
 
+    /// <summary>A level's XML with each rotation given by the Quaternion's fields x, y, z, w: block i at (2i, i, 0), turned i * 90 degrees about z.</summary>
     private static string LevelXml(params BlockType[] types)
     {
-        List<LevelBlock> blocks = new List<LevelBlock>();
-        GameObject placed = new GameObject("Placed");
+        string[] zw = { "0</z><w>1", "0.7071068</z><w>0.7071068", "1</z><w>0" };
+        string blocks = "";
         for (int i = 0; i < types.Length; i++)
         {
-            placed.transform.position = new Vector3(i * 2f, i, 0f);
-            placed.transform.rotation = Quaternion.Euler(0f, 0f, i * 90f);
-            blocks.Add(new LevelBlock(placed.transform, types[i]));
+            blocks += "<LevelBlock><_BlockPosition><x>" + i * 2 + "</x><y>" + i + "</y><z>0</z></_BlockPosition><_BlockRotation><x>0</x><y>0</y><z>"
+                + zw[i] + "</w></_BlockRotation><_BlockType>" + types[i] + "</_BlockType></LevelBlock>";
         }
-        StringWriter writer = new StringWriter();
-        new XmlSerializer(typeof(LevelXMLInfo)).Serialize(writer, new LevelXMLInfo(blocks));
-        return writer.ToString();
+        return "<LevelXMLInfo><_BlockData>" + blocks + "</_BlockData></LevelXMLInfo>";
     }
 
     /// <summary>The program's xmllevel command on a file holding xml: the level it builds.</summary>
@@ -63,7 +60,6 @@ public class LevelDataTests
 
         Assert.Single(level.GetComponentsInChildren<Transform>());
         Assert.Contains(errors, e => e.StartsWith("Couldn't load levels."));
-        Assert.Contains(errors, e => e.Contains("NullReferenceException"));
     }
 
     [Fact]

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public struct Quaternion
     {
-        internal float x, y, z, w;
+        public float x, y, z, w;
 
         internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
