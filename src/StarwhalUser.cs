@@ -10,7 +10,7 @@ public static class StarwhalUser {
         switch (PlatformController.GetCurrentPlatform()) {
             case CustomRuntimePlatforms.Standalone: return Steamworks.SteamInterface != null;
             case CustomRuntimePlatforms.PS4: return Sony.NP.User.IsSignedIn;
-            case CustomRuntimePlatforms.XBox: return XboxOnePrep.ActiveUserID != -1;
+            case CustomRuntimePlatforms.XBox: return Users.UsersManager.FindUserById(XboxOnePrep.ActiveUserID) != null;
             default: return false;
         }
     } }

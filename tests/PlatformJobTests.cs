@@ -106,6 +106,10 @@ public class PlatformJobTests : IDisposable
         Program.Commands["resume"](new[] { "resume", "2.5" });
         Assert.Contains("Suspending game", log);
         Assert.Contains("FromC#: Resuming: Time Suspended = 00:00:02.5000000", log);
+
+        XboxOneHost.SignOut(2);
+        GameHost.RunFrames(2);
+        Assert.Contains("user signed out", MainScene.PlatformState());
     }
 
     private static void Presses(int frames, params string[] names)
