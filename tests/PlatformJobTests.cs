@@ -79,6 +79,19 @@ public class PlatformJobTests : IDisposable
         Assert.Contains("*PS4Overlay* Got a generic continue/OK event", log);
     }
 
+    [Theory]
+    [InlineData(false, "Age Restriction")]
+    [InlineData(true, "Patch Available")]
+    public void PL2_TheRankingServersRefusalShowsItsDialog(bool patchAvailable, string dialog)
+    {
+        StartAtTitle(CustomRuntimePlatforms.PS4, "Pad.Cross");
+        PS4Host.UnderAge = !patchAvailable;
+        PS4Host.PatchAvailable = patchAvailable;
+        Game.Play("Pad.Down", "Pad.Cross", "wait 30", "Pad.Cross", "wait 5", "Pad.Cross", "wait 5", "Pad.Cross", "wait 5", "Pad.Cross", "wait 30",
+            "Pad.Cross", "wait 30", "Pad.Cross", "wait 40", "Pad.Triangle", "wait 60");
+        Assert.EndsWith("dialog \"" + dialog + "\"", MainScene.PlatformState());
+    }
+
     [Fact]
     public void PL3_XboxEngagementUsersPresenceDialogsAndSuspend()
     {

@@ -11,7 +11,8 @@ namespace Sony.NP
         NP_ERR_NOT_INITIALIZED,
         NP_ERR_NOT_SIGNED_IN,
         NP_ERR_NOT_CONNECTED,
-        NP_ERR_BUSY
+        NP_ERR_BUSY,
+        NP_ERR_FAILED
     }
 
     public struct ResultCode
@@ -46,7 +47,8 @@ namespace Sony.NP
             RankingNotBestScore,
             RankingGotOwnRank,
             RankingGotFriendRank,
-            RankingGotRankList
+            RankingGotRankList,
+            RankingError
         }
 
         public class PluginMessage

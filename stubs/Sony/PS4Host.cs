@@ -1,6 +1,6 @@
 // Stand-in host API for the PS4 SDK stand-ins (not part of Sony's SDK): the settings of the simulated
-// console account (read from environment variables, changeable by the host), the events a console
-// would raise on its own (sign-out, connection lost).
+// console account and of the title on the server (read from environment variables, changeable by the
+// host), the events a console would raise on its own (sign-out, connection lost).
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +20,10 @@ namespace Sony
         public static List<string> Friends;
         /// <summary>Ranking boards' sort order: lower scores rank first. PSN_RANKING_ORDER=descending turns it round.</summary>
         public static bool RankingLowerIsBetter;
+        /// <summary>The account is under the title's age limit: the ranking server refuses it (8055000B). PSN_UNDER_AGE, default no.</summary>
+        public static bool UnderAge;
+        /// <summary>The server has a newer patch of the title: it refuses ranking requests until it is installed (8055000F). PSN_PATCH_AVAILABLE, default no.</summary>
+        public static bool PatchAvailable;
 
         static PS4Host()
         {
@@ -50,6 +54,8 @@ namespace Sony
                 }
             }
             RankingLowerIsBetter = Env("PSN_RANKING_ORDER", "ascending").ToLowerInvariant() != "descending";
+            UnderAge = Flag("PSN_UNDER_AGE", "0");
+            PatchAvailable = Flag("PSN_PATCH_AVAILABLE", "0");
         }
 
         /// <summary>The user signs in (OnSignedIn on the next NP update if the toolkit is up).</summary>
@@ -79,9 +85,9 @@ namespace Sony
             return string.IsNullOrEmpty(value) ? fallback : value;
         }
 
-        private static bool Flag(string name)
+        private static bool Flag(string name, string fallback = "1")
         {
-            string value = Env(name, "1").ToLowerInvariant();
+            string value = Env(name, fallback).ToLowerInvariant();
             return value != "0" && value != "false" && value != "no";
         }
     }

@@ -1,6 +1,8 @@
 // Stand-in for the NP toolkit's ranking (Sony.NP.Ranking): score boards kept locally in a file under
 // Application.persistentDataPath (one best score per player and board), ranks computed from them;
-// friends are Sony.PS4Host.Friends. Requests complete on the next Main.Update() with their events.
+// friends are Sony.PS4Host.Friends. Requests complete on the next Main.Update() with their events; while
+// the server refuses the account or the title (PS4Host.UnderAge, PS4Host.PatchAvailable) they fail there
+// with OnRankingError, the error kept for GetLastError.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -58,6 +60,10 @@ namespace Sony.NP
             string name = PS4Host.UserName;
             Main.Enqueue(delegate
             {
+                if (Refused())
+                {
+                    return;
+                }
                 bool best = Store(boardId, name, score, comment);
                 ownRank = Find(boardId, name);
                 Raise(best ? OnRegisteredNewBestScore : OnNotBestScore, best ? Messages.MessageType.RankingNewBestScore : Messages.MessageType.RankingNotBestScore);
@@ -77,6 +83,10 @@ namespace Sony.NP
             Main.Enqueue(delegate
             {
                 ownBusy = false;
+                if (Refused())
+                {
+                    return;
+                }
                 ownRank = Find(boardId, name);
                 Raise(OnGotOwnRank, Messages.MessageType.RankingGotOwnRank);
             });
@@ -96,6 +106,10 @@ namespace Sony.NP
             Main.Enqueue(delegate
             {
                 friendBusy = false;
+                if (Refused())
+                {
+                    return;
+                }
                 friendRanks = Ranked(boardId).Where(r => names.Contains(r.onlineId)).ToArray();
                 Raise(OnGotFriendRank, Messages.MessageType.RankingGotFriendRank);
             });
@@ -114,6 +128,10 @@ namespace Sony.NP
             Main.Enqueue(delegate
             {
                 listBusy = false;
+                if (Refused())
+                {
+                    return;
+                }
                 List<Rank> all = Ranked(boardId);
                 countOnServer = all.Count;
                 rankList = all.Skip(global::System.Math.Max(1, firstIndex) - 1).Take(global::System.Math.Max(0, count)).ToArray();
@@ -197,6 +215,18 @@ namespace Sony.NP
                 lastError = new ResultCode("Ranking", code, unchecked((int)0x80550006));
             }
             return code;
+        }
+
+        /// <summary>The server's answer to a refused account (under age) or title (a newer patch exists): the error, through OnRankingError.</summary>
+        private static bool Refused()
+        {
+            int sce = PS4Host.PatchAvailable ? unchecked((int)0x8055000F) : PS4Host.UnderAge ? unchecked((int)0x8055000B) : 0;
+            if (sce != 0)
+            {
+                lastError = new ResultCode("Ranking", ErrorCode.NP_ERR_FAILED, sce);
+                Raise(OnRankingError, Messages.MessageType.RankingError);
+            }
+            return sce != 0;
         }
 
         private static void Raise(Messages.EventHandler handler, Messages.MessageType type)
