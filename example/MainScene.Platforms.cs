@@ -1,9 +1,10 @@
 // The main scene's platform objects that the services part leaves (MainScene.Services.cs holds the service prefabs,
 // the overlays and the dialogs; the versus part the lobby's WiiUReadyUp): the Steam user-name label on the title.
 // And the commands that play what the platform does on its own: the Steam overlay, PSN/Xbox Live sign-in and
-// sign-out, the connection, the Xbox One's suspend and resume; `platform` prints the platform's state, and
-// `xmllevel FILE` builds a level from its XML.
+// sign-out, the connection, the Xbox One's suspend and resume; `platform` prints the platform's state (with the
+// achievements and stats the platform keeps), and `xmllevel FILE` builds a level from its XML.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -127,7 +128,11 @@ public static partial class MainScene
         return plm.gameObject;
     }
 
-    /// <summary>One line: the overlay, the platform's user, and what each platform's jobs show.</summary>
+    /// <summary>
+    /// One line: the overlay, the platform's user, what each platform's jobs show, the achievements the platform
+    /// keeps (Steam's by name, the PS4's trophies and the Xbox One active user's by id) and the stats (Steam's on
+    /// Standalone, else the save's).
+    /// </summary>
     public static string PlatformState()
     {
         string state = "Platform " + GameHost.Platform + ": overlay " + (PlatformOverlayController.IsOverlayOn ? "on" : "off")
@@ -140,12 +145,15 @@ public static partial class MainScene
         {
             case CustomRuntimePlatforms.Standalone:
                 state += ", name label \"" + (SteamName == null ? "" : SteamName.GetComponent<UILabel>().text) + "\"";
+                state += ", achievements [" + (Steamworks.SteamInterface == null ? "" : string.Join(" ", Steamworks.SteamInterface.StoredAchievements)) + "]";
                 break;
             case CustomRuntimePlatforms.PS4:
                 state += ", profile " + (PSUser.CachedUserProfile == null ? "none" : PSUser.CachedUserProfile.onlineID);
+                state += ", trophies [" + string.Join(" ", PS4Host.AwardedTrophies()) + "]";
                 break;
             case CustomRuntimePlatforms.XBox:
                 state += ", active user " + XboxOnePrep.ActiveUserID;
+                state += ", achievements [" + string.Join(" ", Achievements.AchievementsManager.Unlocked(XboxOnePrep.ActiveUserID)) + "]";
                 break;
             case CustomRuntimePlatforms.Wii:
                 WiiUReadyUp readyUp = UnityEngine.Object.FindObjectOfType<WiiUReadyUp>();
@@ -153,6 +161,16 @@ public static partial class MainScene
                     + (readyUp == null ? "" : readyUp.IsReady ? ", GamePad joined" : ", GamePad not joined");
                 break;
         }
+        Dictionary<string, int> stats = new Dictionary<string, int>();
+        if (GameHost.Platform == CustomRuntimePlatforms.Standalone && Steamworks.SteamInterface != null)
+        {
+            stats = Steamworks.SteamInterface.StoredStats;
+        }
+        else if (GameHost.Platform != CustomRuntimePlatforms.Standalone && UserSaving.GameSaveData != null)
+        {
+            stats = UserSaving.GameSaveData.Stats.ToDictionary(stat => ((StatName)stat.Key).ToString(), stat => stat.Value);
+        }
+        state += ", stats [" + string.Join(", ", Enum.GetNames(typeof(StatName)).Where(stats.ContainsKey).Select(name => name + " " + stats[name])) + "]";
         foreach (ModalDialog dialog in UnityEngine.Object.FindObjectsOfType<ModalDialog>())
         {
             if (dialog.GetComponent<UIPanel>().alpha > 0f)

@@ -65,6 +65,11 @@ public class HeartTarget : MonoBehaviour
 		{
 			SingletonBase<TimeController>.Instance.SlowDownTime();
 		}
+
+		if (MatchTypeController.IsCurrentMatchType(MatchType.LastManStanding))
+		{
+			AchievementsController.IncrementStatAchievement(StatName.HeartHit);
+		}
 	}
 
 	/// <summary>

@@ -55,6 +55,7 @@ public class MatchTypeScoreAttack : MatchTypeBase
             IncrementSecondaryScoreVariable(currentPlayer.PlayerNumber, 1);
         }
 
+        AchievementsController.IncrementStatAchievement(StatName.PointInScoreAttack);
         currentPlayer.SpawnPointObject(otherPlayer);
 
 

@@ -232,19 +232,48 @@ public class FrontEndJobTests
         }
     }
 
-    [Fact]
-    public void FE11_ARoundRecordsItsAchievementAndStat()
+    /// <summary>Heart Throb won with one capture: the achievement reaches the platform; after a restart the platform has it and the round's stat.</summary>
+    [Theory]
+    [InlineData(CustomRuntimePlatforms.Standalone, "Pad.A", "Pad.RB", "achievements [MineAllMine]")]
+    [InlineData(CustomRuntimePlatforms.PS4, "Pad.Cross", "Pad.R1", "trophies [304]")]
+    [InlineData(CustomRuntimePlatforms.XBox, "Pad.A", "Pad.RB", "active user 1, achievements [404]")]
+    [InlineData(CustomRuntimePlatforms.Wii, "Pad.A", "Pad.Plus", "the TV picture")]
+    public void FE10_FE11_ARoundsAchievementAndStatReachThePlatform(CustomRuntimePlatforms platform, string confirm, string addAI, string awarded)
     {
-        string data = DataFolder("FE11");
-        ToTitle(CustomRuntimePlatforms.Wii, "Pad.A", data);
-        Play("Pad.A", "wait 60", "Pad.Right", "wait 20", "Pad.Right", "wait 20", "Pad.Right", "wait 20", "Pad.Right", "wait 20",
-            "Pad.A", "wait 60", "Pad.A", "wait 60", "Pad.A", "wait 5", "Pad.Plus", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5",
-            "Pad.A", "wait 60", "Pad.A", "wait 60", "Pad.A", "wait 400", "trigger Player1/Body/Section0 Gauntlet", "wait 700");
+        string data = DataFolder("FE11" + platform);
+        ToTitle(platform, confirm, data);
+        Play(confirm, "wait 60", "Pad.Right", "wait 20", "Pad.Right", "wait 20", "Pad.Right", "wait 20", "Pad.Right", "wait 20",
+            confirm, "wait 60", confirm, "wait 60", confirm, "wait 5", addAI, "wait 5", confirm, "wait 5", confirm, "wait 5",
+            confirm, "wait 60", confirm, "wait 60", confirm, "wait 400", "trigger Player1/Body/Section0 Gauntlet", "wait 700");
 
-        Assert.Contains(log, line => line.Contains("achievement unlocked: MineAllMine (platform id 504"));
-        Run(CustomRuntimePlatforms.Wii, data);
+        Run(platform, data);
         Play("wait 10");
-        Assert.Equal(1, UserSaving.GameSaveData.Stats[(int)StatName.RoundsOfVersusMode]);
+        Assert.Contains(awarded + ", stats [RoundsOfVersusMode 1,", MainScene.PlatformState());
+    }
+
+    /// <summary>Last Man Standing counts the heart hits, Score Attack the points, on from the stat Steam holds from earlier runs.</summary>
+    [Theory]
+    [InlineData(0, 3, "HeartHit")]
+    [InlineData(1, 5, "PointInScoreAttack")]
+    public void AMatchCountsItsHeartHitsOrPointsOnFromSteamsStat(int modeRights, int hits, string stat)
+    {
+        ToTitle(CustomRuntimePlatforms.Standalone, "Return");
+        Steamworks.SteamInterface.Stats.SetStat(stat, 10);
+        Steamworks.SteamInterface.Stats.StoreStats();
+        Play("Return", "wait 60");
+        for (int i = 0; i < modeRights; i++)
+        {
+            Play("RightArrow", "wait 20");
+        }
+        Play("Return", "wait 60", "Return", "wait 60", "Return", "wait 5", "Equals", "wait 5", "Return", "wait 5", "Return", "wait 5",
+            "Return", "wait 60", "Return", "wait 60", "Return", "wait 400");
+        for (int i = 0; i < hits; i++)
+        {
+            Play("trigger Player1/Tusk Player2/Heart", "wait 70");
+        }
+        Play("wait 700");
+
+        Assert.Contains(stat + " " + (10 + hits), MainScene.PlatformState());
     }
 
     [Fact]

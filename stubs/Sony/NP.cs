@@ -1,7 +1,9 @@
 // Stand-in for Sony's PS4 NP toolkit (Sony.NP): toolkit start-up, connection state, the PSN user and
-// its profile, trophies. Requests and console events are queued and their events raised on the next
-// Main.Update(), the per-frame pump the game calls. The account comes from Sony.PS4Host's settings.
+// its profile, trophies (those awarded kept per user in a file under Application.persistentDataPath).
+// Requests and console events are queued and their events raised on the next Main.Update(), the
+// per-frame pump the game calls. The account comes from Sony.PS4Host's settings.
 using System.Collections.Generic;
+using System.IO;
 
 namespace Sony.NP
 {
@@ -333,6 +335,43 @@ namespace Sony.NP
             }
             Main.Post(Messages.MessageType.Log, "trophy info ready");
             return ErrorCode.NP_OK;
+        }
+
+        /// <summary>Unlocks the trophy for the user; one unlocked already stays as it is.</summary>
+        public static ErrorCode AwardTrophy(int trophyId)
+        {
+            if (!Main.Initialized)
+            {
+                return ErrorCode.NP_ERR_NOT_INITIALIZED;
+            }
+            if (!Awarded().Contains(trophyId))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+                File.AppendAllText(FilePath, PS4Host.UserId + "\t" + trophyId + "\n");
+            }
+            Main.Post(Messages.MessageType.Log, "trophy " + trophyId + " awarded");
+            return ErrorCode.NP_OK;
+        }
+
+        /// <summary>The trophies awarded to the user, in the order awarded.</summary>
+        internal static List<int> Awarded()
+        {
+            List<int> ids = new List<int>();
+            foreach (string line in File.Exists(FilePath) ? File.ReadAllLines(FilePath) : new string[0])
+            {
+                string[] parts = line.Split('\t');
+                int id;
+                if (parts.Length == 2 && parts[0] == PS4Host.UserId.ToString() && int.TryParse(parts[1], out id))
+                {
+                    ids.Add(id);
+                }
+            }
+            return ids;
+        }
+
+        private static string FilePath
+        {
+            get { return Path.Combine(UnityEngine.Application.persistentDataPath, "psn-trophies.txt"); }
         }
     }
 }

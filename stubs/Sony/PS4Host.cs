@@ -1,6 +1,6 @@
 // Stand-in host API for the PS4 SDK stand-ins (not part of Sony's SDK): the settings of the simulated
 // console account and of the title on the server (read from environment variables, changeable by the
-// host), the events a console would raise on its own (sign-out, connection lost).
+// host), the events a console would raise on its own (sign-out, connection lost), the trophies awarded.
 using System;
 using System.Collections.Generic;
 
@@ -56,6 +56,12 @@ namespace Sony
             RankingLowerIsBetter = Env("PSN_RANKING_ORDER", "ascending").ToLowerInvariant() != "descending";
             UnderAge = Flag("PSN_UNDER_AGE", "0");
             PatchAvailable = Flag("PSN_PATCH_AVAILABLE", "0");
+        }
+
+        /// <summary>The trophies awarded to the user (NP.Trophies.AwardTrophy), in the order awarded.</summary>
+        public static List<int> AwardedTrophies()
+        {
+            return NP.Trophies.Awarded();
         }
 
         /// <summary>The user signs in (OnSignedIn on the next NP update if the toolkit is up).</summary>

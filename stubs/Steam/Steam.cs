@@ -1,7 +1,8 @@
 // Stand-in for ManagedSteam's Steam client object, its IStats/IFriends interfaces and callback delegates. The
 // signed-in user and the friends list come from settings (see Steamworks.cs); results and callbacks are queued and
 // delivered on the engine's next frame (UnityEngine.EngineHost.Scheduler), as Steam delivers them on the next pump.
-// Host-facing: SetOverlayActive(bool) opens or closes the overlay, raising GameOverlayActivated on the next frame.
+// Host-facing: SetOverlayActive(bool) opens or closes the overlay, raising GameOverlayActivated on the next frame;
+// StoredAchievements and StoredStats, what Steam holds for the user (SteamUserStats.cs).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -23,6 +24,10 @@ namespace ManagedSteam
         void DownloadLeaderboardEntries(LeaderboardHandle handle, LeaderboardDataRequest dataRequest, int rangeStart, int rangeEnd);
         bool GetDownloadedLeaderboardEntry(LeaderboardEntriesHandle entries, int index, out LeaderboardEntry entry, int[] details);
         void UploadLeaderboardScore(LeaderboardHandle handle, LeaderboardUploadScoreMethod scoreMethod, int score, int[] details);
+        bool SetAchievement(string name);
+        bool SetStat(string name, int data);
+        bool GetStat(string name, out int data);
+        bool StoreStats();
     }
 
     public interface IFriends
@@ -54,6 +59,11 @@ namespace ManagedSteam
         public IStats Stats { get { return stats; } }
 
         public IFriends Friends { get { return friends; } }
+
+        /// <summary>Host-facing: the achievements and stats Steam holds for the user (what StoreStats stored).</summary>
+        public List<string> StoredAchievements { get { return stats.Stored().Achievements; } }
+
+        public Dictionary<string, int> StoredStats { get { return stats.Stored().Stats; } }
 
         public void SetOverlayActive(bool active)
         {

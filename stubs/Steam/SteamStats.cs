@@ -15,7 +15,7 @@ using ScoresDownloaded = ManagedSteam.CallbackStructures.LeaderboardScoresDownlo
 
 namespace ManagedSteam
 {
-    internal sealed class SteamStats : IStats
+    internal sealed partial class SteamStats : IStats
     {
         public sealed class Board
         {
