@@ -79,6 +79,19 @@ public class PlatformJobTests : IDisposable
         Assert.Contains("*PS4Overlay* Got a generic continue/OK event", log);
     }
 
+    [Theory]
+    [InlineData(false, "Age Restriction")]
+    [InlineData(true, "Patch Available")]
+    public void PL2_TheRankingServersRefusalShowsItsDialog(bool patchAvailable, string dialog)
+    {
+        StartAtTitle(CustomRuntimePlatforms.PS4, "Pad.Cross");
+        PS4Host.UnderAge = !patchAvailable;
+        PS4Host.PatchAvailable = patchAvailable;
+        Game.Play("Pad.Down", "Pad.Cross", "wait 30", "Pad.Cross", "wait 5", "Pad.Cross", "wait 5", "Pad.Cross", "wait 5", "Pad.Cross", "wait 30",
+            "Pad.Cross", "wait 30", "Pad.Cross", "wait 40", "Pad.Triangle", "wait 60");
+        Assert.EndsWith("dialog \"" + dialog + "\"", MainScene.PlatformState());
+    }
+
     [Fact]
     public void PL3_XboxEngagementUsersPresenceDialogsAndSuspend()
     {
@@ -106,6 +119,10 @@ public class PlatformJobTests : IDisposable
         Program.Commands["resume"](new[] { "resume", "2.5" });
         Assert.Contains("Suspending game", log);
         Assert.Contains("FromC#: Resuming: Time Suspended = 00:00:02.5000000", log);
+
+        XboxOneHost.SignOut(2);
+        GameHost.RunFrames(2);
+        Assert.Contains("user signed out", MainScene.PlatformState());
     }
 
     private static void Presses(int frames, params string[] names)
