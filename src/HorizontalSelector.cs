@@ -90,7 +90,8 @@ public class HorizontalSelector : MonoBehaviour
             targetColor = new Color(0.6f, 0.6f, 0.6f);
         }
 
-        if (arrow != null)
+        // A hidden item (a slot joining with its colour stage not shown) does not flash.
+        if (arrow != null && gameObject.activeInHierarchy)
         {
             arrow.color = targetColor;
 

@@ -75,8 +75,7 @@ public class PlayerReadyUp : BaseStateManager
 
     /// <summary>
     /// The stages are registered here, when the lobby is first switched on, so they exist before
-    /// the lobby shows the slot. Unlike SetStates this switches nothing on: each stage shows its
-    /// own objects when entered.
+    /// the lobby shows the slot. They start hidden: each stage shows its own objects when entered.
     /// </summary>
     private void Awake()
     {
@@ -88,6 +87,7 @@ public class PlayerReadyUp : BaseStateManager
             state.InitializeState();
             state.SetStateManager(this);
             state.SetParentItem(this);
+            state.Hide();
         }
     }
 

@@ -80,6 +80,8 @@ public class VersusJobsTests
     public void VS2_LobbyJoinsLeavesDressesAndStartsByItsRules()
     {
         ToLobby(0);
+        System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+        EngineHost.Log += (kind, text) => { if (kind == "Error") errors.Add(text); };
         Play("Return", "wait 5", "RightArrow", "wait 5", "C", "wait 5");
         PlayerReadyUp slot = MainScene.Lobby.SelectItems[0];
         Assert.Equal("PlayerShowControlState", slot.GetCurrentStateName());
@@ -89,8 +91,11 @@ public class VersusJobsTests
         Assert.NotSame(first, slot.Settings._Color);
         Assert.Equal("PlayerSelect", GameHost.CurrentScreen);
 
-        Play("Pad.A", "wait 5");
-        Assert.True(MainScene.Lobby.SelectItems[1].HasControlSet);
+        Play("Pad.A", "wait 5", "Pad.Right", "wait 5");
+        Assert.Equal("Crown", MainScene.Lobby.SelectItems[1].Settings._HeadCostume.Title);
+        // The keyboard leaves from its ready stage and joins again.
+        Play("Backspace", "wait 5", "Backspace", "wait 5", "Backspace", "wait 5", "Return", "wait 5", "Return", "wait 5", "Return", "wait 5");
+        Assert.Empty(errors);
         Play("Pad.B", "wait 5", "Equals", "wait 5", "Equals", "wait 5", "Minus", "wait 5");
         Assert.Equal(new[] { AssignedControlType.Arrows, AssignedControlType.AI }, PlayerControlManager.ActivePlayerControls.Select(c => c.ControllerType));
         Play("Return", "wait 60");
