@@ -51,13 +51,15 @@ public class HeartTarget : MonoBehaviour
 
 		// Asked before the hit, so the hit that ends the match can still slow time.
 		bool slowDownTime = matchType.OnHeartSlowDown(attacker, _PlayerParent);
+		// Played before the hit is reported: the report may switch this heart off (Heart Throb
+		// passes the gauntlet to the attacker).
+		PlayHeartCrack();
 		if (!matchType.OnHeartTargetHit(attacker, _PlayerParent))
 		{
 			return;
 		}
 
 		_PlayerParent.StartInvulnerablilityTimer();
-		PlayHeartCrack();
 		SingletonBase<CameraController>.Instance.Shake(0.3f);
 		_PlayerParent.SetControllerVibrate(0.3f, 0.7f, 0.3f);
 

@@ -234,9 +234,13 @@ public class VersusJobsTests
     public void VS13_HeartThrobScoresTheGauntletLeader()
     {
         ToMatch(4);
-        Play("trigger Player1/Body/Section0 Gauntlet", "wait 310");
-        Assert.Equal(5, P(1).Score);
+        System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+        EngineHost.Log += (kind, text) => { if (kind == "Error") errors.Add(text); };
+        // Player2 pierces the leader and takes the gauntlet.
+        Play("trigger Player1/Body/Section0 Gauntlet", "wait 130", "trigger Player2/Tusk Player1/Heart", "wait 310");
+        Assert.Equal(5, P(2).Score);
         Assert.True(MatchTypeController.CurrentMatchType.IsDone);
+        Assert.Empty(errors);
     }
 
     /// <summary>On wii, the GamePad readies as the dropper/bomber and Pro Controllers join, for the mode rights steps.</summary>
