@@ -152,6 +152,34 @@ public static class GameHost
         RunFrames(1);
     }
 
+    /// <summary>
+    /// Wii U: holds the sticks of the GamePad ("Pad1", "Pad") or of Pro Controller N ("ProN", connected when first
+    /// used) at left and right (each axis from -1 to 1) for frames frames, then centres them.
+    /// </summary>
+    public static void HoldSticks(string pad, Vector2 left, Vector2 right, int frames)
+    {
+        string name = pad.ToLowerInvariant();
+        int n;
+        Action<Vector2, Vector2> set;
+        if (Platform == CustomRuntimePlatforms.Wii && (name == "pad" || name == "pad1"))
+        {
+            set = WiiUInput.GetGamePad().SetSticks;
+        }
+        else if (Platform == CustomRuntimePlatforms.Wii && name.StartsWith("pro") && int.TryParse(name.Substring(3), out n) && n >= 1 && n <= PadCount)
+        {
+            WiiUInput.SetProControllerConnected((uint)(n - 1), true);
+            set = WiiUInput.GetProController((uint)(n - 1)).SetSticks;
+        }
+        else
+        {
+            throw new ArgumentException("no Wii U sticks " + pad + " on " + Platform);
+        }
+        set(left, right);
+        RunFrames(frames);
+        set(Vector2.zero, Vector2.zero);
+        RunFrames(1);
+    }
+
     // ---- the host's physics: collisions are not detected; the host plays the ones asked for ----
 
     /// <summary>

@@ -85,6 +85,9 @@ public static class Program
                 GameHost.SetConnected(words[1], words[0].ToLowerInvariant() == "connect");
                 GameHost.RunFrames(1);
                 return true;
+            case "sticks":
+                GameHost.HoldSticks(words[1], new Vector2(Float(words[2]), Float(words[3])), new Vector2(Float(words[4]), Float(words[5])), Count(words, 6));
+                return true;
             case "axis":
                 GameHost.HoldAxis(string.Join(" ", words, 1, words.Length - 3),
                     float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), Count(words, words.Length - 1));
@@ -116,6 +119,11 @@ public static class Program
             throw new ArgumentException("unknown command, key or button: " + name);
         }
         return name;
+    }
+
+    private static float Float(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
     private static int Count(string[] words, int index)

@@ -73,6 +73,9 @@ public class VersusJobsTests
             Play("Pro1.A", "wait 5", "Remote1.A", "wait 5");
             Assert.Equal(new[] { AssignedControlType.WiiUProController, AssignedControlType.Wiimote },
                 PlayerControlManager.ActivePlayerControls.Skip(2).Select(c => c.ControllerType));
+            // The Pro Controller's menus go by its left stick only.
+            GameHost.HoldSticks("Pro1", new Vector2(1, 0), Vector2.zero, 1);
+            Assert.Equal("Crown", MainScene.Lobby.SelectItems[2].Settings._HeadCostume.Title);
         }
     }
 
