@@ -183,20 +183,25 @@ public static class GameHost
     // ---- the host's physics: collisions are not detected; the host plays the ones asked for ----
 
     /// <summary>
-    /// The active object at path: its name, or the names of it and its parents, e.g. "Player1/Tusk" (the last
-    /// parts of its path from the root); null when there is none.
+    /// The active object at path: its name, or the names of some of its parents in order and then its own, e.g.
+    /// "Player1/Tusk" (the tusk somewhere below Player1); null when there is none.
     /// </summary>
     public static GameObject Find(string path)
     {
         string[] names = path.Split('/');
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            Transform current = t;
-            int i = names.Length - 1;
-            while (i >= 0 && current != null && current.name == names[i])
+            if (t.name != names[names.Length - 1])
             {
-                current = current.parent;
-                i--;
+                continue;
+            }
+            int i = names.Length - 2;
+            for (Transform parent = t.parent; i >= 0 && parent != null; parent = parent.parent)
+            {
+                if (parent.name == names[i])
+                {
+                    i--;
+                }
             }
             if (i < 0)
             {

@@ -43,6 +43,7 @@ public static partial class Levels
         LavaBehavior lava = Piece<LavaBehavior>(pieces, "Lava", new Vector3(-10, -18, 0));
         lava.ParticleForPlayer = Effect("LavaOnPlayer");
         lava.ParticleForLava = Effect("LavaSplash");
+        lava.gameObject.AddComponent<DamagePlayer>().howMuchDamage = 1;
 
         ElectricityBeamHazard electricity = Piece<ElectricityBeamHazard>(pieces, "Electricity", new Vector3(25, 0, 0));
         electricity.TimeOn = 1f;

@@ -107,7 +107,7 @@ public static partial class Levels
         return level;
     }
 
-    /// <summary>What every level has: title, world, spawn points, bounds, cameras, AI nodes, timer container.</summary>
+    /// <summary>What every level has: title, world, spawn points, bounds, cameras, AI nodes (on their layer), timer container.</summary>
     private static T Common<T>(string sceneName, int worldCategory) where T : Level
     {
         GameObject go = new GameObject(sceneName);
@@ -138,6 +138,7 @@ public static partial class Levels
             float angle = i * (float)Math.PI * 2f / ring.Length;
             GameObject node = Point(nodes, "Node" + i, new Vector3((float)Math.Cos(angle) * 15f, (float)Math.Sin(angle) * 10f, 0)).gameObject;
             node.AddComponent<SphereCollider>();
+            node.layer = LayerMask.NameToLayer("AINodeLayer");
             ring[i] = node.AddComponent<SceneAINode>();
             ring[i].NeighboringNodes = new List<SceneAINode>();
         }

@@ -48,7 +48,9 @@ public static partial class MainScene
             Set(mapper, "achievementIDs", ids);
         }
 
-        TimeStepGroup step = new TimeStepGroup { TimeStep = 1f / 60f };
+        // Thrust is scaled by fixedDeltaTime x TimestepMultipler, 1.2 at any step; a force area's push by deltaTime x
+        // this offset, which at 1/60 s gives the same 1.2 with 72.
+        TimeStepGroup step = new TimeStepGroup { TimeStep = 1f / 60f, TimeOffsetForForceArea = 72f };
         Set(managers.AddComponent<TimeController>(), "_TimeSteps", new List<PlatformTimeStep>
         {
             new PlatformTimeStep

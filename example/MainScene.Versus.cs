@@ -214,7 +214,7 @@ public static partial class MainScene
             {
                 Vector3 at = player.GetPlayerPosition();
                 text.Append(" | " + player.name + " lives " + player.Lives + " score " + player.Score + (player.IsDefeated ? " defeated" : "")
-                    + " at " + at.x.ToString("0.0") + "," + at.y.ToString("0.0"));
+                    + " at " + at.x.ToString("0.0") + "," + at.y.ToString("0.0") + " facing " + Facing(player));
                 AIPlayer ai = player.GetComponent<AIPlayer>();
                 if (ai != null && ai.enabled)
                 {
@@ -299,38 +299,56 @@ public static partial class MainScene
         return text.ToString();
     }
 
+    /// <summary>Where the narwhal's front points (its up, the way thrust pushes): degrees from +x, anticlockwise.</summary>
+    private static string Facing(Player player)
+    {
+        Vector3 up = player.PlayerSections[0].transform.parent.up;
+        return (Mathf.Atan2(up.y, up.x) * Mathf.Rad2Deg).ToString("0");
+    }
+
     // ---- the player ----
 
     /// <summary>
-    /// The narwhal: a head with the player's controllers, child 0 its body (four physics sections, each with a
-    /// sprite child), child 1 the node the AI path finder follows, the heart (a trigger with HeartTarget) and the
-    /// tusk (a collider tagged Spear).
+    /// The narwhal, facing along its +x (as the spawn rotations take it): the player's controllers, child 0 its body,
+    /// child 1 the node the AI path finder follows. The body is the head, the front that thrust and torque drive,
+    /// turned so that its up is the facing (as AIBehaviorAttack reads it, the parent of the sections): ahead of the
+    /// four physics sections (each with a sprite child) that trail behind it, it carries them, the heart (a trigger
+    /// with HeartTarget), the tusk ahead (a collider tagged Spear) and the camera's point. Each rigidbody has drag.
     /// </summary>
     private static GameObject BuildPlayerPrefab()
     {
         GameObject prefab = EngineHost.CreatePrefab("Player");
         prefab.transform.tag = "Player";
-        prefab.AddComponent<Rigidbody>().useGravity = false;
+        Drag(prefab.AddComponent<Rigidbody>());
         prefab.AddComponent<SphereCollider>();
         GameObject body = Child(prefab, "Body");
-        Child(prefab, "AINode").AddComponent<SphereCollider>();
+        body.transform.position = new Vector3(1, 0, 0);
+        body.transform.rotation = Quaternion.Euler(0, 0, -90);
+        Drag(body.AddComponent<Rigidbody>());
+        GameObject node = Child(prefab, "AINode");
+        node.AddComponent<SphereCollider>();
+        node.layer = LayerMask.NameToLayer("AINodeLayer");
         GameObject[] sections = new GameObject[4];
+        tk2dSprite[] bodySprites = new tk2dSprite[sections.Length];
         for (int i = 0; i < sections.Length; i++)
         {
             sections[i] = Child(body, "Section" + i);
-            sections[i].AddComponent<Rigidbody>().useGravity = false;
+            sections[i].transform.position = new Vector3(-i, 0, 0);
+            Drag(sections[i].AddComponent<Rigidbody>());
             sections[i].AddComponent<SphereCollider>();
             sections[i].AddComponent<PlayerPhysicsSection>();
-            Sprite(Child(sections[i], "Sprite"));
+            bodySprites[i] = Sprite(Child(sections[i], "Sprite"));
         }
-        GameObject heart = Child(prefab, "Heart");
+        GameObject heart = Child(body, "Heart");
+        heart.transform.position = Vector3.zero;
         heart.AddComponent<SphereCollider>();
         heart.AddComponent<HeartTarget>();
         heart.transform.tag = "PlayerHeart";
         Add<HeartCrack>(heart, "Crack");
         GameObject heartSprite = Child(heart, "HeartSprite");
         Sprite(heartSprite);
-        GameObject tusk = Child(prefab, "Tusk");
+        GameObject tusk = Child(body, "Tusk");
+        tusk.transform.position = new Vector3(2, 0, 0);
         tusk.transform.tag = "Spear";
         tusk.AddComponent<SphereCollider>();
         Add<TauntController>(prefab, "Taunt");
@@ -338,11 +356,11 @@ public static partial class MainScene
         // Player brings its colour, costume, dissolve, physics and move controllers.
         Player player = prefab.AddComponent<Player>();
         PlayerPhysicsController physics = prefab.GetComponent<PlayerPhysicsController>();
-        Set(physics, "_HeadRigidbody", prefab.GetComponent<Rigidbody>());
+        Set(physics, "_HeadRigidbody", body.GetComponent<Rigidbody>());
         Set(physics, "maxSpeed", 20f);
         Set(physics, "maxAngularSpeed", 10f);
         PlayerColorController colors = prefab.GetComponent<PlayerColorController>();
-        Set(colors, "_BodySprites", body.GetComponentsInChildren<tk2dSprite>(true));
+        Set(colors, "_BodySprites", bodySprites);
         Set(colors, "_HeartSprites", new[] { heartSprite.GetComponent<tk2dSprite>() });
         Set(colors, "_TauntController", prefab.GetComponentsInChildren<TauntController>(true)[0]);
         Set(colors, "_HeartCrack", heart.GetComponentsInChildren<HeartCrack>(true)[0]);
@@ -350,7 +368,7 @@ public static partial class MainScene
         AutoFill(prefab.GetComponent<PlayerCostumeController>());
         Set(prefab.GetComponent<PlayerDissolveController>(), "_DissolveTimeAfterDeath", 1f);
         PlayerMoveController move = prefab.GetComponent<PlayerMoveController>();
-        Set(move, "front", prefab);
+        Set(move, "front", body);
         // The Heart Throb leader's thrust: half at first, back to full over two seconds.
         Set(move, "_HeartThrobFalloff", new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(2f, 1f)));
         prefab.AddComponent<PlayerHazardDelayController>();
@@ -364,7 +382,7 @@ public static partial class MainScene
         ai.AttackDistance = 5f;
 
         player.playerInvulnerabilityLength = 1f;
-        player.cameraHelper = Child(prefab, "CameraHelper").transform;
+        player.cameraHelper = Child(body, "CameraHelper").transform;
         player.heartShineLocations = new[] { Child(heart, "Shine0").transform, Child(heart, "Shine1").transform };
         Set(player, "playerSections", sections);
         Set(player, "heartSection", heart);
@@ -378,6 +396,17 @@ public static partial class MainScene
         GameObject hit = EngineHost.CreatePrefab("HitParticles");
         Set(player, "hitParticles", hit.AddComponent<ParticleSystem>());
         return prefab;
+    }
+
+    /// <summary>
+    /// A narwhal's body in the water, without gravity: at the top speed PlayerPhysicsController allows (20) it glides
+    /// about 10 units once the thrust stops, and a turn at its top speed (10 rad/s) stops within about 60 degrees.
+    /// </summary>
+    private static void Drag(Rigidbody body)
+    {
+        body.useGravity = false;
+        body.drag = 2f;
+        body.angularDrag = 10f;
     }
 
     /// <summary>A blank tk2d sprite with its renderer.</summary>

@@ -139,12 +139,18 @@ public class VersusJobsTests
     }
 
     [Fact]
-    public void VS6_TheKeyboardNarwhalFlies()
+    public void VS6_TheKeyboardNarwhalFliesTheWayItFacesAndGlidesToAStop()
     {
         ToMatch(0);
         Vector3 before = P(1).GetPlayerPosition();
         Play("hold UpArrow 60");
-        Assert.True((P(1).GetPlayerPosition() - before).magnitude > 1f);
+        // Spawned on the right, it faces left.
+        Vector3 after = P(1).GetPlayerPosition();
+        Assert.True(after.x < before.x - 10f && Mathf.Abs(after.y - before.y) < 1f);
+        Play("wait 180");
+        Vector3 glided = P(1).GetPlayerPosition();
+        Play("wait 30");
+        Assert.True((P(1).GetPlayerPosition() - glided).magnitude < 0.1f);
     }
 
     [Fact]
@@ -176,6 +182,8 @@ public class VersusJobsTests
         Play("collide Player1/Body/Section0 Electricity/Beam");
         Assert.Equal(3, P(1).Lives);
         Assert.NotEqual(block, GameHost.Find("MovingBlock").transform.position);
+        Play("wait 70", "collide Player1/Body/Section0 Lava");
+        Assert.Equal(2, P(1).Lives);
     }
 
     [Fact]
@@ -283,7 +291,8 @@ public class VersusJobsTests
         ToWiiMatch(5, null, "Pro1.A");
         Assert.Equal("GameScreen", GameHost.CurrentScreen);
         BaseScoreController scores = MainScene.Managers.GetComponentsInChildren<MatchTypeHeartDrop>(true)[0].ScoreController;
-        Drag(800, 500, 60);
+        // Over the level's AI node at (0, 10).
+        Drag(960, 810, 60);
         Play("wait 300");
         Assert.Equal(1, scores.GetCurrentScore(HeartDropPlayerPointType.Gamepad));
         for (int i = 0; i < 5; i++)

@@ -48,7 +48,8 @@ namespace UnityEngine
             }
             names[13] = "DeadPlayer";
             names[14] = "Blastopus";
-            names[15] = "AINodeLayer";
+            // Not 15: PathFinder's line-of-sight rays test layer 15, and a node there would block the rays to itself.
+            names[16] = "AINodeLayer";
             return names;
         }
     }

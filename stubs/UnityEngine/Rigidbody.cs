@@ -1,7 +1,8 @@
 // Stand-in for Unity's Rigidbody and ForceMode. Physics is not simulated: the body keeps its velocity and
 // the rest, forces change its velocity, and on each fixed step a non-kinematic body falls by Unity's default
-// gravity (0, -9.81, 0) while useGravity is on, then moves its transform by velocity and turns it by
-// angularVelocity. Nothing collides. Mass and inertia are 1 and there is no drag.
+// gravity (0, -9.81, 0) while useGravity is on, loses drag x the step of its velocity (angularDrag of its
+// turn), then moves its transform by velocity and turns it by angularVelocity. Nothing collides. Mass and
+// inertia are 1.
 namespace UnityEngine
 {
     public enum ForceMode
@@ -28,6 +29,11 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
 
         public bool useGravity { get; set; } = true;
+
+        /// <summary>Set in the scene, as in the Inspector (Unity's defaults).</summary>
+        public float drag { get; set; }
+
+        public float angularDrag { get; set; } = 0.05f;
 
         /// <summary>A kinematic body has no velocity of its own, so making it kinematic stops it.</summary>
         public bool isKinematic
@@ -111,6 +117,8 @@ namespace UnityEngine
             {
                 velocity += Gravity * step;
             }
+            velocity *= Mathf.Clamp01(1f - drag * step);
+            angularVelocity *= Mathf.Clamp01(1f - angularDrag * step);
             Transform t = transform;
             t.position += velocity * step;
             float turnSpeed = angularVelocity.magnitude;
