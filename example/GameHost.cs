@@ -72,6 +72,8 @@ public static class GameHost
         lastScreen = null;
         ScreenChanged = null;
         ConnectPads(platform);
+        contacts.Clear();
+        EngineHost.PhysicsStep += SendStays;
         Levels.Register();
         MainScene.Build(platform);
     }
@@ -180,7 +182,7 @@ public static class GameHost
         RunFrames(1);
     }
 
-    // ---- the host's physics: collisions are not detected; the host plays the ones asked for ----
+    // ---- the host's physics: collisions are not detected; the host plays the ones asked for, and keeps them ----
 
     /// <summary>
     /// The active object at path: its name, or the names of some of its parents in order and then its own, e.g.
@@ -214,19 +216,21 @@ public static class GameHost
     /// <summary>
     /// Plays a collision between a and b (each must have a Collider): OnCollisionEnter goes to each side's object,
     /// and to its Rigidbody's object when that is another, with the other side's collider; a moves at velocity
-    /// relative to b.
+    /// relative to b. While their colliders touch (each taken as a sphere, as the physics queries take it),
+    /// OnCollisionStay follows on each physics step.
     /// </summary>
     public static void Collide(GameObject a, GameObject b, Vector3 velocity)
     {
         Collider ca = ColliderOf(a);
         Collider cb = ColliderOf(b);
-        Vector3 point = (a.transform.position + b.transform.position) * 0.5f;
-        Vector3 normal = (a.transform.position - b.transform.position).normalized;
-        Deliver(ca, "OnCollisionEnter", new Collision(cb, velocity, new ContactPoint(point, normal)));
-        Deliver(cb, "OnCollisionEnter", new Collision(ca, velocity * -1f, new ContactPoint(point, normal * -1f)));
+        DeliverCollision("OnCollisionEnter", ca, cb, velocity);
+        Touch(ca, cb, velocity, false);
     }
 
-    /// <summary>Plays a and b overlapping (enter true) or parting (false): OnTriggerEnter/Exit on both sides, as Collide.</summary>
+    /// <summary>
+    /// Plays a and b overlapping (enter true) or parting (false): OnTriggerEnter/Exit on both sides, as Collide;
+    /// from entering until parting, OnTriggerStay on each physics step.
+    /// </summary>
     public static void Trigger(GameObject a, GameObject b, bool enter)
     {
         Collider ca = ColliderOf(a);
@@ -234,6 +238,74 @@ public static class GameHost
         string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
         Deliver(ca, message, cb);
         Deliver(cb, message, ca);
+        contacts.RemoveAll(c => (c.A == ca && c.B == cb) || (c.A == cb && c.B == ca));
+        if (enter)
+        {
+            Touch(ca, cb, Vector3.zero, true);
+        }
+    }
+
+    /// <summary>A pair in touch: a trigger until it parts, a collision while its colliders touch.</summary>
+    private sealed class Contact
+    {
+        public Collider A, B;
+        public Vector3 Velocity;
+        public bool IsTrigger;
+    }
+
+    private static readonly List<Contact> contacts = new List<Contact>();
+
+    private static void Touch(Collider a, Collider b, Vector3 velocity, bool isTrigger)
+    {
+        if (!contacts.Exists(c => (c.A == a && c.B == b) || (c.A == b && c.B == a)))
+        {
+            contacts.Add(new Contact { A = a, B = b, Velocity = velocity, IsTrigger = isTrigger });
+        }
+    }
+
+    /// <summary>
+    /// Each physics step: the Stay message to both sides of every pair still in touch. A pair whose collider is gone,
+    /// switched off or on an inactive object is dropped, and a collision once its colliders no longer touch.
+    /// </summary>
+    private static void SendStays()
+    {
+        foreach (Contact c in contacts.ToArray())
+        {
+            bool gone = c.A == null || c.B == null || !c.A.enabled || !c.B.enabled || !c.A.gameObject.activeInHierarchy || !c.B.gameObject.activeInHierarchy;
+            if (gone || (!c.IsTrigger && (c.A.transform.position - c.B.transform.position).magnitude > Radius(c.A) + Radius(c.B)))
+            {
+                contacts.Remove(c);
+            }
+            else if (c.IsTrigger)
+            {
+                Deliver(c.A, "OnTriggerStay", c.B);
+                Deliver(c.B, "OnTriggerStay", c.A);
+            }
+            else
+            {
+                DeliverCollision("OnCollisionStay", c.A, c.B, c.Velocity);
+            }
+        }
+    }
+
+    private static void DeliverCollision(string message, Collider a, Collider b, Vector3 velocity)
+    {
+        Vector3 point = (a.transform.position + b.transform.position) * 0.5f;
+        Vector3 normal = (a.transform.position - b.transform.position).normalized;
+        Deliver(a, message, new Collision(b, velocity, new ContactPoint(point, normal)));
+        Deliver(b, message, new Collision(a, velocity * -1f, new ContactPoint(point, normal * -1f)));
+    }
+
+    /// <summary>A collider's sphere: a SphereCollider's radius, else half a unit, times the object's largest world scale.</summary>
+    private static float Radius(Collider collider)
+    {
+        Vector3 scale = Vector3.one;
+        for (Transform t = collider.transform; t != null; t = t.parent)
+        {
+            scale = new Vector3(scale.x * t.localScale.x, scale.y * t.localScale.y, scale.z * t.localScale.z);
+        }
+        SphereCollider sphere = collider as SphereCollider;
+        return (sphere != null ? sphere.radius : 0.5f) * Mathf.Max(Mathf.Abs(scale.x), Mathf.Max(Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
     }
 
     private static Collider ColliderOf(GameObject go)

@@ -36,7 +36,8 @@ public static partial class Levels
         MainScene.Child(bumper.gameObject, "Pulse").AddComponent<ParticleSystem>();
         bumper.pulseParticle = Effect("BumperPulse");
         Piece<ForceArea>(pieces, "Wind", new Vector3(-20, 10, 0)).ForceAmount = 600f;
-        Piece<GravityZone>(pieces, "Gravity", new Vector3(20, 10, 0)).gravityForce = new Vector3(0, -30, 0);
+        // GravityZone scales its force by deltaTime once more: this pulls a section about as hard as gravity.
+        Piece<GravityZone>(pieces, "Gravity", new Vector3(20, 10, 0)).gravityForce = new Vector3(0, -600, 0);
         Piece<AntiGravityZone>(pieces, "AntiGravity", new Vector3(20, -10, 0)).gameObject.AddComponent<MeshRenderer>();
         DampingArea damping = Piece<DampingArea>(pieces, "Damping", new Vector3(10, 15, 0));
         damping.BubbleParticlePrefab = Effect("DampingBubbles");

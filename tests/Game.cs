@@ -48,7 +48,7 @@ internal static class Game
         EngineHost.LogToStdout = false;
     }
 
-    /// <summary>Runs command lines as the example reads them: wait, hold, trigger, collide, or a key/button press.</summary>
+    /// <summary>Runs command lines as the example reads them: wait, hold, trigger, untrigger, collide, or a key/button press.</summary>
     public static void Play(params string[] lines)
     {
         foreach (string line in lines)
@@ -59,6 +59,7 @@ internal static class Game
                 case "wait": GameHost.RunFrames(int.Parse(w[1])); break;
                 case "hold": GameHost.Hold(w[1], int.Parse(w[2])); break;
                 case "trigger": GameHost.Trigger(GameHost.Find(w[1]), GameHost.Find(w[2]), true); GameHost.RunFrame(); break;
+                case "untrigger": GameHost.Trigger(GameHost.Find(w[1]), GameHost.Find(w[2]), false); GameHost.RunFrame(); break;
                 case "collide": GameHost.Collide(GameHost.Find(w[1]), GameHost.Find(w[2]), new Vector3(10, 0, 0)); GameHost.RunFrame(); break;
                 default: GameHost.Press(w[0]); break;
             }

@@ -161,6 +161,14 @@ public class VersusJobsTests
             "LeftArrow", "wait 30", "LeftArrow", "wait 30", "Return", "wait 60", "Return", "wait 400");
         Assert.Equal("VS_Reef", SingletonBase<LevelManager>.Instance.CurrentLevel.Title);
         Vector3 block = GameHost.Find("MovingBlock").transform.position;
+        // The wind blows the narwhal up; a gravity zone pulls the section inside it down while it stays.
+        Vector3 start = P(1).GetPlayerPosition();
+        Play("trigger Player1/Body/Section0 Wind", "wait 10", "untrigger Player1/Body/Section0 Wind");
+        Assert.True(P(1).GetPlayerPosition().y > start.y + 1f);
+        Transform s0 = GameHost.Find("Player1/Body/Section0").transform, s1 = GameHost.Find("Player1/Body/Section1").transform;
+        float sag = s0.position.y - s1.position.y;
+        Play("trigger Player1/Body/Section0 Gravity", "wait 30", "untrigger Player1/Body/Section0 Gravity");
+        Assert.True(s0.position.y - s1.position.y < sag - 0.5f);
         Play("collide Player1/Body/Section0 Spikes");
         Assert.Equal(4, P(1).Lives);
         Vector3 before = P(1).GetPlayerPosition();

@@ -7,7 +7,8 @@
 //      in an earlier frame happen;
 //   3. Start for enabled behaviours of active objects that have not started;
 //   4. fixed steps: as many as fit the scaled time (one per frame at the defaults, where fixedDeltaTime =
-//      FrameStep): FixedUpdate, then the FixedStep event (Rigidbody moves), then WaitForFixedUpdate coroutines;
+//      FrameStep): FixedUpdate, then the FixedStep event (Rigidbody moves), the PhysicsStep event (the host's
+//      physics messages), then WaitForFixedUpdate coroutines;
 //   5. Start again for behaviours added meanwhile, Update, coroutines (null, WaitForSeconds, AsyncOperation),
 //      LateUpdate, WaitForEndOfFrame coroutines;
 //   6. Destroy()ed objects go (OnDisable, OnDestroy), and from then on compare equal to null.
@@ -22,8 +23,8 @@
 //
 // Reset() empties the engine for the next test: all objects go (without callbacks), time, input, Random's seed,
 // Screen, PlayerPrefs and Resources' cache return to their start, registered scenes and SceneBuilder are cleared,
-// the Log event loses its handlers, Platform is WindowsPlayer, QuitRequested false, DataPath and ResourcesPath
-// their defaults, and PersistentDataPath a fresh, empty temporary folder.
+// the Log and PhysicsStep events lose their handlers, Platform is WindowsPlayer, QuitRequested false, DataPath and
+// ResourcesPath their defaults, and PersistentDataPath a fresh, empty temporary folder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -102,6 +103,9 @@ namespace UnityEngine
 
         /// <summary>Raised on each fixed step after FixedUpdate (Rigidbody moves its bodies).</summary>
         internal static event Action FixedStep;
+
+        /// <summary>Raised on each fixed step once the bodies have moved: where the host sends the physics messages.</summary>
+        public static event Action PhysicsStep;
 
         /// <summary>The builder that Application.LoadLevel*Async runs for this level name.</summary>
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -194,6 +198,7 @@ namespace UnityEngine
             resourcesPath = null;
             LogToStdout = true;
             Log = null;
+            PhysicsStep = null;
             if (Directory.Exists(defaultPersistentPath)) Directory.Delete(defaultPersistentPath, true);
             Directory.CreateDirectory(defaultPersistentPath);
             PersistentDataPath = defaultPersistentPath;
@@ -226,6 +231,7 @@ namespace UnityEngine
                 Time.deltaTime = Time.fixedDeltaTime;
                 UpdatePass(Magic.FixedUpdate);
                 if (FixedStep != null) FixedStep();
+                if (PhysicsStep != null) PhysicsStep();
                 ResumePass(Coroutine.Wait.FixedStep);
             }
             Time.deltaTime = frameDelta;
