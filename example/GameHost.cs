@@ -60,7 +60,6 @@ public static class GameHost
     public static void Start(CustomRuntimePlatforms platform, string dataPath = null)
     {
         EngineHost.Reset();
-        ResetProcessState();
         EngineHost.Platform = EnginePlatform(platform);
         if (dataPath != null)
         {
@@ -76,17 +75,6 @@ public static class GameHost
         EngineHost.PhysicsStep += SendStays;
         Levels.Register();
         MainScene.Build(platform);
-    }
-
-    /// <summary>
-    /// A game started again in the same process (tests) starts as a new player process would: the game's static
-    /// state that outlives the engine's objects is cleared here.
-    /// </summary>
-    private static void ResetProcessState()
-    {
-        // Audio keeps its sources in statics and lets only the first AudioContainer of the process set them up.
-        typeof(Audio).GetField("audioSourcesInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-            .SetValue(null, false);
     }
 
     /// <summary>Runs frames; the inputs held are down during each, and each one's count goes down by one.</summary>

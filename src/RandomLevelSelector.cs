@@ -9,7 +9,6 @@ public class RandomLevelSelector : MonoBehaviour
 
 	private void Awake()
 	{
-		levelShuffleBag = new ShuffleBag<LevelMetaInformation>();
 		foreach (LevelMetaInformation levelInformation in SingletonBase<LevelManager>.Instance.LevelInformation.Where(levelInfo => levelInfo.IsIncludedInPlatform()
 			&& DemoManager.IsItemAllowedInCurrentGameType(levelInfo.AllowedGameVersions)))
 		{

@@ -1,7 +1,6 @@
 // The start shared by the tests: a new game in this process as a new process would have it, and the command lines
 // the example reads.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -34,14 +33,14 @@ internal static class Game
     /// state as a new process has it: the engine's objects go with the engine's reset, but the game's statics outlive
     /// them (its events would still call the last game's objects, the joined controls, the overlay, the round records
     /// and the leaderboard of the last platform would stay). Each takes its initial value again; an empty collection
-    /// is a new one.
+    /// (a Count of 0: a list, a dictionary, the random level bag) is a new one.
     /// </summary>
     public static void Start(CustomRuntimePlatforms platform, string dataPath = null)
     {
         foreach (KeyValuePair<FieldInfo, object> field in initial)
         {
-            ICollection collection = field.Value as ICollection;
-            bool renew = collection != null && collection.Count == 0 && field.Value.GetType().GetConstructor(Type.EmptyTypes) != null;
+            PropertyInfo count = field.Value == null ? null : field.Value.GetType().GetProperty("Count");
+            bool renew = count != null && Equals(count.GetValue(field.Value), 0) && field.Value.GetType().GetConstructor(Type.EmptyTypes) != null;
             field.Key.SetValue(null, renew ? Activator.CreateInstance(field.Value.GetType()) : field.Value);
         }
         GameHost.Start(platform, dataPath);

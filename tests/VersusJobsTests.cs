@@ -284,13 +284,10 @@ public class VersusJobsTests
         Play(pros[0], "wait 60", "Pad.A", "wait 60", "Pad.A", "wait 400");
     }
 
-    private static void Drag(float x, float y, int frames)
+    private static void Drag(int x, int y, int frames)
     {
-        EngineHost.SetMousePosition(new Vector3(x, y, 0));
-        EngineHost.SetMouseButton(0, true);
-        GameHost.RunFrames(frames);
-        EngineHost.SetMouseButton(0, false);
-        GameHost.RunFrame();
+        Program.Commands["pointer"](new[] { "pointer", x.ToString(), y.ToString() });
+        Program.Commands["drag"](new[] { "drag", frames.ToString() });
     }
 
     [Fact]
