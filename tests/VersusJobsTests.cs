@@ -383,7 +383,12 @@ public class VersusJobsTests
     [Fact]
     public void VS22_RoundsThenTheMatchResultsAndTheSave()
     {
-        ToMatch(0, "DownArrow", "DownArrow", "DownArrow", "RightArrow");
+        // On wii, whose save keeps the stats: the GamePad and an AI, two rounds.
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "vs22-" + System.IO.Path.GetRandomFileName());
+        Game.Start(CustomRuntimePlatforms.Wii, dir);
+        Play("wait 5", "Pad.A", "wait 60", "Pad.A", "wait 60", "Pad.A", "wait 60", "Pad.Down", "wait 5", "Pad.Down", "wait 5", "Pad.Down", "wait 5",
+            "Pad.Right", "wait 5", "Pad.A", "wait 60", "Pad.A", "wait 5", "Pad.Plus", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 60",
+            "Pad.A", "wait 60", "Pad.A", "wait 400");
         System.Collections.Generic.List<string> screens = new System.Collections.Generic.List<string>();
         GameHost.ScreenChanged += screens.Add;
         Hits(3);
@@ -393,7 +398,10 @@ public class VersusJobsTests
         Play("wait 300");
         Assert.Equal("VersusWinScreen", GameHost.CurrentScreen);
         Assert.Equal(1, Rank(1));
-        Assert.True(System.IO.Directory.EnumerateFileSystemEntries(EngineHost.PersistentDataPath).Any());
+        // Started again, the game loads the match counted in its save.
+        Game.Start(CustomRuntimePlatforms.Wii, dir);
+        Play("wait 5");
+        Assert.Equal(1, UserSaving.GameSaveData.Stats[(int)StatName.RoundsOfVersusMode]);
     }
 
     [Fact]
