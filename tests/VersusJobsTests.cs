@@ -336,14 +336,17 @@ public class VersusJobsTests
     }
 
     [Fact]
-    public void VS16_VS17_UFOSpawnsItsUFOAndBallSwitchesHeartsOff()
+    public void VS16_VS17_UFOSpawnsItsUFOAndBallSwitchesHeartsOffUntilTheTimerEndsIt()
     {
         ToMatch(7);
         Assert.NotNull(PlayerManager.UFOPlayer);
         Assert.Equal(new Vector3(0, 15, 0), PlayerManager.UFOPlayer.transform.position);
-        ToMatch(8);
+        ToMatch(8, "DownArrow", "DownArrow", "LeftArrow");
         Assert.Null(GameHost.Find("Player2/Heart"));
-        Assert.Empty(MatchTypeController.CurrentMatchType.ReportRanking());
+        Play("wait 3000");
+        Assert.False(MatchTypeController.CurrentMatchType.IsDone);
+        Play("wait 600");
+        Assert.True(MatchTypeController.CurrentMatchType.IsDone);
     }
 
     [Fact]
