@@ -78,7 +78,7 @@ public static partial class Levels
         glass.MinVelocityForHit = 5f;
         JellyBubble jelly = Piece<JellyBubble>(pieces, "Jelly", new Vector3(-15, 0, 0));
         jelly.GetComponent<SphereCollider>().radius = 3f;
-        MainScene.Child(jelly.gameObject, "BubbleGraphic");
+        Point(jelly.gameObject, "BubbleGraphic", jelly.transform.position);
 
         ObjectSpawner spawner = Piece<ObjectSpawner>(pieces, "Spawner", new Vector3(0, 18, 0));
         GameObject rock = EngineHost.CreatePrefab("Rock");

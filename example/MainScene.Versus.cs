@@ -275,7 +275,7 @@ public static partial class MainScene
             }
             text.Append(" | beam " + (GameHost.Find("Electricity/Beam") != null ? "on" : "off") + ", death laser " + (GameHost.Find("DeathLaser/LaserBeam") != null ? "on" : "off")
                 + ", block at " + GameObject.Find("MovingBlock").transform.position + ", spinner " + GameObject.Find("Spinner").transform.rotation.eulerAngles.z.ToString("0")
-                + ", rocks " + Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Rock")).Length
+                + ", bubble at " + GameObject.Find("BubbleGraphic").transform.position + ", rocks " + Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Rock")).Length
                 + ", bullets " + UnityEngine.Object.FindObjectsOfType<Bullet>().Length);
         }
         GameObject timerObject = GameObject.Find("GameTimer");
