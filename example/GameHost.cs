@@ -60,7 +60,6 @@ public static class GameHost
     public static void Start(CustomRuntimePlatforms platform, string dataPath = null)
     {
         EngineHost.Reset();
-        ResetProcessState();
         EngineHost.Platform = EnginePlatform(platform);
         if (dataPath != null)
         {
@@ -72,19 +71,10 @@ public static class GameHost
         lastScreen = null;
         ScreenChanged = null;
         ConnectPads(platform);
+        contacts.Clear();
+        EngineHost.PhysicsStep += SendStays;
         Levels.Register();
         MainScene.Build(platform);
-    }
-
-    /// <summary>
-    /// A game started again in the same process (tests) starts as a new player process would: the game's static
-    /// state that outlives the engine's objects is cleared here.
-    /// </summary>
-    private static void ResetProcessState()
-    {
-        // Audio keeps its sources in statics and lets only the first AudioContainer of the process set them up.
-        typeof(Audio).GetField("audioSourcesInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-            .SetValue(null, false);
     }
 
     /// <summary>Runs frames; the inputs held are down during each, and each one's count goes down by one.</summary>
@@ -152,23 +142,56 @@ public static class GameHost
         RunFrames(1);
     }
 
-    // ---- the host's physics: collisions are not detected; the host plays the ones asked for ----
+    /// <summary>
+    /// Wii U: holds the sticks of the GamePad ("Pad1", "Pad") or of Pro Controller N ("ProN", connected when first
+    /// used) at left and right (each axis from -1 to 1) for frames frames, then centres them.
+    /// </summary>
+    public static void HoldSticks(string pad, Vector2 left, Vector2 right, int frames)
+    {
+        string name = pad.ToLowerInvariant();
+        int n;
+        Action<Vector2, Vector2> set;
+        if (Platform == CustomRuntimePlatforms.Wii && (name == "pad" || name == "pad1"))
+        {
+            set = WiiUInput.GetGamePad().SetSticks;
+        }
+        else if (Platform == CustomRuntimePlatforms.Wii && name.StartsWith("pro") && int.TryParse(name.Substring(3), out n) && n >= 1 && n <= PadCount)
+        {
+            WiiUInput.SetProControllerConnected((uint)(n - 1), true);
+            set = WiiUInput.GetProController((uint)(n - 1)).SetSticks;
+        }
+        else
+        {
+            throw new ArgumentException("no Wii U sticks " + pad + " on " + Platform);
+        }
+        set(left, right);
+        RunFrames(frames);
+        set(Vector2.zero, Vector2.zero);
+        RunFrames(1);
+    }
+
+    // ---- the host's physics: collisions are not detected; the host plays the ones asked for, and keeps them ----
 
     /// <summary>
-    /// The active object at path: its name, or the names of it and its parents, e.g. "Player1/Tusk" (the last
-    /// parts of its path from the root); null when there is none.
+    /// The active object at path: its name, or the names of some of its parents in order and then its own, e.g.
+    /// "Player1/Tusk" (the tusk somewhere below Player1); null when there is none.
     /// </summary>
     public static GameObject Find(string path)
     {
         string[] names = path.Split('/');
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            Transform current = t;
-            int i = names.Length - 1;
-            while (i >= 0 && current != null && current.name == names[i])
+            if (t.name != names[names.Length - 1])
             {
-                current = current.parent;
-                i--;
+                continue;
+            }
+            int i = names.Length - 2;
+            for (Transform parent = t.parent; i >= 0 && parent != null; parent = parent.parent)
+            {
+                if (parent.name == names[i])
+                {
+                    i--;
+                }
             }
             if (i < 0)
             {
@@ -181,19 +204,21 @@ public static class GameHost
     /// <summary>
     /// Plays a collision between a and b (each must have a Collider): OnCollisionEnter goes to each side's object,
     /// and to its Rigidbody's object when that is another, with the other side's collider; a moves at velocity
-    /// relative to b.
+    /// relative to b. While their colliders touch (each taken as a sphere, as the physics queries take it),
+    /// OnCollisionStay follows on each physics step.
     /// </summary>
     public static void Collide(GameObject a, GameObject b, Vector3 velocity)
     {
         Collider ca = ColliderOf(a);
         Collider cb = ColliderOf(b);
-        Vector3 point = (a.transform.position + b.transform.position) * 0.5f;
-        Vector3 normal = (a.transform.position - b.transform.position).normalized;
-        Deliver(ca, "OnCollisionEnter", new Collision(cb, velocity, new ContactPoint(point, normal)));
-        Deliver(cb, "OnCollisionEnter", new Collision(ca, velocity * -1f, new ContactPoint(point, normal * -1f)));
+        DeliverCollision("OnCollisionEnter", ca, cb, velocity);
+        Touch(ca, cb, velocity, false);
     }
 
-    /// <summary>Plays a and b overlapping (enter true) or parting (false): OnTriggerEnter/Exit on both sides, as Collide.</summary>
+    /// <summary>
+    /// Plays a and b overlapping (enter true) or parting (false): OnTriggerEnter/Exit on both sides, as Collide;
+    /// from entering until parting, OnTriggerStay on each physics step.
+    /// </summary>
     public static void Trigger(GameObject a, GameObject b, bool enter)
     {
         Collider ca = ColliderOf(a);
@@ -201,6 +226,74 @@ public static class GameHost
         string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
         Deliver(ca, message, cb);
         Deliver(cb, message, ca);
+        contacts.RemoveAll(c => (c.A == ca && c.B == cb) || (c.A == cb && c.B == ca));
+        if (enter)
+        {
+            Touch(ca, cb, Vector3.zero, true);
+        }
+    }
+
+    /// <summary>A pair in touch: a trigger until it parts, a collision while its colliders touch.</summary>
+    private sealed class Contact
+    {
+        public Collider A, B;
+        public Vector3 Velocity;
+        public bool IsTrigger;
+    }
+
+    private static readonly List<Contact> contacts = new List<Contact>();
+
+    private static void Touch(Collider a, Collider b, Vector3 velocity, bool isTrigger)
+    {
+        if (!contacts.Exists(c => (c.A == a && c.B == b) || (c.A == b && c.B == a)))
+        {
+            contacts.Add(new Contact { A = a, B = b, Velocity = velocity, IsTrigger = isTrigger });
+        }
+    }
+
+    /// <summary>
+    /// Each physics step: the Stay message to both sides of every pair still in touch. A pair whose collider is gone,
+    /// switched off or on an inactive object is dropped, and a collision once its colliders no longer touch.
+    /// </summary>
+    private static void SendStays()
+    {
+        foreach (Contact c in contacts.ToArray())
+        {
+            bool gone = c.A == null || c.B == null || !c.A.enabled || !c.B.enabled || !c.A.gameObject.activeInHierarchy || !c.B.gameObject.activeInHierarchy;
+            if (gone || (!c.IsTrigger && (c.A.transform.position - c.B.transform.position).magnitude > Radius(c.A) + Radius(c.B)))
+            {
+                contacts.Remove(c);
+            }
+            else if (c.IsTrigger)
+            {
+                Deliver(c.A, "OnTriggerStay", c.B);
+                Deliver(c.B, "OnTriggerStay", c.A);
+            }
+            else
+            {
+                DeliverCollision("OnCollisionStay", c.A, c.B, c.Velocity);
+            }
+        }
+    }
+
+    private static void DeliverCollision(string message, Collider a, Collider b, Vector3 velocity)
+    {
+        Vector3 point = (a.transform.position + b.transform.position) * 0.5f;
+        Vector3 normal = (a.transform.position - b.transform.position).normalized;
+        Deliver(a, message, new Collision(b, velocity, new ContactPoint(point, normal)));
+        Deliver(b, message, new Collision(a, velocity * -1f, new ContactPoint(point, normal * -1f)));
+    }
+
+    /// <summary>A collider's sphere: a SphereCollider's radius, else half a unit, times the object's largest world scale.</summary>
+    private static float Radius(Collider collider)
+    {
+        Vector3 scale = Vector3.one;
+        for (Transform t = collider.transform; t != null; t = t.parent)
+        {
+            scale = new Vector3(scale.x * t.localScale.x, scale.y * t.localScale.y, scale.z * t.localScale.z);
+        }
+        SphereCollider sphere = collider as SphereCollider;
+        return (sphere != null ? sphere.radius : 0.5f) * Mathf.Max(Mathf.Abs(scale.x), Mathf.Max(Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
     }
 
     private static Collider ColliderOf(GameObject go)

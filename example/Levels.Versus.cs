@@ -36,13 +36,15 @@ public static partial class Levels
         MainScene.Child(bumper.gameObject, "Pulse").AddComponent<ParticleSystem>();
         bumper.pulseParticle = Effect("BumperPulse");
         Piece<ForceArea>(pieces, "Wind", new Vector3(-20, 10, 0)).ForceAmount = 600f;
-        Piece<GravityZone>(pieces, "Gravity", new Vector3(20, 10, 0)).gravityForce = new Vector3(0, -30, 0);
+        // GravityZone scales its force by deltaTime once more: this pulls a section about as hard as gravity.
+        Piece<GravityZone>(pieces, "Gravity", new Vector3(20, 10, 0)).gravityForce = new Vector3(0, -600, 0);
         Piece<AntiGravityZone>(pieces, "AntiGravity", new Vector3(20, -10, 0)).gameObject.AddComponent<MeshRenderer>();
         DampingArea damping = Piece<DampingArea>(pieces, "Damping", new Vector3(10, 15, 0));
         damping.BubbleParticlePrefab = Effect("DampingBubbles");
         LavaBehavior lava = Piece<LavaBehavior>(pieces, "Lava", new Vector3(-10, -18, 0));
         lava.ParticleForPlayer = Effect("LavaOnPlayer");
         lava.ParticleForLava = Effect("LavaSplash");
+        lava.gameObject.AddComponent<DamagePlayer>().howMuchDamage = 1;
 
         ElectricityBeamHazard electricity = Piece<ElectricityBeamHazard>(pieces, "Electricity", new Vector3(25, 0, 0));
         electricity.TimeOn = 1f;
@@ -76,7 +78,7 @@ public static partial class Levels
         glass.MinVelocityForHit = 5f;
         JellyBubble jelly = Piece<JellyBubble>(pieces, "Jelly", new Vector3(-15, 0, 0));
         jelly.GetComponent<SphereCollider>().radius = 3f;
-        MainScene.Child(jelly.gameObject, "BubbleGraphic");
+        Point(jelly.gameObject, "BubbleGraphic", jelly.transform.position);
 
         ObjectSpawner spawner = Piece<ObjectSpawner>(pieces, "Spawner", new Vector3(0, 18, 0));
         GameObject rock = EngineHost.CreatePrefab("Rock");

@@ -73,6 +73,9 @@ public class VersusJobsTests
             Play("Pro1.A", "wait 5", "Remote1.A", "wait 5");
             Assert.Equal(new[] { AssignedControlType.WiiUProController, AssignedControlType.Wiimote },
                 PlayerControlManager.ActivePlayerControls.Skip(2).Select(c => c.ControllerType));
+            // The Pro Controller's menus go by its left stick only.
+            GameHost.HoldSticks("Pro1", new Vector2(1, 0), Vector2.zero, 1);
+            Assert.Equal("Crown", MainScene.Lobby.SelectItems[2].Settings._HeadCostume.Title);
         }
     }
 
@@ -80,6 +83,8 @@ public class VersusJobsTests
     public void VS2_LobbyJoinsLeavesDressesAndStartsByItsRules()
     {
         ToLobby(0);
+        System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+        EngineHost.Log += (kind, text) => { if (kind == "Error") errors.Add(text); };
         Play("Return", "wait 5", "RightArrow", "wait 5", "C", "wait 5");
         PlayerReadyUp slot = MainScene.Lobby.SelectItems[0];
         Assert.Equal("PlayerShowControlState", slot.GetCurrentStateName());
@@ -89,8 +94,11 @@ public class VersusJobsTests
         Assert.NotSame(first, slot.Settings._Color);
         Assert.Equal("PlayerSelect", GameHost.CurrentScreen);
 
-        Play("Pad.A", "wait 5");
-        Assert.True(MainScene.Lobby.SelectItems[1].HasControlSet);
+        Play("Pad.A", "wait 5", "Pad.Right", "wait 5");
+        Assert.Equal("Crown", MainScene.Lobby.SelectItems[1].Settings._HeadCostume.Title);
+        // The keyboard leaves from its ready stage and joins again.
+        Play("Backspace", "wait 5", "Backspace", "wait 5", "Backspace", "wait 5", "Return", "wait 5", "Return", "wait 5", "Return", "wait 5");
+        Assert.Empty(errors);
         Play("Pad.B", "wait 5", "Equals", "wait 5", "Equals", "wait 5", "Minus", "wait 5");
         Assert.Equal(new[] { AssignedControlType.Arrows, AssignedControlType.AI }, PlayerControlManager.ActivePlayerControls.Select(c => c.ControllerType));
         Play("Return", "wait 60");
@@ -131,12 +139,18 @@ public class VersusJobsTests
     }
 
     [Fact]
-    public void VS6_TheKeyboardNarwhalFlies()
+    public void VS6_TheKeyboardNarwhalFliesTheWayItFacesAndGlidesToAStop()
     {
         ToMatch(0);
         Vector3 before = P(1).GetPlayerPosition();
         Play("hold UpArrow 60");
-        Assert.True((P(1).GetPlayerPosition() - before).magnitude > 1f);
+        // Spawned on the right, it faces left.
+        Vector3 after = P(1).GetPlayerPosition();
+        Assert.True(after.x < before.x - 10f && Mathf.Abs(after.y - before.y) < 1f);
+        Play("wait 180");
+        Vector3 glided = P(1).GetPlayerPosition();
+        Play("wait 30");
+        Assert.True((P(1).GetPlayerPosition() - glided).magnitude < 0.1f);
     }
 
     [Fact]
@@ -147,6 +161,14 @@ public class VersusJobsTests
             "LeftArrow", "wait 30", "LeftArrow", "wait 30", "Return", "wait 60", "Return", "wait 400");
         Assert.Equal("VS_Reef", SingletonBase<LevelManager>.Instance.CurrentLevel.Title);
         Vector3 block = GameHost.Find("MovingBlock").transform.position;
+        // The wind blows the narwhal up; a gravity zone pulls the section inside it down while it stays.
+        Vector3 start = P(1).GetPlayerPosition();
+        Play("trigger Player1/Body/Section0 Wind", "wait 10", "untrigger Player1/Body/Section0 Wind");
+        Assert.True(P(1).GetPlayerPosition().y > start.y + 1f);
+        Transform s0 = GameHost.Find("Player1/Body/Section0").transform, s1 = GameHost.Find("Player1/Body/Section1").transform;
+        float sag = s0.position.y - s1.position.y;
+        Play("trigger Player1/Body/Section0 Gravity", "wait 30", "untrigger Player1/Body/Section0 Gravity");
+        Assert.True(s0.position.y - s1.position.y < sag - 0.5f);
         Play("collide Player1/Body/Section0 Spikes");
         Assert.Equal(4, P(1).Lives);
         Vector3 before = P(1).GetPlayerPosition();
@@ -168,6 +190,8 @@ public class VersusJobsTests
         Play("collide Player1/Body/Section0 Electricity/Beam");
         Assert.Equal(3, P(1).Lives);
         Assert.NotEqual(block, GameHost.Find("MovingBlock").transform.position);
+        Play("wait 70", "collide Player1/Body/Section0 Lava");
+        Assert.Equal(2, P(1).Lives);
     }
 
     [Fact]
@@ -229,9 +253,13 @@ public class VersusJobsTests
     public void VS13_HeartThrobScoresTheGauntletLeader()
     {
         ToMatch(4);
-        Play("trigger Player1/Body/Section0 Gauntlet", "wait 310");
-        Assert.Equal(5, P(1).Score);
+        System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+        EngineHost.Log += (kind, text) => { if (kind == "Error") errors.Add(text); };
+        // Player2 pierces the leader and takes the gauntlet.
+        Play("trigger Player1/Body/Section0 Gauntlet", "wait 130", "trigger Player2/Tusk Player1/Heart", "wait 310");
+        Assert.Equal(5, P(2).Score);
         Assert.True(MatchTypeController.CurrentMatchType.IsDone);
+        Assert.Empty(errors);
     }
 
     /// <summary>On wii, the GamePad readies as the dropper/bomber and Pro Controllers join, for the mode rights steps.</summary>
@@ -256,13 +284,10 @@ public class VersusJobsTests
         Play(pros[0], "wait 60", "Pad.A", "wait 60", "Pad.A", "wait 400");
     }
 
-    private static void Drag(float x, float y, int frames)
+    private static void Drag(int x, int y, int frames)
     {
-        EngineHost.SetMousePosition(new Vector3(x, y, 0));
-        EngineHost.SetMouseButton(0, true);
-        GameHost.RunFrames(frames);
-        EngineHost.SetMouseButton(0, false);
-        GameHost.RunFrame();
+        Program.Commands["pointer"](new[] { "pointer", x.ToString(), y.ToString() });
+        Program.Commands["drag"](new[] { "drag", frames.ToString() });
     }
 
     [Fact]
@@ -271,7 +296,8 @@ public class VersusJobsTests
         ToWiiMatch(5, null, "Pro1.A");
         Assert.Equal("GameScreen", GameHost.CurrentScreen);
         BaseScoreController scores = MainScene.Managers.GetComponentsInChildren<MatchTypeHeartDrop>(true)[0].ScoreController;
-        Drag(800, 500, 60);
+        // Over the level's AI node at (0, 10).
+        Drag(960, 810, 60);
         Play("wait 300");
         Assert.Equal(1, scores.GetCurrentScore(HeartDropPlayerPointType.Gamepad));
         for (int i = 0; i < 5; i++)
@@ -310,14 +336,17 @@ public class VersusJobsTests
     }
 
     [Fact]
-    public void VS16_VS17_UFOSpawnsItsUFOAndBallSwitchesHeartsOff()
+    public void VS16_VS17_UFOSpawnsItsUFOAndBallSwitchesHeartsOffUntilTheTimerEndsIt()
     {
         ToMatch(7);
         Assert.NotNull(PlayerManager.UFOPlayer);
         Assert.Equal(new Vector3(0, 15, 0), PlayerManager.UFOPlayer.transform.position);
-        ToMatch(8);
+        ToMatch(8, "DownArrow", "DownArrow", "LeftArrow");
         Assert.Null(GameHost.Find("Player2/Heart"));
-        Assert.Empty(MatchTypeController.CurrentMatchType.ReportRanking());
+        Play("wait 3000");
+        Assert.False(MatchTypeController.CurrentMatchType.IsDone);
+        Play("wait 600");
+        Assert.True(MatchTypeController.CurrentMatchType.IsDone);
     }
 
     [Fact]
@@ -357,7 +386,12 @@ public class VersusJobsTests
     [Fact]
     public void VS22_RoundsThenTheMatchResultsAndTheSave()
     {
-        ToMatch(0, "DownArrow", "DownArrow", "DownArrow", "RightArrow");
+        // On wii, whose save keeps the stats: the GamePad and an AI, two rounds.
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "vs22-" + System.IO.Path.GetRandomFileName());
+        Game.Start(CustomRuntimePlatforms.Wii, dir);
+        Play("wait 5", "Pad.A", "wait 60", "Pad.A", "wait 60", "Pad.A", "wait 60", "Pad.Down", "wait 5", "Pad.Down", "wait 5", "Pad.Down", "wait 5",
+            "Pad.Right", "wait 5", "Pad.A", "wait 60", "Pad.A", "wait 5", "Pad.Plus", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 60",
+            "Pad.A", "wait 60", "Pad.A", "wait 400");
         System.Collections.Generic.List<string> screens = new System.Collections.Generic.List<string>();
         GameHost.ScreenChanged += screens.Add;
         Hits(3);
@@ -367,7 +401,10 @@ public class VersusJobsTests
         Play("wait 300");
         Assert.Equal("VersusWinScreen", GameHost.CurrentScreen);
         Assert.Equal(1, Rank(1));
-        Assert.True(System.IO.Directory.EnumerateFileSystemEntries(EngineHost.PersistentDataPath).Any());
+        // Started again, the game loads the match counted in its save.
+        Game.Start(CustomRuntimePlatforms.Wii, dir);
+        Play("wait 5");
+        Assert.Equal(1, UserSaving.GameSaveData.Stats[(int)StatName.RoundsOfVersusMode]);
     }
 
     [Fact]
