@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class RandomLevelSelector : MonoBehaviour
 {
+	/// <summary>
+	/// Static, so every Awake adds the same levels again and duplicates them in the bag.
+	/// </summary>
 	private static ShuffleBag<LevelMetaInformation> levelShuffleBag = new ShuffleBag<LevelMetaInformation>();
 
     public static bool IsUsingRandomLevelSelection { get; set; }
