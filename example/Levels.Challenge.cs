@@ -21,7 +21,7 @@ public static partial class Levels
     /// <summary>What both challenge types have: the start point facing the goal, a hazard and a deadly hazard.</summary>
     private static void ChallengeCommon(ChallengeLevel level)
     {
-        MainScene.Set(level.StartPoint.gameObject.AddComponent<PlayerSpawnPosition>(), "_Direction", SpawnDirection.Right);
+        MainScene.Set(level.StartPoint.gameObject.AddComponent<PlayerSpawnPosition>(), "_Direction", SpawnDirection.Left);
         Hazard(level, "Spikes", new Vector3(0, -8, 0), 0, 3);
         Hazard(level, "Lava", new Vector3(0, -15, 0), 100, 0);
     }

@@ -116,6 +116,10 @@ public class ChallengeJobsTests
         ToLevelList(NewDir());
         StartLevel();
         Assert.Equal("ChallengePlayScreen", GameHost.CurrentScreen);
+        // The narwhal starts facing the goal: propelling takes it there.
+        float startX = PlayerManager.ActivePlayers[0].GetPlayerPosition().x;
+        GameHost.Hold("UpArrow", 30);
+        Assert.True(PlayerManager.ActivePlayers[0].GetPlayerPosition().x > startX + 10f);
 
         MainScene.HitHazard("Spikes");
         GameTimerChallengeMode timer = GameObject.Find("ChallengeTimer").GetComponent<GameTimerChallengeMode>();
