@@ -109,9 +109,7 @@ public class WiiGamepadControl : BaseGamepadControl, IControllerVibrate, IPlayer
 		
 		gamePad = WiiUInput.GetGamePad();
 		
-		// When the d-pad decides the result, multiplier comes from the last GetPlayerLeft call,
-		// not from the d-pad.
-		return GetPlayerLeft(gamePad.leftStick.x, out multiplier) || gamePad.GetButton(WiiUGamePadButton.Left) || GetPlayerLeft(gamePad.rightStick.x, out multiplier);
+		return GetPlayerLeft(gamePad.leftStick.x, out multiplier) || GetPlayerLeft(gamePad.GetButton(WiiUGamePadButton.Left) ? -1f : 0f, out multiplier) || GetPlayerLeft(gamePad.rightStick.x, out multiplier);
 	}
 	
 	public bool CheckRight(out float multiplier)
@@ -119,7 +117,7 @@ public class WiiGamepadControl : BaseGamepadControl, IControllerVibrate, IPlayer
 		multiplier = 0;
 		gamePad = WiiUInput.GetGamePad();
 
-		return (GetPlayerRight(gamePad.leftStick.x, out multiplier) || GetPlayerRight(gamePad.rightStick.x, out multiplier)) || gamePad.GetButton(WiiUGamePadButton.Right);
+		return (GetPlayerRight(gamePad.leftStick.x, out multiplier) || GetPlayerRight(gamePad.rightStick.x, out multiplier)) || GetPlayerRight(gamePad.GetButton(WiiUGamePadButton.Right) ? 1f : 0f, out multiplier);
 	}
 	
 	public bool CheckMenuHorizontalAxis(out float multiplier)
