@@ -11,6 +11,8 @@ public class PlayerReadyUp : BaseStateManager
     private int _PlayerIndex;
     private BasePlayerSelect _PlayerSelect;
     private MenuItemBase _CurrentSelectedItem;
+    private KeyCode _PushedKey;
+    private int _PushedFrame;
 
     public PlayerSettings Settings
     {
@@ -250,7 +252,8 @@ public class PlayerReadyUp : BaseStateManager
     }
 
     /// <summary>
-    /// Menu steps of the slot's control go to the slot's selected item as arrow keys.
+    /// Menu steps of the slot's control go to the slot's selected item as arrow keys, once a push:
+    /// a push held over several frames steps once.
     /// </summary>
     private void UpdateMenuSelection()
     {
@@ -262,13 +265,23 @@ public class PlayerReadyUp : BaseStateManager
         float amount = 0.0f;
         if (_PlayerControl.CheckMenuVerticalAxis(out amount) && Mathf.Abs(amount) > 0.75f)
         {
-            Notify(amount > 0 ? KeyCode.UpArrow : KeyCode.DownArrow);
+            NotifyOnce(amount > 0 ? KeyCode.UpArrow : KeyCode.DownArrow);
         }
 
         if (_PlayerControl.CheckMenuHorizontalAxis(out amount) && Mathf.Abs(amount) > 0.75f)
         {
-            Notify(amount > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow);
+            NotifyOnce(amount > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow);
         }
+    }
+
+    private void NotifyOnce(KeyCode key)
+    {
+        if (key != _PushedKey || _PushedFrame != Time.frameCount - 1)
+        {
+            Notify(key);
+        }
+        _PushedKey = key;
+        _PushedFrame = Time.frameCount;
     }
 
     private void Notify(KeyCode key)

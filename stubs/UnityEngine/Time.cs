@@ -16,7 +16,7 @@ namespace UnityEngine
         // Unscaled simulated seconds since the engine was reset.
         public static float realtimeSinceStartup { get; internal set; }
 
-        internal static int frameCount;
+        public static int frameCount { get; internal set; }
 
         internal static void Reset(float step)
         {
