@@ -41,6 +41,9 @@ public static partial class Levels
         Piece<AntiGravityZone>(pieces, "AntiGravity", new Vector3(20, -10, 0)).gameObject.AddComponent<MeshRenderer>();
         DampingArea damping = Piece<DampingArea>(pieces, "Damping", new Vector3(10, 15, 0));
         damping.BubbleParticlePrefab = Effect("DampingBubbles");
+        // Taken times 1.5 per section inside and times the fixed step: 8 takes 60% of the speed a step with three sections in, 80% with all four.
+        damping.DampenVelocity = 8f;
+        damping.DampenAngular = 8f;
         LavaBehavior lava = Piece<LavaBehavior>(pieces, "Lava", new Vector3(-10, -18, 0));
         lava.ParticleForPlayer = Effect("LavaOnPlayer");
         lava.ParticleForLava = Effect("LavaSplash");
