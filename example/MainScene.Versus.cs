@@ -328,6 +328,9 @@ public static partial class MainScene
         GameObject node = Child(prefab, "AINode");
         node.AddComponent<SphereCollider>();
         node.layer = LayerMask.NameToLayer("AINodeLayer");
+        // Child 1, where the game reads the player to be: joined to the head, it goes where the head goes.
+        Drag(node.AddComponent<Rigidbody>());
+        node.AddComponent<CharacterJoint>().connectedBody = body.GetComponent<Rigidbody>();
         GameObject[] sections = new GameObject[4];
         tk2dSprite[] bodySprites = new tk2dSprite[sections.Length];
         for (int i = 0; i < sections.Length; i++)

@@ -76,6 +76,12 @@ public class VersusJobsTests
             // The Pro Controller's menus go by its left stick only.
             GameHost.HoldSticks("Pro1", new Vector2(1, 0), Vector2.zero, 1);
             Assert.Equal("Crown", MainScene.Lobby.SelectItems[2].Settings._HeadCostume.Title);
+            // The GamePad's d-pad turns a whole turn, as the keyboard's arrows do.
+            GameHost.SetInput("Pad.Left", true);
+            GameHost.RunFrame();
+            float turn;
+            Assert.True(PlayerControlManager.ActivePlayerControls[0].CheckLeft(out turn));
+            Assert.Equal(1f, turn);
         }
     }
 
@@ -94,7 +100,8 @@ public class VersusJobsTests
         Assert.NotSame(first, slot.Settings._Color);
         Assert.Equal("PlayerSelect", GameHost.CurrentScreen);
 
-        Play("Pad.A", "wait 5", "Pad.Right", "wait 5");
+        // A push held over frames, as a real one is, steps once.
+        Play("Pad.A", "wait 5", "hold Pad.Right 2", "wait 5");
         Assert.Equal("Crown", MainScene.Lobby.SelectItems[1].Settings._HeadCostume.Title);
         // The keyboard leaves from its ready stage and joins again.
         Play("Backspace", "wait 5", "Backspace", "wait 5", "Backspace", "wait 5", "Return", "wait 5", "Return", "wait 5", "Return", "wait 5");
@@ -161,8 +168,17 @@ public class VersusJobsTests
             "LeftArrow", "wait 30", "LeftArrow", "wait 30", "Return", "wait 60", "Return", "wait 400");
         Assert.Equal("VS_Reef", SingletonBase<LevelManager>.Instance.CurrentLevel.Title);
         Vector3 block = GameHost.Find("MovingBlock").transform.position;
-        // The wind blows the narwhal up; a gravity zone pulls the section inside it down while it stays.
+        // The damping bubble slows a narwhal propelling inside it, which does not shoot off on leaving; outside, the
+        // same thrust carries it further.
         Vector3 start = P(1).GetPlayerPosition();
+        Play("trigger Player1/Body/Section0 Damping", "trigger Player1/Body/Section1 Damping", "trigger Player1/Body/Section2 Damping", "hold UpArrow 20");
+        float damped = (P(1).GetPlayerPosition() - start).magnitude;
+        Play("untrigger Player1/Body/Section0 Damping", "untrigger Player1/Body/Section1 Damping", "untrigger Player1/Body/Section2 Damping", "wait 60");
+        Vector3 left = P(1).GetPlayerPosition();
+        Play("hold UpArrow 20");
+        Assert.True((left - start).magnitude < damped + 5f && (P(1).GetPlayerPosition() - left).magnitude > damped + 2f);
+        // The wind blows the narwhal up; a gravity zone pulls the section inside it down while it stays.
+        start = P(1).GetPlayerPosition();
         Play("trigger Player1/Body/Section0 Wind", "wait 10", "untrigger Player1/Body/Section0 Wind");
         Assert.True(P(1).GetPlayerPosition().y > start.y + 1f);
         Transform s0 = GameHost.Find("Player1/Body/Section0").transform, s1 = GameHost.Find("Player1/Body/Section1").transform;
@@ -205,6 +221,12 @@ public class VersusJobsTests
         // Entering a level node, it asks the path finder for the next node towards its target (Player1, by Node0).
         Play("trigger Player2/Body/Section0 Node1");
         Assert.Equal("Node0", P(2).GetComponent<AIPlayer>().TargetNode.name);
+        // The node the game reads as Player1 (its child 1) goes with it: Player1 flies off its spawn, and Player2 beside
+        // it heads straight for that node.
+        Play("hold UpArrow 15", "wait 90");
+        P(2).transform.position += P(1).GetPlayerPosition() + new Vector3(0, 3, 0) - P(2).GetPlayerPosition();
+        Play("trigger Player2/Body/Section0 Node1");
+        Assert.Same(P(1).transform.GetChild(1).gameObject, P(2).GetComponent<AIPlayer>().TargetNode.gameObject);
     }
 
     [Fact]

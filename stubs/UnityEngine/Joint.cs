@@ -1,5 +1,5 @@
-// Stand-in for Unity's Joint and CharacterJoint: holders of the connected body and anchor (nothing is
-// simulated).
+// Stand-in for Unity's Joint and CharacterJoint: holders of the connected body and anchor; on each physics step
+// Rigidbody's stand-in keeps the joint's body with its anchor on the connected body.
 namespace UnityEngine
 {
     public class Joint : Component

@@ -1,8 +1,9 @@
 // Stand-in for Unity's Rigidbody and ForceMode. Physics is not simulated: the body keeps its velocity and
 // the rest, forces change its velocity, and on each fixed step a non-kinematic body falls by Unity's default
 // gravity (0, -9.81, 0) while useGravity is on, loses drag x the step of its velocity (angularDrag of its
-// turn), then moves its transform by velocity and turns it by angularVelocity. Nothing collides. Mass and
-// inertia are 1.
+// turn), then moves its transform by velocity and turns it by angularVelocity; then each joint's body is moved
+// so that its anchor sits on its connected body (the joint keeps its body there, turning freely). Nothing
+// collides. Mass and inertia are 1.
 namespace UnityEngine
 {
     public enum ForceMode
@@ -104,6 +105,14 @@ namespace UnityEngine
             foreach (Rigidbody body in FindObjectsOfType<Rigidbody>())
             {
                 body.Step(step);
+            }
+            // Then each joined body is kept at its place: its anchor on the connected body.
+            foreach (Joint joint in FindObjectsOfType<Joint>())
+            {
+                if (joint.connectedBody != null)
+                {
+                    joint.transform.position += joint.connectedBody.transform.position - joint.transform.TransformPoint(joint.anchor);
+                }
             }
         }
 
