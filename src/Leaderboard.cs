@@ -139,9 +139,11 @@ public static class Leaderboard
             _Highscores.AddRange(highScoreData);
         }
 
-        if (_HighscoresRecievedAction != null)
+        Action highscoresRecievedAction = _HighscoresRecievedAction;
+        _HighscoresRecievedAction = null;
+        if (highscoresRecievedAction != null)
         {
-            _HighscoresRecievedAction();
+            highscoresRecievedAction();
         }
     }
 
@@ -168,9 +170,10 @@ public static class Leaderboard
         {
             return;
         }
-        // Only one callback is kept; registering replaces the earlier one, and it stays registered
-        // for every later result, not just the next.
-        _HighscoresRecievedAction = highscoreRecievedAction;
+        // Each callback runs once, on the next result; one registered while another waits (the
+        // panel's and the ghost choice's) is added beside it, and the same one only once.
+        _HighscoresRecievedAction -= highscoreRecievedAction;
+        _HighscoresRecievedAction += highscoreRecievedAction;
     }
 
     public static string GetGhostNameHash(string levelSystemName, ulong? userID = null)

@@ -270,6 +270,17 @@ public class ChallengeJobsTests
         }
     }
 
+    [Fact]
+    public void Ch7GhostsLoadWhenTheLevelIsPickedWhileTheLeaderboardPanelLoads()
+    {
+        ToLevelList(NewDir());
+        Press(2, 12);
+        StartLevel();
+
+        Assert.True(ParseGhostManager.ghostsLoaded);
+        Assert.Equal("ChallengePlayScreen", GameHost.CurrentScreen);
+    }
+
     [Theory]
     [InlineData(CustomRuntimePlatforms.Standalone)]
     [InlineData(CustomRuntimePlatforms.PS4)]
