@@ -281,8 +281,7 @@ public class PS4UserSaving : SystemSaving, IUserSaving
     {
         SavingLog(": Canceled with message type " + msg.type.ToString());
 
-        // A cancelled load is treated as corrupted data, while a cancelled save writes a blank
-        // save.
+        // A cancelled load is treated as corrupted data, while a cancelled save is a failed save.
         if(lastAction == SaveAction.Load)
         {
             ResetCorruption();
@@ -290,14 +289,16 @@ public class PS4UserSaving : SystemSaving, IUserSaving
 
         else if(lastAction == SaveAction.Save)
         {
-            ResetSave();
+            OnSaveError(msg);
         }
     }
 
     private void OnSaveError(PluginMessage msg)
     {
-        // Any save error overwrites the slot with default data.
-        ResetSave();
+        // The slot and the save in memory keep their data; a failed reset still ends with its
+        // blank data, as its load would.
+        SetData(firstSave ? new SaveData() : UserSaving.GameSaveData, OnLoaded);
+        firstSave = false;
         SavingLog(": Failed to save");
     }
 

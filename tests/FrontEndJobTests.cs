@@ -232,6 +232,29 @@ public class FrontEndJobTests
         }
     }
 
+    /// <summary>A PS4 save that fails once (its file can't be written for a frame) leaves the saved game and the options as they were.</summary>
+    [Fact]
+    public void FE10_AFailedPs4SaveKeepsTheSavedGame()
+    {
+        string data = DataFolder("FE10PS4Error");
+        Run(CustomRuntimePlatforms.PS4, data);
+        Play("wait 10");
+        GameOptions.AllowSlowMo = false;
+        UserSaving.Save();
+        Play("wait 10");
+        string blocker = System.IO.Path.Combine(data, "ps4-savedata", "user0", "autoSaveData", "StarwhalSave.tmp");
+        System.IO.Directory.CreateDirectory(blocker);
+        UserSaving.Save();
+        Play("wait 1");
+        System.IO.Directory.Delete(blocker);
+        Play("wait 10");
+        Assert.False(UserSaving.SavingIcon.activeSelf);
+
+        Run(CustomRuntimePlatforms.PS4, data);
+        Play("wait 10");
+        Assert.False(GameOptions.AllowSlowMo);
+    }
+
     /// <summary>Heart Throb won with one capture: the achievement reaches the platform; after a restart the platform has it and the round's stat.</summary>
     [Theory]
     [InlineData(CustomRuntimePlatforms.Standalone, "Pad.A", "Pad.RB", "achievements [MineAllMine]")]
