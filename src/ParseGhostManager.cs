@@ -111,7 +111,7 @@ public static class ParseGhostManager
 				}
 				
 				while (!dataTask.IsCompleted && !dataTask.IsFaulted && !dataTask.IsCanceled) {yield return null;}
-				if (dataTask.IsCompleted) {
+				if (!dataTask.IsFaulted && !dataTask.IsCanceled) {
 					IEnumerable<ParseGhostData> dataResults = dataTask.Result;
 					ParseGhostData[] ghostDataCollection = dataResults.ToArray();
 					
