@@ -211,7 +211,7 @@ public class WiiRemoteControl : BaseGamepadControl, IControllerConnected, IContr
             return false;
         }
 		remote = UnityEngine.WiiUInput.GetRemote((uint)_ControllerIndex);
-		if (remote.error == UnityEngine.WiiUInput.Status.INPUT_STATUS_ERROR_DISCONNECTED)
+		if (remote == null || remote.error == UnityEngine.WiiUInput.Status.INPUT_STATUS_ERROR_DISCONNECTED)
 		{
 			return false;
 		}
