@@ -66,7 +66,11 @@ public class WiiUUserSaving : SystemSaving, IUserSaving
                     status = command.FlushQuota();
                     // After a reset, the newly written file is read straight back so that OnLoaded
                     // fires with the stored data.
-                    if (firstSave)
+                    if (status != 0)
+                    {
+                        OnLoaded(newSave);
+                    }
+                    else if (firstSave)
                     {
                         firstSave = false;
                         Load();
