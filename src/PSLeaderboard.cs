@@ -263,6 +263,11 @@ public class PSLeaderboard : LeaderboardBase
 
         string error = code.lastErrorSCE.ToString("X8");
         RankingDebugLog(code.className + ": " + code.lastError + ", sce error 0x" + error);
+        if (queuedTask != null)
+        {
+            StartCoroutine(FireQueuedEvent());
+            return;
+        }
         // Only this error code clears the results; other errors are logged and listeners get no
         // callback.
         if (error == "8055000B")
