@@ -63,8 +63,9 @@ public class PlayerSelectObject : MonoBehaviour, IComparable<PlayerSelectObject>
 	
 	public void SetToWaiting(){
 		if(waitingUI != null){
-			// particleEffect is used without a null check whenever waitingUI is set.
-			particleEffect.Clear();
+			if(particleEffect != null){
+				particleEffect.Clear();
+			}
 			NGUITools.SetActive(waitingUI.gameObject, true);
 		}
 		
