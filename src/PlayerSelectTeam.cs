@@ -27,8 +27,9 @@ public class PlayerSelectTeam : PlayerSettingsItem
     {
         base.Setup();
 
-        // The first setup reserves a team colour; later setups reuse the one held.
-        if (_CurrentColor == null)
+        // The first setup reserves a team colour; later setups reuse the one held, unless another
+        // slot took it while this selector was disabled and had released it.
+        if (_CurrentColor == null || !PlayerColorContainer.IsOnlySlotWithColor(ParentSelectItem, _CurrentColor))
         {
             PlayerColors color;
             if (PlayerColorContainer.TryGetTeamColor(ref _CurrentTeam, out color))

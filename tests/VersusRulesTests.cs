@@ -52,6 +52,39 @@ public class VersusRulesTests
         Assert.Equal("LevelSelect", GameHost.CurrentScreen);
     }
 
+    /// <summary>
+    /// Pad 1 takes a team colour, then a free-for-all colour; back in team mode the keyboard joins first and takes the
+    /// released team colour: pad 1's team stage then gives it another.
+    /// </summary>
+    [Fact]
+    public void ATeamColourTakenWhileItsSlotWasAwayIsNotTakenBack()
+    {
+        Game.Start(CustomRuntimePlatforms.Standalone);
+        Play("wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 20", "RightArrow", "wait 5", "Return", "wait 60",
+            "Pad.A", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5", "hold Backspace 60", "wait 60",
+            "LeftArrow", "wait 5", "Return", "wait 60", "Pad.A", "wait 5", "Pad.A", "wait 5", "hold Backspace 60", "wait 60",
+            "RightArrow", "wait 5", "Return", "wait 60", "Return", "wait 5", "Return", "wait 5", "Pad.A", "wait 5");
+        Assert.Equal("PlayerCostumeState", MainScene.Lobby.SelectItems[0].GetCurrentStateName());
+        Assert.NotSame(MainScene.Lobby.SelectItems[1].Settings._Color, MainScene.Lobby.SelectItems[0].Settings._Color);
+    }
+
+    /// <summary>A join slot with a waiting sprite and no particle effect (which is optional) starts waiting.</summary>
+    [Fact]
+    public void AJoinSlotWithoutAParticleEffectStartsWaiting()
+    {
+        EngineHost.Reset();
+        UISprite ready = null;
+        EngineHost.BuildScene(() =>
+        {
+            PlayerSelectObject slot = MainScene.Add<PlayerSelectObject>(null, "Slot");
+            slot.waitingUI = MainScene.Add<UISprite>(slot.gameObject, "Waiting");
+            slot.readyUI = ready = MainScene.Add<UISprite>(slot.gameObject, "Ready");
+        });
+        EngineHost.RunFrame();
+
+        Assert.False(ready.gameObject.activeSelf);
+    }
+
     [Fact]
     public void EqualScoresShareARank()
     {
