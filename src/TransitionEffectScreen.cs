@@ -76,7 +76,8 @@ public class TransitionEffectScreen : SingletonBase<TransitionEffectScreen>
 	public void FadeOut(GameObject callerObj, string callbackMethod = "FadeOutComplete")
 	{
 		// The texture must be enabled before the tween starts, or the covering fade would not be
-		// drawn.
+		// drawn; a hide timer left from a fade in must not uncover it.
+		disableTimer = 0f;
 		SetRendererState(true);
 		StartTweensOut(callerObj, callbackMethod);
 	}
@@ -154,15 +155,15 @@ public class TransitionEffectScreen : SingletonBase<TransitionEffectScreen>
 	}
 	
 	/// <summary>
-	/// Shows the fully covered state at once, with no tween and no callback, and arms the same hide
-	/// timer as FadeIn.
+	/// Shows the fully covered state at once, with no tween and no callback; it stays covered until
+	/// a FadeIn.
 	/// </summary>
 	public void JumpToFadedOut()
 	{
 		SetRendererState(true);
 		SetScaleValue(202f);
 		
-		disableTimer = timeToTransition + 1.1f;
+		disableTimer = 0f;
 	}
 	
 	void UpdateTransition(float _newVal)

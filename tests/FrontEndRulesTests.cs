@@ -91,6 +91,29 @@ public class FrontEndRulesTests
         Assert.Equal("Versus", FrontEndJobTests.Selected());
     }
 
+    /// <summary>
+    /// The fade's cover stays until a fade in takes it off: over a fade out started just after the title's fade in, and
+    /// after a jump to covered.
+    /// </summary>
+    [Fact]
+    public void TheFadeStaysCoveredUntilAFadeIn()
+    {
+        FrontEndJobTests.Run(CustomRuntimePlatforms.Wii);
+        Game.Play("wait 10", "Pad.A", "wait 30");
+        TransitionEffectScreen fade = TransitionEffectScreen.Instance;
+        UITexture cover = fade.GetComponent<UITexture>();
+
+        fade.FadeOut();
+        Game.Play("wait 120");
+        Assert.True(cover.enabled);
+        fade.FadeIn();
+        Game.Play("wait 120");
+        Assert.False(cover.enabled);
+        fade.JumpToFadedOut();
+        Game.Play("wait 120");
+        Assert.True(cover.enabled);
+    }
+
     /// <summary>Silencing fades the music and the scene ambience each from its own volume; the reset stops the fades.</summary>
     [Fact]
     public void SilencingFadesEachSourceAndTheResetStopsIt()
