@@ -16,6 +16,7 @@ public abstract class BaseInGameGUI : MonoBehaviour
 
 	public virtual void Show()
 	{
+		StopAllCoroutines();
 		gameObject.SetActive(true);
 		_CurrentLayout.Show();
 	}
@@ -23,8 +24,8 @@ public abstract class BaseInGameGUI : MonoBehaviour
 	public void Hide()
 	{
 		_CurrentLayout.Reset();
-		// The layout resets at once but the object is disabled 0.5s later, while ForceHide
-		// disables it straight away.
+		// The layout resets at once but the object is disabled 0.5s later (unless Show comes
+		// first), while ForceHide disables it straight away.
 		StartCoroutine(DelayHide());
 	}
 	

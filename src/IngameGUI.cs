@@ -18,6 +18,7 @@ public class IngameGUI : BaseInGameGUI
 
     public override void Show()
     {
+        StopAllCoroutines();
         gameObject.SetActive(true);
         SetLayoutType(GameOptions.InGameGUILayout);
         ShowGUI();

@@ -380,6 +380,19 @@ public class VersusJobsTests
         Assert.Contains("1 /5", string.Join(" ", gui.GetComponentsInChildren<UILabel>().Select(l => l.text)));
     }
 
+    /// <summary>The HUD shown again within the half second its hide waits stays shown.</summary>
+    [Fact]
+    public void VS19_TheHUDShownAgainSoonAfterAHideStaysShown()
+    {
+        ToMatch(0);
+        IngameGUI hud = UnityEngine.Object.FindObjectOfType<IngameGUI>();
+        hud.Hide();
+        Play("wait 10");
+        hud.Show();
+        Play("wait 60");
+        Assert.True(hud.gameObject.activeSelf);
+    }
+
     [Fact]
     public void VS20_TheTimerEndsTheMatch()
     {
