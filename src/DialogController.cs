@@ -99,11 +99,14 @@ public class DialogController : MonoBehaviour
 
     public void TryShowDialog(ModalDialogInfo dialogInfo)
     {
-        // A request made while no dialog is showing, or one already queued, is shown immediately
-        // instead of queued.
-        if (_IsShowingDialog == true && DialogNotAlreadyInQueue(dialogInfo) == true)
+        // A request made while no dialog is showing is shown immediately; one already queued is
+        // ignored.
+        if (_IsShowingDialog == true)
         {
-            _DialogInfo.Enqueue(dialogInfo);
+            if (DialogNotAlreadyInQueue(dialogInfo) == true)
+            {
+                _DialogInfo.Enqueue(dialogInfo);
+            }
         }
         else
         {

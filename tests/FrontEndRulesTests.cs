@@ -63,7 +63,7 @@ public class FrontEndRulesTests
 
     /// <summary>
     /// A Yes/No dialog over the title (PS4, whose overlay takes the menus' input while a dialog is up): the cursor moves
-    /// to No and A answers it; an Ok asked for meanwhile waits its turn; no press reaches the menu under them.
+    /// to No and A answers it; an Ok asked for meanwhile, twice, waits its turn once; no press reaches the menu under them.
     /// </summary>
     [Fact]
     public void DialogsAnswerByControlsOneAtATime()
@@ -79,7 +79,9 @@ public class FrontEndRulesTests
         });
 
         MainScene.Dialogs.TryShowDialog(new ModalDialogInfo(ModalDialogType.YesNo, PS4DialogContext.ResetSaveWarning));
-        MainScene.Dialogs.TryShowDialog(new ModalDialogInfo(ModalDialogType.Ok, PS4DialogContext.ResetSave));
+        ModalDialogInfo ok = new ModalDialogInfo(ModalDialogType.Ok, PS4DialogContext.ResetSave);
+        MainScene.Dialogs.TryShowDialog(ok);
+        MainScene.Dialogs.TryShowDialog(ok);
         Game.Play("wait 2", "Pad.Down", "Pad.Cross", "wait 2");
         Assert.Equal(new[] { "no" }, answers);
         Assert.True(PlatformOverlayController.IsOverlayOn);
