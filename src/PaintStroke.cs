@@ -123,7 +123,7 @@ public class PaintStroke : BasePaintStroke {
     private void SetWidgetToSize(float targetWidth){
         // The width is always animated from 0, so each highlight replays the full sweep. Time
         // scale is ignored so the sweep still runs while the game is paused.
-        Hashtable paintStrokeHash = iTween.Hash("from", 0,
+        Hashtable paintStrokeHash = iTween.Hash("from", 0f,
                                      "to", targetWidth, 
                                      "time", _StrokeTime, 
                                      "easetype", _StrokeEaseType, 
