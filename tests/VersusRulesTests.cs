@@ -68,6 +68,19 @@ public class VersusRulesTests
         Assert.NotSame(MainScene.Lobby.SelectItems[1].Settings._Color, MainScene.Lobby.SelectItems[0].Settings._Color);
     }
 
+    /// <summary>With the red team full, the fourth player's team stage puts it on the team whose colour it gives.</summary>
+    [Fact]
+    public void AFourthPlayerJoinsTheTeamWhoseColourItGets()
+    {
+        Game.Start(CustomRuntimePlatforms.Standalone);
+        Play("wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 20", "RightArrow", "wait 5", "Return", "wait 60",
+            "Return", "wait 5", "Return", "wait 5", "Pad.A", "wait 5", "Pad.A", "wait 5", "Pad2.A", "wait 5", "Pad2.A", "wait 5",
+            "Pad3.A", "wait 5", "Pad3.A", "wait 5");
+        PlayerReadyUp fourth = MainScene.Lobby.SelectItems[3];
+        Assert.Equal(TeamColor.Blue, fourth.Settings._Team);
+        Assert.Equal(PlayerColorContainer.GetPrimaryTeamColor(TeamColor.Blue), fourth.Settings._Color.bodyColor);
+    }
+
     /// <summary>A join slot with a waiting sprite and no particle effect (which is optional) starts waiting.</summary>
     [Fact]
     public void AJoinSlotWithoutAParticleEffectStartsWaiting()
