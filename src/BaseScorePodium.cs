@@ -168,8 +168,7 @@ public abstract class BaseScorePodium : MonoBehaviour
 		// ScaleFrom animates from 1.35 times the authored scale back down to it, giving an elastic
 		// pop.
 		_Medal.transform.localScale = _OriginalMedalScale;
-		// Stopping by name targets gameObject, while the tween itself runs on _Medal.
-		iTween.StopByName(gameObject, "MedalScale");
+		iTween.StopByName(_Medal, "MedalScale");
 		
 		yield return new WaitForEndOfFrame();
 		

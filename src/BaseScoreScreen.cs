@@ -35,6 +35,7 @@ public class BaseScoreScreen : BaseScreen
 		SingletonBase<SFXManager>.Instance.PlaySound("SFX_RoundOver", 1f, false);
 		SingletonBase<MusicPlayer>.Instance.StartPlaylist(MusicPlaylistType.SummaryScreen);
 		
+		_IsInTransition = false;
 		// Stats are stored before base.Enter and written to disk by UserSaving.Save after it.
 		SaveStats();
 		base.Enter();
@@ -177,11 +178,11 @@ public class BaseScoreScreen : BaseScreen
 		// finishes.
 		if (_CanReset && !PlatformOverlayController.IsOverlayOn) {
 			foreach (var control in PlayerControlManager.ActivePlayerControls) {
-				// Every active controller is checked, so presses from several players in one frame
-				// can each reach the reset and suspend.
+				// Every active controller is checked; the first press in a frame reaches the reset
+				// and suspend, later ones find the transition started.
 				if (control.CheckContinueButton() && !_IsInTransition) {
 					Reset();
-					_IsInTransition = false;
+					_IsInTransition = true;
 					
 					stateManager.SuspendState<ScoreScreenMenu>();
 				}

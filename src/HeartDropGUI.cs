@@ -76,7 +76,7 @@ public class HeartDropGUI : MonoBehaviour
     {
         // Coroutines cannot start on an inactive object, so an inactive label skips the animation
         // and only its text changes.
-        if (!gameObject.activeSelf) return;
+        if (!gameObject.activeInHierarchy) return;
 
         StartCoroutine(WaitToAnimateScoreLabel(score));
     }

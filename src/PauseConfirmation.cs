@@ -91,10 +91,11 @@ public class PauseConfirmation : BaseMenuScreen
     }
 
     /// <summary>
-    /// No is not locked, so it always resumes the pause screen.
+    /// No resumes the pause screen, unless a Yes has already locked in.
     /// </summary>
     protected virtual void NoButtonPresed(MenuItemBase item)
     {
+        if (lockedIn) return;
         SingletonBase<SFXManager>.Instance.PlaySound("SFX_UISelectOption");
         stateManager.ResumeState<PauseScreen>();
     }

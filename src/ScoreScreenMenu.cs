@@ -155,6 +155,8 @@ public class ScoreScreenMenu : BaseMenuScreen
     {
         yield return new WaitForEndOfFrame();
 
+        if (rematchItem == null) yield break;
+
         SelectedMenuItem.Unhighlight();
         SelectedMenuItem = rematchItem;
         SelectedMenuItem.Highlight();
