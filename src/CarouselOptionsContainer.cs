@@ -102,14 +102,14 @@ public class CarouselOptionsContainer : MonoBehaviour {
   }
   
   /// <summary>
-  /// Stopping the named tween first keeps a Show and a Hide from fighting over alpha when called
-  /// back to back.
+  /// Stopping the named tween just before starting one keeps a Show and a Hide from fighting over
+  /// alpha when called back to back.
   /// </summary>
   private IEnumerator DelayTweenAlpha(float from, float to) {
-    iTween.StopByName(gameObject, "CarouselTweenAlpha");
-    
     // Needed to make sure that the _CurrentSelectedItem has the correct nextitem value before we access it in the show function.
     yield return new WaitForEndOfFrame();
+    
+    iTween.StopByName(gameObject, "CarouselTweenAlpha");
     
     // A 0.3 second fade; the update callback drives the widget alpha and completion tells the
     // parent icon it has stopped animating.
@@ -143,11 +143,12 @@ public class CarouselOptionsContainer : MonoBehaviour {
   }
   
   /// <summary>
-  /// Stops any running fade so it cannot raise alpha again after the forced hide.
+  /// Stops any running or pending fade so it cannot raise alpha again after the forced hide.
   /// </summary>
   public virtual void Reset() {
     ForceHide();
     
+    StopAllCoroutines();
     iTween.StopByName(gameObject, "CarouselTweenAlpha");
   }
 }

@@ -55,7 +55,7 @@ public class ChallengeBannerMedal : ChallengeMedal {
   /// </summary>
   private void TweenMedal() {
     iTween.Stop(_MedalWidget.gameObject);
-    _MedalSprite.transform.localScale = Vector3.one;
+    _MedalWidget.transform.localScale = Vector3.one;
     
     StartCoroutine(DelayedScale());
   }

@@ -90,6 +90,8 @@ public class ForceResizeLabelWidth : MonoBehaviour
 		if (_LabelComponent == null)
 			return;
 
+		// The label takes its text's width first, so a shorter text can leave the limit again.
+		_LabelComponent.overflowMethod = UILabel.Overflow.ResizeFreely;
 		// At or past the maximum, the label is fixed to the maximum width and the text shrinks to
 		// fit.
 		if (_LabelComponent.width >= _MaxWidth)

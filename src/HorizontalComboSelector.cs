@@ -105,6 +105,7 @@ public abstract class HorizontalComboSelector : HorizontalSelector
 
     void OnSelect(KeyCode key)
     {
+        if (_CurrentNode == null) { return; }
         switch (key)
         {
             case KeyCode.RightArrow:

@@ -77,7 +77,8 @@ public class TweenResizedSprite : MonoBehaviour
 
     void StartTweenScale(Vector2 targetSize, Vector3 targetPosition, Vector2 previousSize, Vector3 previousPosition, GameObject OnStartCallbackObject = null, float delay = 0)
     {
-        // Stops running tweens so a new resize does not compete with the previous one.
+        // Stops running and pending tweens so a new resize does not compete with the previous one.
+        StopAllCoroutines();
         iTween.Stop(gameObject);
 
         var sizeHashTable = iTween.Hash("to", targetSize, "from", previousSize, "easetype", _EaseType, "onupdate", "SizeTweenUpdate", "delay", delay);
@@ -129,6 +130,7 @@ public class TweenResizedSprite : MonoBehaviour
 
     public void Reset()
     {
+        StopAllCoroutines();
         iTween.Stop(gameObject);
 
         // Without captured originals, only the tweens are stopped.
