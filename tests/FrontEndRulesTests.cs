@@ -63,7 +63,7 @@ public class FrontEndRulesTests
 
     /// <summary>
     /// A Yes/No dialog over the title (PS4, whose overlay takes the menus' input while a dialog is up): the cursor moves
-    /// to No and A answers it; an Ok asked for meanwhile waits its turn; no press reaches the menu under them.
+    /// to No and A answers it; an Ok asked for meanwhile, twice, waits its turn once; no press reaches the menu under them.
     /// </summary>
     [Fact]
     public void DialogsAnswerByControlsOneAtATime()
@@ -79,7 +79,9 @@ public class FrontEndRulesTests
         });
 
         MainScene.Dialogs.TryShowDialog(new ModalDialogInfo(ModalDialogType.YesNo, PS4DialogContext.ResetSaveWarning));
-        MainScene.Dialogs.TryShowDialog(new ModalDialogInfo(ModalDialogType.Ok, PS4DialogContext.ResetSave));
+        ModalDialogInfo ok = new ModalDialogInfo(ModalDialogType.Ok, PS4DialogContext.ResetSave);
+        MainScene.Dialogs.TryShowDialog(ok);
+        MainScene.Dialogs.TryShowDialog(ok);
         Game.Play("wait 2", "Pad.Down", "Pad.Cross", "wait 2");
         Assert.Equal(new[] { "no" }, answers);
         Assert.True(PlatformOverlayController.IsOverlayOn);
@@ -89,6 +91,29 @@ public class FrontEndRulesTests
         Assert.False(PlatformOverlayController.IsOverlayOn);
         Assert.Equal("TitleScreen", GameHost.CurrentScreen);
         Assert.Equal("Versus", FrontEndJobTests.Selected());
+    }
+
+    /// <summary>
+    /// The fade's cover stays until a fade in takes it off: over a fade out started just after the title's fade in, and
+    /// after a jump to covered.
+    /// </summary>
+    [Fact]
+    public void TheFadeStaysCoveredUntilAFadeIn()
+    {
+        FrontEndJobTests.Run(CustomRuntimePlatforms.Wii);
+        Game.Play("wait 10", "Pad.A", "wait 30");
+        TransitionEffectScreen fade = TransitionEffectScreen.Instance;
+        UITexture cover = fade.GetComponent<UITexture>();
+
+        fade.FadeOut();
+        Game.Play("wait 120");
+        Assert.True(cover.enabled);
+        fade.FadeIn();
+        Game.Play("wait 120");
+        Assert.False(cover.enabled);
+        fade.JumpToFadedOut();
+        Game.Play("wait 120");
+        Assert.True(cover.enabled);
     }
 
     /// <summary>Silencing fades the music and the scene ambience each from its own volume; the reset stops the fades.</summary>
