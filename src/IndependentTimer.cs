@@ -124,9 +124,9 @@ public class IndependentTimer : MonoBehaviour, IPausable
 	}
 
 	/// <summary>
-	/// Ignored when the timer is not pausable. On resume the start time is moved forward so the
-	/// remaining time stays as it was at pause; in challenge mode only totalPauseTime absorbs the
-	/// pause.
+	/// Ignored when the timer is not pausable. On resume a countdown's start time is moved forward so
+	/// the remaining time stays as it was at pause; in challenge mode, and for a stopwatch, only
+	/// totalPauseTime absorbs the pause.
 	/// </summary>
 	private void GamePaused(bool isPaused)
 	{
@@ -135,12 +135,15 @@ public class IndependentTimer : MonoBehaviour, IPausable
 			this.isGamePaused = isPaused;
 			if (!isPaused)
 			{
-				this.totalPauseTime += Time.realtimeSinceStartup - this.timeAtPause;
-				if (!SingletonBase<PlayerOptions>.Instance.IsInChallengeMode)
+				if (this.timerType == IndependentTimerType.Countdown && !SingletonBase<PlayerOptions>.Instance.IsInChallengeMode)
 				{
 					// Example: length 10, 6 remaining at pause, resumed at 200 gives start 196, so
 					// 6 still remain.
 					this.startTime = Time.realtimeSinceStartup - (this.timerLength - this.timeRemaining);
+				}
+				else
+				{
+					this.totalPauseTime += Time.realtimeSinceStartup - this.timeAtPause;
 				}
 			}
 			else
