@@ -82,11 +82,12 @@ public static class FindE
 	}
     
 	/// <summary>
-	/// Destroys the receiver itself, whatever T is.
+	/// Destroys the first component of type T on the receiver's game object.
 	/// </summary>
 	public static void RemoveComponent<T>(this Object obj) where T : Component
 	{
-		Object.Destroy(obj);
+		GameObject gameObject = obj is Component ? ((Component)obj).gameObject : (GameObject)obj;
+		Object.Destroy(gameObject.GetComponent<T>());
 	}
 
 	
