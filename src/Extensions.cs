@@ -422,13 +422,12 @@ public class ShuffleBag<T> : IEnumerable, IEnumerable<T>
 	}
 
 	/// <summary>
-	/// The loop runs Count + 1 times, so enumeration never stops on its own bag boundary and
-	/// advances the shared cursor.
+	/// The loop runs Count times, drawing one bag's worth of items, and advances the shared cursor.
 	/// </summary>
 	public IEnumerator<T> GetEnumerator()
 	{
 		int i = 0;
-		while (i <= this.items.Count)
+		while (i < this.items.Count)
 		{
 			yield return this.NextItem();
 			i++;
