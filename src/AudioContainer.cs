@@ -94,7 +94,10 @@ public class AudioContainer : MonoBehaviour
 	void Start()
 	{
 		// instance is set in Start, so it is still null during every Awake.
-		instance = this;
+		if (!alreadyInitialized)
+		{
+			instance = this;
+		}
 	}
 
 	private static AudioContainer instance = null;
