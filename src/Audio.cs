@@ -263,7 +263,7 @@ public static class Audio
 				if (sourceVO.IsPlaying)
 					return false;
 
-		return VoiceOver(sourceVO, clip, sender);
+		return VoiceOver(sourceVO, clip, sender, interruptSame);
 	}
 
 	public static bool PlayVOAlternate(AudioClip clip, GameObject sender)
@@ -271,13 +271,13 @@ public static class Audio
 		return VoiceOver(sourceVOAlternate, clip, sender);
 	}
 
-	private static bool VoiceOver(VOAudioSource source, AudioClip clip, GameObject sender)
+	private static bool VoiceOver(VOAudioSource source, AudioClip clip, GameObject sender, bool interruptSame = false)
     {
 
 
-		// A clip already playing on this channel is never restarted, even when interrupt is
-		// wanted.
-		if (source.IsClipPlaying(clip))
+		// A clip already playing on this channel is restarted only when interruptSame is asked
+		// for.
+		if (!interruptSame && source.IsClipPlaying(clip))
 		{
 			return false;
 		}

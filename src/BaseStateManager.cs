@@ -110,11 +110,13 @@ public abstract class BaseStateManager : MonoBehaviour {
 
         if(stateCollection.TryGetValue(typeName, out _foundState)) {
             
-            // Suspending the current state does nothing; with no current state, Suspended is
-            // called on null and throws.
+            // Suspending the current state does nothing; with no current state there is nothing
+            // to suspend.
             if(_foundState != currentState) {
                 suspendedState = currentState;
-                suspendedState.Suspended();
+                if(suspendedState != null) {
+                    suspendedState.Suspended();
+                }
 
                 currentState = _foundState;
                 strCurrentState = typeName;

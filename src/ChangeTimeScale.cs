@@ -46,7 +46,7 @@ public class ChangeTimeScale : MonoBehaviour
                 DebugText.LogWarning("ChangeTimeScale - Time scale of value (" + timeScale + ") was out of range! Clamping between (0.01 - 99)");
             }
 
-            timeScale = Mathf.Clamp(timeScale, 0, 99);
+            timeScale = Mathf.Clamp(timeScale, 0.01f, 99);
         }
 
         Time.timeScale = timeScale;

@@ -70,7 +70,7 @@ public class StaticBatchSubscriber : MonoBehaviour
 		{
 			// Only roots are moved; children follow their parents, and the batch parent itself is
 			// skipped because reparenting it would loop.
-			if (array[i].transform.parent == null)
+			if (array[i].transform.parent == null && array[i] != gameObject)
 			{
 				array[i].transform.parent = gameObject.transform;
 			}

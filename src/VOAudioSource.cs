@@ -50,9 +50,12 @@ public class VOAudioSource : BaseAudioSource
 	public void Play(AudioClip clip, float volume, GameObject sender)
 	{
 		PlayClip(clip, false, volume, sender);
-		// Overwrites the running total, dropping queued time; queued lines arrive through Play
-		// too.
-		willFinishAt = clip.length;
+		// A line played directly (the queue cleared) replaces the running total; a queued line
+		// arrives here still in the queue, and its time and the rest's are already counted.
+		if(queuedAudio.Count == 0)
+		{
+			willFinishAt = clip.length;
+		}
 	}
 	
 	void Update()
