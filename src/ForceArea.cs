@@ -67,8 +67,9 @@ public class ForceArea : MonoBehaviour
 
     private void OnTriggerStay(Collider collider)
     {
+        // A burst area pushes once, on entering.
         IForceAreaActor forceAreaActor;
-        if (TryGetForceActor(collider, out forceAreaActor))
+        if (!IsBurstForce && TryGetForceActor(collider, out forceAreaActor))
         {
             ApplyConstantForce(forceAreaActor);
         }

@@ -53,10 +53,11 @@ public class gridGlass : MonoBehaviour, IExplosionAffector
             if (collision.relativeVelocity.sqrMagnitude > InstantShatterVelocity && isValidHitByPlayerOrBlastopus)
             {
                 Shatter();
+                return;
             }
         }
 
-        // An instant shatter does not return early, so the same impact still takes away a hit.
+        // An instant shatter returns early, so the same impact does not shatter the glass again.
         if (collision.rigidbody != null)
         {
             if (collision.relativeVelocity.sqrMagnitude > MinVelocityForHit && isValidHitByPlayerOrBlastopus)
@@ -74,10 +75,11 @@ public class gridGlass : MonoBehaviour, IExplosionAffector
     private static float GetMaxDotProduct(Collision collision)
     {
         float maxAlignmentFactor = 0f;
+        // A static collider has no rigidbody, and so no velocity to align with a contact.
+        if (collision.rigidbody == null)
+            return maxAlignmentFactor;
         foreach (ContactPoint contact in collision.contacts)
         {
-            // Precondition: the collision has a rigidbody. When it is null this line throws,
-            // because the loop runs before the null checks in OnCollisionEnter.
             float alignmentFactor = Mathf.Abs(Vector3.Dot(collision.rigidbody.velocity.normalized, contact.normal));
 
             if (alignmentFactor > maxAlignmentFactor)

@@ -1,5 +1,5 @@
 // Versus rules the jobs rest on: A* over the level's nodes, each mode's end and ranking, lives and scores,
-// team split and start rules, timer expiry, friendly fire.
+// team split and start rules, timer expiry, friendly fire, the reef's glass and force area.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -101,5 +101,29 @@ public class VersusRulesTests
         Assert.Equal(new[] { 1, 2, 3 }, Object.FindObjectsOfType<PlayerResultsObject>().OrderBy(r => r.PlayerNumber).Select(r => r.Rank));
         Dictionary<int, int> again = MatchTypeController.CurrentMatchType.ReportRanking();
         Assert.Equal(new[] { 1, 2, 3 }, new[] { again[0], again[1], again[2] });
+    }
+
+    [Fact]
+    public void TheReefsGlassShattersOnceAndABurstAreaPushesOnce()
+    {
+        Game.Start(CustomRuntimePlatforms.Standalone);
+        Play("wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 60", "Return", "wait 60", "Return", "wait 5", "Equals", "wait 5",
+            "Return", "wait 5", "Return", "wait 5", "Return", "wait 60", "LeftArrow", "wait 30", "LeftArrow", "wait 30", "Return", "wait 60", "Return", "wait 400");
+        List<string> errors = new List<string>();
+        EngineHost.Log += (kind, text) => { if (kind == "Exception") errors.Add(text); };
+        // The spikes (no rigidbody) touching the glass take no hit; a hit leaves one, and a fast one shatters it once.
+        Play("collide Glass Spikes", "collide Player1/Body/Section0 Glass");
+        GameHost.Collide(GameHost.Find("Player1/Body/Section0"), GameHost.Find("Glass"), new Vector3(20, 0, 0));
+        Play("wait 1");
+        Assert.Empty(errors);
+        Assert.Single(Object.FindObjectsOfType<ParticleSystem>(), p => p.name.StartsWith("_ShatterPrefab"));
+        // Set to burst, the wind pushes on entering only: the narwhal staying inside slows.
+        GameHost.Find("Wind").GetComponent<ForceArea>().IsBurstForce = true;
+        Transform narwhal = GameHost.Find("Player1/Body/Section0").transform;
+        float y0 = narwhal.position.y;
+        Play("trigger Player1/Body/Section0 Wind", "wait 10");
+        float y1 = narwhal.position.y;
+        Play("wait 10");
+        Assert.True(narwhal.position.y - y1 < y1 - y0);
     }
 }
