@@ -133,7 +133,7 @@ public class MatchTypeGladiator : MatchTypeBase
 				inAIPlayer.TargetObject = leader.gameObject;
 			}
 		}
-        else if (leader != null)
+        else if (leader != null && leader != inAIPlayer.MyPlayer)
         {
             inAIPlayer.TargetObject = leader.gameObject;
         }

@@ -1,5 +1,6 @@
 // Versus rules the jobs rest on: A* over the level's nodes, each mode's end and ranking, lives and scores,
-// team split and start rules, timer expiry, friendly fire, the reef's glass and force area.
+// team split and start rules, timer expiry, friendly fire, the reef's glass and force area, the gladiator AI's
+// target.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -101,6 +102,18 @@ public class VersusRulesTests
         Assert.Equal(new[] { 1, 2, 3 }, Object.FindObjectsOfType<PlayerResultsObject>().OrderBy(r => r.PlayerNumber).Select(r => r.Rank));
         Dictionary<int, int> again = MatchTypeController.CurrentMatchType.ReportRanking();
         Assert.Equal(new[] { 1, 2, 3 }, new[] { again[0], again[1], again[2] });
+    }
+
+    [Fact]
+    public void GladiatorsAILeaderTargetsAnotherNarwhal()
+    {
+        Game.Start(CustomRuntimePlatforms.Standalone);
+        Play("wait 5", "Return", "wait 60", "Return", "wait 60", "RightArrow", "wait 20", "RightArrow", "wait 20", "Return", "wait 60", "Return", "wait 60",
+            "Return", "wait 5", "Equals", "wait 5", "Return", "wait 5", "Return", "wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 400",
+            "trigger Player2/Tusk Player1/Heart", "wait 5");
+        Player leader = PlayerManager.ActivePlayers.First(p => p.PlayerNumber == 2);
+        MatchTypeController.CurrentMatchType.ChooseAITarget(leader.GetComponent<AIPlayer>());
+        Assert.Same(PlayerManager.ActivePlayers.First(p => p.PlayerNumber == 1).gameObject, leader.GetComponent<AIPlayer>().TargetObject);
     }
 
     [Fact]
