@@ -76,11 +76,16 @@ public class PlayerManager : MonoBehaviour {
 			challengeModeRespawnTimer.TimerFinished += ChallengeModeRespawn_Finished;
 		}
 
-		// Subscribed on every Start with no matching unsubscribe, so a second PlayerManager would
-		// add each player's colliders twice and Dictionary.Add would throw on the duplicate key.
+		// Subscribed on every Start and unsubscribed on destroy, so a PlayerManager made again (a
+		// scene reload) adds each player's colliders once.
 		PlayerAdded += OnPlayerAdded;
 
 		PreGameState.OnLoadedMatch += OnMatchLoaded;
+	}
+
+	void OnDestroy() {
+		PlayerAdded -= OnPlayerAdded;
+		PreGameState.OnLoadedMatch -= OnMatchLoaded;
 	}
 
 	private void OnMatchLoaded() {

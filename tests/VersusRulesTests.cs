@@ -1,6 +1,6 @@
 // Versus rules the jobs rest on: A* over the level's nodes, each mode's end and ranking, lives and scores,
 // team split and start rules, timer expiry, friendly fire, the reef's glass and force area, the gladiator AI's
-// target.
+// target, a player manager made again.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -138,5 +138,19 @@ public class VersusRulesTests
         float y1 = narwhal.position.y;
         Play("wait 10");
         Assert.True(narwhal.position.y - y1 < y1 - y0);
+    }
+
+    [Fact]
+    public void APlayerManagerMadeAgainAddsEachPlayerOnce()
+    {
+        Game.Start(CustomRuntimePlatforms.Standalone);
+        Play("wait 5");
+        // As a scene reload does: the manager goes, and a new one comes.
+        Object.Destroy(MainScene.Managers.GetComponent<PlayerManager>());
+        Play("wait 1");
+        MainScene.Managers.AddComponent<PlayerManager>();
+        Play("Return", "wait 60", "Return", "wait 60", "Return", "wait 60", "Return", "wait 60", "Return", "wait 5", "Equals", "wait 5",
+            "Return", "wait 5", "Return", "wait 5", "Return", "wait 60", "Return", "wait 60", "Return", "wait 400");
+        Assert.Equal(2, PlayerManager.ActivePlayers.Count);
     }
 }
