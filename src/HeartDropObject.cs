@@ -105,6 +105,8 @@ public class HeartDropObject : BaseStateManager {
 	private void InvokeActiveStateChanged(){
 		if (HeartActiveStateFinished != null) {
 			HeartActiveStateFinished(this);
+			// Told once: a heart destroyed after its active mode finished does not tell again.
+			HeartActiveStateFinished = null;
 		}
 	}
 

@@ -318,6 +318,8 @@ public class VersusJobsTests
         ToWiiMatch(5, null, "Pro1.A");
         Assert.Equal("GameScreen", GameHost.CurrentScreen);
         BaseScoreController scores = MainScene.Managers.GetComponentsInChildren<MatchTypeHeartDrop>(true)[0].ScoreController;
+        int told = 0;
+        UnityEngine.Object.FindObjectOfType<HeartDropPlayer>().HeartActiveStateFinished += heart => told++;
         // Over the level's AI node at (0, 10).
         Drag(960, 810, 60);
         Play("wait 300");
@@ -328,6 +330,8 @@ public class VersusJobsTests
             Play("trigger Player1/Body/Section0 HeartDropTargetArea(Clone)", "wait 60");
         }
         Assert.Equal(5, scores.GetCurrentScore(HeartDropPlayerPointType.Narwhal));
+        // Each heart's end is told once, not again when the heart goes.
+        Assert.Equal(6, told);
         Play("wait 400");
         Assert.Equal("HeartDropScoreScreen", GameHost.CurrentScreen);
         Assert.Equal(1, UnityEngine.Object.FindObjectsOfType<NarwhalsPodium>()[0].Rank);
