@@ -75,8 +75,8 @@ public class Costumes : SingletonBase<Costumes> {
 		var costumeDataList = GetCostumeItems (costumeType);
 
         // Find uses the type's equality, which by default compares references, so only an instance
-        // from the list will match.
-        LinkedListNode<CostumeData> costumeDataNode = costumeDataList.Find(costumeData);
+        // from the list will match; any other (a default "None") steps from the first entry.
+        LinkedListNode<CostumeData> costumeDataNode = costumeDataList.Find(costumeData) ?? costumeDataList.First;
 
         // An entry with an empty sprite, such as "None", is swapped for the first entry before
         // stepping.
