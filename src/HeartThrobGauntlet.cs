@@ -75,6 +75,7 @@ public class HeartThrobGauntlet : MonoBehaviour
         Finished = false;
 		transform.position = originalPosition;
 		captured = false;
+		_currentLeader = null;
     }
 
 	void Update()
