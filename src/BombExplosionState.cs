@@ -189,7 +189,7 @@ public class BombExplosionState : BombBaseState
 	private void FadeBlastEffect(float time)
 	{
 		// The update callback runs on this object, not on the sprite object that iTween animates.
-		iTween.ValueTo(_BlastAreaSprite.gameObject, iTween.Hash("from", _BlastAreaSprite.color.a, "to", 0, "time", time, "onupdate", "BlastEffectAlphaUpdated", "onupdatetarget", gameObject));
+		iTween.ValueTo(_BlastAreaSprite.gameObject, iTween.Hash("from", _BlastAreaSprite.color.a, "to", 0f, "time", time, "onupdate", "BlastEffectAlphaUpdated", "onupdatetarget", gameObject));
 	}
 	
 	private void BlastEffectAlphaUpdated(float alpha)
