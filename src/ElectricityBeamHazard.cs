@@ -86,6 +86,8 @@ public class ElectricityBeamHazard : MonoBehaviour
         DamageBeam.SetActive(false);
         beamState = BeamState.Off;
         countdownTimer.StartTimer(InitialDelay);
+        Particle1.enableEmission = false;
+        Particle2.enableEmission = false;
     }
 
     // Update is called once per frame

@@ -32,8 +32,8 @@ public class JellyBubble : MonoBehaviour
 				// The graphic is pinned at z = 5 while displaced.
 				vector = new Vector3(vector.x, vector.y, 5f);
 			}
+			this.bubbleGraphic.transform.position = vector;
 		}
-		this.bubbleGraphic.transform.position = vector;
 	}
 
 	private void OnTriggerExit(Collider collider)
