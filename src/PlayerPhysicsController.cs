@@ -83,7 +83,7 @@ public class PlayerPhysicsController : MonoBehaviour
             GetAverageVelocity += body.velocity;
         }
 
-        return GetAverageVelocity / 4f;
+        return GetAverageVelocity / _RigidBodies.Count;
     }
 
     /// <summary>

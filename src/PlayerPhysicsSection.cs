@@ -8,14 +8,14 @@ public class PlayerPhysicsSection : MonoBehaviour
 {
     private PlayerPhysicsController _PhysicsController;
 
-    private bool _IsInDampingArea;
+    private int _DampingAreaCount;
 
     /// <summary>
     /// Indicates if this physics section is inside of a damping area.
     /// </summary>
     public bool IsInDampingArea
     {
-        get { return _IsInDampingArea; }
+        get { return _DampingAreaCount > 0; }
     }
 
     void Awake()
@@ -35,9 +35,9 @@ public class PlayerPhysicsSection : MonoBehaviour
 
         if( TryGetDampingArea( collider, out dampArea ) )
         {
-            // The flag is set before notifying the controller so that its count of sections in a
-            // damping area includes this one.
-            _IsInDampingArea = true;
+            // The count is raised before notifying the controller so that its count of sections in a
+            // damping area includes this one; overlapping areas each count.
+            _DampingAreaCount++;
             _PhysicsController.PhysicsSectionEnter( dampArea );
         }
     }
@@ -52,9 +52,9 @@ public class PlayerPhysicsSection : MonoBehaviour
 
         if( TryGetDampingArea( collider, out dampArea ) )
         {
-            // The flag is cleared before notifying so that the recount no longer includes this
-            // section.
-            _IsInDampingArea = false;
+            // The count is lowered before notifying so that, out of its last area, the recount no
+            // longer includes this section.
+            _DampingAreaCount--;
             _PhysicsController.PhysicsSectionExit( dampArea );
         }
     }
