@@ -326,6 +326,7 @@ public class MatchTypeBase : MonoBehaviour
         if (PlayerManager.ActivePlayers.Count < 2)
         {
             inAIPlayer.CompletedTask();
+            return;
         }
 
         int loopCount = 0;

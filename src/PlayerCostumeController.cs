@@ -132,7 +132,7 @@ public class PlayerCostumeController : MonoBehaviour {
                     targetSprite.SetSprite(id);
                     targetSprite.color = tintColor;
                 }
-                else {
+                else if (targetSprite != null) {
                     SetSpriteState(targetSprite, false);
                 }
             }

@@ -22,7 +22,7 @@ public class PlayerIndicator : MonoBehaviour {
 			}
 		}
 
-		transform.up = Camera.main.transform.position;
+		transform.up = Camera.main.transform.position - transform.position;
 	}
 
 	public void SetColor(Color _inColor)
