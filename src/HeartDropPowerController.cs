@@ -29,6 +29,10 @@ public class HeartDropPowerController : MonoBehaviour {
 		Reset();
 	}
 
+	void OnDestroy(){
+		Destroy(_SquareTexture);
+	}
+
 	private void CreateSquareTexture(){
 		_SquareTexture = new Texture2D(1, 1);
 		_SquareTexture.SetPixel(0, 0, Color.white);

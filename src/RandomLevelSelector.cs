@@ -4,7 +4,7 @@ using UnityEngine;
 public class RandomLevelSelector : MonoBehaviour
 {
 	/// <summary>
-	/// Static, so every Awake adds the same levels again and duplicates them in the bag.
+	/// Static, so every Awake fills a new bag rather than adding the same levels again.
 	/// </summary>
 	private static ShuffleBag<LevelMetaInformation> levelShuffleBag = new ShuffleBag<LevelMetaInformation>();
 
@@ -12,6 +12,7 @@ public class RandomLevelSelector : MonoBehaviour
 
 	private void Awake()
 	{
+		levelShuffleBag = new ShuffleBag<LevelMetaInformation>();
 		foreach (LevelMetaInformation levelInformation in SingletonBase<LevelManager>.Instance.LevelInformation.Where(levelInfo => levelInfo.IsIncludedInPlatform()
 			&& DemoManager.IsItemAllowedInCurrentGameType(levelInfo.AllowedGameVersions)))
 		{
