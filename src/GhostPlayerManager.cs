@@ -64,11 +64,11 @@ public class GhostPlayerManager : MonoBehaviour
             }
 
             //The first player is the local user so grab the data from them
-            Player ghostPlayer = PlayerManager.ActivePlayers[0];
+            Player localPlayer = PlayerManager.ActivePlayers[0];
 
-            if (ghostPlayer != null)
+            if (localPlayer != null)
             {
-                GhostFrameData replayFrameData = ghostPlayer.GetReplayFrameData();
+                GhostFrameData replayFrameData = localPlayer.GetReplayFrameData();
                 // The stamped time excludes penalties, not raw elapsed time.
                 replayFrameData.time = gameTimer.GetTimeInSecondsMinusPenalties();
                 currentReplayPositions.Add(replayFrameData);
