@@ -157,16 +157,16 @@ public class PSLeaderboard : LeaderboardBase
         if (rank.gameInfoSize > 0)
         {
             int cap = 0;
-            string s = string.Empty;
+            string gameInfoText = string.Empty;
             foreach (byte b in rank.gameInfoData)
             {
-                s += b.ToString() + ", ";
+                gameInfoText += b.ToString() + ", ";
                 // Logs at most ten bytes of the game info before the ellipsis.
                 if (cap ++ > 8)
                     break;
             }
-            s += "...";
-            RankingDebugLog("dataSize: " + rank.gameInfoSize + ", data: " + s);
+            gameInfoText += "...";
+            RankingDebugLog("dataSize: " + rank.gameInfoSize + ", data: " + gameInfoText);
         }
     }
 
