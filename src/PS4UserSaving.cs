@@ -143,11 +143,11 @@ public class PS4UserSaving : SystemSaving, IUserSaving
 
     public bool DoesSaveExist()
     {
-        SaveLoad.SavedGameSlotParams sgsp;
-        sgsp = new SaveLoad.SavedGameSlotParams();
-        SetupParams(ref sgsp);
+        SaveLoad.SavedGameSlotParams slotParams;
+        slotParams = new SaveLoad.SavedGameSlotParams();
+        SetupParams(ref slotParams);
 
-        uint ret = SaveLoad.Exists(sgsp);
+        uint ret = SaveLoad.Exists(slotParams);
         switch (ret)
         {
             case 0:
