@@ -109,7 +109,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
     {
         // Case-insensitive parse. For example, index 0 with "Button7" gives
         // KeyCode.Joystick1Button7. An unknown name throws ArgumentException.
-        return (KeyCode)(KeyCode)System.Enum.Parse(typeof(KeyCode), "joystick" + (controllerIndex + 1) + targetButton, true);
+        return (KeyCode)System.Enum.Parse(typeof(KeyCode), "joystick" + (controllerIndex + 1) + targetButton, true);
     }
 
     public bool CheckPropel(out float multiplier)
