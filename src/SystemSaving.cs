@@ -89,7 +89,7 @@ public class SystemSaving
         foreach (KeyValuePair<int, int> pair in saveData.Stats)
         {
             writer.Write((byte)pair.Key);
-            writer.Write((Int32)pair.Value);
+            writer.Write(pair.Value);
         }
     }
 
@@ -104,7 +104,7 @@ public class SystemSaving
             // 1 - writes out the level ID
             writer.Write((byte)pair.Key);
             // 4 - writes out the time
-            writer.Write((Int32)pair.Value);
+            writer.Write(pair.Value);
         }
     }
 
