@@ -120,15 +120,15 @@ public class SystemSaving
         //byte save
         writer.Write((byte)saveData.Ghosts.Count);
 
-        foreach (GhostData tmpGhost in saveData.Ghosts)
+        foreach (GhostData ghost in saveData.Ghosts)
         {
-            SavingLog("saving out a ghost for levelID " + tmpGhost.levelID + ", bytes:" + (tmpGhost.ghostData.Length));
+            SavingLog("saving out a ghost for levelID " + ghost.levelID + ", bytes:" + (ghost.ghostData.Length));
             // 1 - Level ID
-            writer.Write((byte)tmpGhost.levelID);
+            writer.Write((byte)ghost.levelID);
             // write out how many bytes of data there are
-            writer.Write(tmpGhost.ghostData.Length);
+            writer.Write(ghost.ghostData.Length);
             // this is variable
-            writer.Write(tmpGhost.ghostData);
+            writer.Write(ghost.ghostData);
         }
     }
     #endregion
