@@ -46,7 +46,7 @@ public class WiiUUserSaving : SystemSaving, IUserSaving
             WiiUSave.FSStatus status = command.GetFreeSpaceSize(ref freeSpace);
             //At least 1MB is needed to save. Take the larger value
             int saveSizeNeed = Mathf.Max(1024 * 1024, bytes.Length);
-            if (status == 0)
+            if (status == WiiUSave.FSStatus.OK)
             {
                 //Verify that the free block size is enough
                 if (freeSpace < saveSizeNeed)
@@ -66,7 +66,7 @@ public class WiiUUserSaving : SystemSaving, IUserSaving
                     status = command.FlushQuota();
                     // After a reset, the newly written file is read straight back so that OnLoaded
                     // fires with the stored data.
-                    if (status != 0)
+                    if (status != WiiUSave.FSStatus.OK)
                     {
                         OnLoaded(newSave);
                     }
