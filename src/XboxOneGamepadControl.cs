@@ -78,9 +78,9 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 	/// </summary>
 	protected void SetupKeyCodes(Dictionary<StarwhalXboxKeyCode, string> buttonInformation)
 	{
-		foreach (var key in buttonInformation)
+		foreach (var pair in buttonInformation)
 		{
-			_KeyCodes.Add(key.Key, CreateKeyCode(key.Value, _ControllerIndex));
+			_KeyCodes.Add(pair.Key, CreateKeyCode(pair.Value, _ControllerIndex));
 		}
 	}
 	
@@ -104,11 +104,11 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 	
 	private void SetupAxisNames(Dictionary<StarwhalXboxAxisCode, string> axisInformation)
 	{
-		foreach (var key in axisInformation)
+		foreach (var pair in axisInformation)
 		{
 			// Index 0 and "analog 5" give "joystick 1 analog 5". Each name must exist as an axis
 			// in the Input Manager, or Input.GetAxis throws.
-			_AxisCodes.Add(key.Key, "joystick " + (_ControllerIndex + 1) + " " + key.Value);
+			_AxisCodes.Add(pair.Key, "joystick " + (_ControllerIndex + 1) + " " + pair.Value);
 		}
 	}
 	
