@@ -177,7 +177,7 @@ public class UserSaving
             return new List<GhostData>();
 
         UserSavingLog("Have save system. Now going to LoadGhost");
-        return (_CurrentSavingSystem.LoadGhost(levelID));
+        return _CurrentSavingSystem.LoadGhost(levelID);
     }
 
     public static void Update()
