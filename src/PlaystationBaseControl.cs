@@ -131,7 +131,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
 		
 		// R2 values of 0.2 or below are treated as dead zone. Above it, the raw axis value is the
 		// multiplier.
-		if(value > 0.2f)
+		if(value > AxisDeadZone)
 		{
 			multiplier = value;
 			return true;

@@ -134,7 +134,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 			return true;
 		}
 		var inputValue = Input.GetAxis(GetJoystickAxis(StarwhalXboxAxisCode.R2));
-		if (inputValue > 0.2f)
+		if (inputValue > AxisDeadZone)
 		{
 			multiplier = inputValue;
 			return true;
