@@ -109,7 +109,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
     {
         // Case-insensitive parse. For example, index 0 with "Button7" gives
         // KeyCode.Joystick1Button7. An unknown name throws ArgumentException.
-        return (KeyCode)(KeyCode)System.Enum.Parse(typeof(KeyCode), "joystick" + (controllerIndex + 1) + targetButton, true);
+        return (KeyCode)System.Enum.Parse(typeof(KeyCode), "joystick" + (controllerIndex + 1) + targetButton, true);
     }
 
     public bool CheckPropel(out float multiplier)
@@ -131,7 +131,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
 		
 		// R2 values of 0.2 or below are treated as dead zone. Above it, the raw axis value is the
 		// multiplier.
-		if(value > 0.2f)
+		if(value > AxisDeadZone)
 		{
 			multiplier = value;
 			return true;
