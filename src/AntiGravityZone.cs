@@ -36,7 +36,7 @@ public class AntiGravityZone : MonoBehaviour
 			Player tempPlayer = other.transform.root.GetComponent<Player>();			
 			// A player is built from several rigidbodies, so every child body is switched, not
 			// just the one whose collider touched.
-			Rigidbody[] tempList = tempPlayer.gameObject.GetComponentsInChildren<Rigidbody>() as Rigidbody[];
+			Rigidbody[] tempList = tempPlayer.gameObject.GetComponentsInChildren<Rigidbody>();
         	
         	foreach( var item in tempList )
         	{
@@ -75,7 +75,7 @@ public class AntiGravityZone : MonoBehaviour
         if (isPlayer)
         {
             Player tempPlayer = other.transform.root.GetComponent<Player>();
-            Rigidbody[] tempList = tempPlayer.gameObject.GetComponentsInChildren<Rigidbody>() as Rigidbody[];
+            Rigidbody[] tempList = tempPlayer.gameObject.GetComponentsInChildren<Rigidbody>();
 
             foreach (var item in tempList)
             {
