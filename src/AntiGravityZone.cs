@@ -71,8 +71,7 @@ public class AntiGravityZone : MonoBehaviour
 		// upright orientation.
 		angle -= 90f;
 		
-		bool isPlayer = other.gameObject.IsPlayer();
-        if (isPlayer)
+        if (other.gameObject.IsPlayer())
         {
             Player tempPlayer = other.transform.root.GetComponent<Player>();
             Rigidbody[] tempList = tempPlayer.gameObject.GetComponentsInChildren<Rigidbody>();
