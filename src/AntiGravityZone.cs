@@ -33,14 +33,14 @@ public class AntiGravityZone : MonoBehaviour
 	{
 		if( other.gameObject.IsPlayer())
 		{
-			Player tempPlayer = other.transform.root.GetComponent<Player>();			
+			Player player = other.transform.root.GetComponent<Player>();			
 			// A player is built from several rigidbodies, so every child body is switched, not
 			// just the one whose collider touched.
-			Rigidbody[] tempList = tempPlayer.gameObject.GetComponentsInChildren<Rigidbody>();
+			Rigidbody[] bodies = player.gameObject.GetComponentsInChildren<Rigidbody>();
         	
-        	foreach( var item in tempList )
+        	foreach( var body in bodies )
         	{
-        		item.useGravity = false;
+        		body.useGravity = false;
 			}			
 		}
 		else
@@ -73,12 +73,12 @@ public class AntiGravityZone : MonoBehaviour
 		
         if (other.gameObject.IsPlayer())
         {
-            Player tempPlayer = other.transform.root.GetComponent<Player>();
-            Rigidbody[] tempList = tempPlayer.gameObject.GetComponentsInChildren<Rigidbody>();
+            Player player = other.transform.root.GetComponent<Player>();
+            Rigidbody[] bodies = player.gameObject.GetComponentsInChildren<Rigidbody>();
 
-            foreach (var item in tempList)
+            foreach (var body in bodies)
             {
-                item.useGravity = true;
+                body.useGravity = true;
             }
         }
         else
