@@ -81,7 +81,7 @@ public class AIBehaviorAttack : AIBehaviorBase
     Vector3 GetTuskCrossProduct(Vector3 targetPosition)
     {
         //determine where the AI player is pointing
-        float playerFacingAngle = GetDefendAngle();
+        float playerFacingAngle = GetFacingAngle();
 
         Vector3 posOfDef = (targetPosition - myPlayerHead.position).normalized;
         
@@ -98,7 +98,7 @@ public class AIBehaviorAttack : AIBehaviorBase
     /// The head angle is mirrored when the player faces right, so both facings give the same sense
     /// of turn.
     /// </summary>
-    float GetDefendAngle()
+    float GetFacingAngle()
     {
         if (myPlayer.IsFacingLeft)
         {
