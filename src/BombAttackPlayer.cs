@@ -127,7 +127,7 @@ public class BombAttackPlayer : MonoBehaviour
 	{
 		Vector3 hitPoint = GetHitPosition();
 		float distance = 0.0f;
-		bool hitFoodReflection = false;
+		bool hitEnvironment = false;
 		
 		// Keeps the bomb's own depth so the ray and the steering stay in its plane.
 		Vector3 target = new Vector3(hitPoint.x, hitPoint.y, _CurrentBomb.transform.position.z);
@@ -139,12 +139,12 @@ public class BombAttackPlayer : MonoBehaviour
 		if(Physics.Raycast(_CurrentBomb.transform.position, direction, out hit, 1000.0f, (int)_SpawnDampeningMask))
 		{
 			distance = hit.distance;
-			hitFoodReflection = true;		
+			hitEnvironment = true;		
 		}
 		
 		if(_CurrentBomb != null)
 		{
-			_CurrentBomb.UpdatePosition(hitPoint, hitFoodReflection, distance);
+			_CurrentBomb.UpdatePosition(hitPoint, hitEnvironment, distance);
 		}
 	}
 	
