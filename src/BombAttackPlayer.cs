@@ -136,7 +136,7 @@ public class BombAttackPlayer : MonoBehaviour
 		RaycastHit hit;
 		// A wall close along the steering direction is passed on as a distance that damps the
 		// bomb's speed.
-		if(Physics.Raycast(_CurrentBomb.transform.position, direction, out hit, 1000.0f, (int)_SpawnDampeningMask))
+		if(Physics.Raycast(_CurrentBomb.transform.position, direction, out hit, 1000.0f, _SpawnDampeningMask))
 		{
 			distance = hit.distance;
 			hitEnvironment = true;		
