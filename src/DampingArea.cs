@@ -43,9 +43,9 @@ public class DampingArea : MonoBehaviour
         // use.
         for (int i = 0; i < PlayerManager.MaxPlayers; i++)
         {
-            var tempBubble = Instantiate(BubbleParticlePrefab, transform.position, Quaternion.identity) as GameObject;
-            tempBubble.particleSystem.enableEmission = false;
-            bubbleParticles.Add(tempBubble);
+            var bubble = Instantiate(BubbleParticlePrefab, transform.position, Quaternion.identity) as GameObject;
+            bubble.particleSystem.enableEmission = false;
+            bubbleParticles.Add(bubble);
         }
     }
 
