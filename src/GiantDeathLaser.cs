@@ -67,18 +67,18 @@ public class GiantDeathLaser : MonoBehaviour
 		if (myEmitter == null)
 			return;
 
-		ParticleSystem.Particle[] tempParticles = new ParticleSystem.Particle[myEmitter.particleCount];
+		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[myEmitter.particleCount];
 
-		int count = myEmitter.GetParticles(tempParticles);
+		int count = myEmitter.GetParticles(particles);
 
-		for (int i = 0; i < tempParticles.Length; i++)
+		for (int i = 0; i < particles.Length; i++)
 		{
 			// Each call moves particles a fraction deltaTime * particleHeatUpSpeed of the way to
 			// the centre. Speed 2 at 60fps gives about 3.3% per call.
-			tempParticles[i].position = Vector3.Lerp(tempParticles[i].position, myCenterPoint.position, Time.deltaTime * particleHeatUpSpeed);
+			particles[i].position = Vector3.Lerp(particles[i].position, myCenterPoint.position, Time.deltaTime * particleHeatUpSpeed);
 		}
 
-		myEmitter.SetParticles(tempParticles, count);
+		myEmitter.SetParticles(particles, count);
 	}
 	
 	private void ChangeState(GiantDeathLaserState newState)
