@@ -56,10 +56,10 @@ public class HeartDropObjectFinishedState : HeartDropObjectBaseState {
 	}
 
 	private void HideHeartSprite(){
-		var spriteAnimationController = GetComponentInChildren<tk2dSprite>();
-		if (spriteAnimationController == null) {
+		var heartSprite = GetComponentInChildren<tk2dSprite>();
+		if (heartSprite == null) {
 			return;
 		}
-		spriteAnimationController.gameObject.SetActive(false);
+		heartSprite.gameObject.SetActive(false);
 	}
 }
