@@ -263,9 +263,8 @@ public class BombAttackPlayer : MonoBehaviour
 	
 	private LayerMask GetLayerMask()
 	{
-		int mask = 0;
 		// Starts from every layer and removes "AINodeLayer" so AI nodes never block the touch ray.
-		return RemoveFromMask(~mask, "AINodeLayer");
+		return RemoveFromMask(~0, "AINodeLayer");
 	}
 	
 	private LayerMask RemoveFromMask(LayerMask original, string layerName)

@@ -220,8 +220,7 @@ public class HeartDropPlayer : MonoBehaviour {
     private LayerMask GetLayerMask() {
         // Starts from all layers and takes out the AI node layer, so those colliders never block
         // the cursor rays.
-        LayerMask tempMask = ~0;
-        return RemoveFromMask(tempMask, "AINodeLayer");
+        return RemoveFromMask(~0, "AINodeLayer");
     }
 
     private LayerMask RemoveFromMask(LayerMask original, string layerName) {
