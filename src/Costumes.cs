@@ -110,16 +110,16 @@ public class Costumes : SingletonBase<Costumes> {
 		List<CostumeData> sourceList;
 		switch (costumeType) {
 		case CostumePartType.Body:
-			sourceList = (List<CostumeData>)Costumes.Instance.Bodies;
+			sourceList = Costumes.Instance.Bodies;
 			break;
 		case CostumePartType.Head:
-			sourceList = (List<CostumeData>)Costumes.Instance.Heads;
+			sourceList = Costumes.Instance.Heads;
 			break;
         case CostumePartType.Rider:
-                sourceList = (List<CostumeData>)Costumes.Instance._Riders;
+                sourceList = Costumes.Instance._Riders;
                 break;
         default:
-			sourceList = (List<CostumeData>)Costumes.Instance.Bodies;
+			sourceList = Costumes.Instance.Bodies;
 			break;
 		}
 
