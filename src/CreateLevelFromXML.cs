@@ -22,8 +22,8 @@ public class CreateLevelFromXML : MonoBehaviour
 
 			// Positions and rotations are world values, saved from Transform.position and
 			// rotation, so the blocks stay in place even when this object moves.
-			GameObject abc = Instantiate(blockToSpawn, block._BlockPosition, block._BlockRotation) as GameObject;
-			abc.transform.parent = transform;
+			GameObject spawnedBlock = Instantiate(blockToSpawn, block._BlockPosition, block._BlockRotation) as GameObject;
+			spawnedBlock.transform.parent = transform;
 		}
 	}
 
