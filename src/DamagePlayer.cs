@@ -163,14 +163,11 @@ public class DamagePlayer : MonoBehaviour
         // The push length is KnockBackAmount, 18 by default. Collisions push against the first
         // contact normal. Triggers push away from this hazard's position, and if the positions
         // coincide the push normalizes to zero.
-        Vector3 pushVector;
         if (collision != null)
         {
-            pushVector = Vector3.Normalize(-collision.contacts[0].normal) * KnockBackAmount;
-            return pushVector;
+            return Vector3.Normalize(-collision.contacts[0].normal) * KnockBackAmount;
         }
-        pushVector = Vector3.Normalize(collider.transform.position - transform.position) * KnockBackAmount;
-        return pushVector;
+        return Vector3.Normalize(collider.transform.position - transform.position) * KnockBackAmount;
     }
 
     private void ApplyDamage(Collision collision, Player player)
