@@ -18,21 +18,21 @@ public class JellyBubble : MonoBehaviour
 
 	private void OnTriggerStay(Collider collider)
 	{
-		Vector3 vector = this.originalPosition;
+		Vector3 graphicPosition = this.originalPosition;
 		this.radius = base.GetComponent<SphereCollider>().radius;
 		if (collider.gameObject.IsPlayer())
 		{
-			Player component = collider.transform.root.GetComponent<Player>();
-			Vector3 a = this.originalPosition - component.GetPlayerPosition();
-			if (a.sqrMagnitude <= this.radius * this.radius)
+			Player player = collider.transform.root.GetComponent<Player>();
+			Vector3 fromPlayer = this.originalPosition - player.GetPlayerPosition();
+			if (fromPlayer.sqrMagnitude <= this.radius * this.radius)
 			{
 				// Displacement shrinks from 0.5 at the centre to 0 at the rim; at half the radius
 				// the squared ratio is 0.25, so the offset is 0.375.
-				vector = this.originalPosition + a.normalized * (1f - a.sqrMagnitude / (this.radius * this.radius)) * 0.5f;
+				graphicPosition = this.originalPosition + fromPlayer.normalized * (1f - fromPlayer.sqrMagnitude / (this.radius * this.radius)) * 0.5f;
 				// The graphic is pinned at z = 5 while displaced.
-				vector = new Vector3(vector.x, vector.y, 5f);
+				graphicPosition = new Vector3(graphicPosition.x, graphicPosition.y, 5f);
 			}
-			this.bubbleGraphic.transform.position = vector;
+			this.bubbleGraphic.transform.position = graphicPosition;
 		}
 	}
 
