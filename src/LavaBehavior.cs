@@ -36,15 +36,15 @@ public class LavaBehavior : MonoBehaviour
 		if (this.ParticleForPlayer != null)
 		{
 			// Player particles are parented to the colliding object so they move with it.
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.ParticleForPlayer, collision.contacts[0].point, Quaternion.identity) as GameObject;
-			gameObject.transform.parent = collision.transform;
+			GameObject playerParticles = UnityEngine.Object.Instantiate(this.ParticleForPlayer, collision.contacts[0].point, Quaternion.identity) as GameObject;
+			playerParticles.transform.parent = collision.transform;
 		}
 		if (this.ParticleForLava != null)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(this.ParticleForLava, collision.contacts[0].point, Quaternion.identity) as GameObject;
+			GameObject lavaParticles = UnityEngine.Object.Instantiate(this.ParticleForLava, collision.contacts[0].point, Quaternion.identity) as GameObject;
 			// Lava particles go under the current level and are rotated -90 degrees on X.
-			gameObject2.transform.parent = SingletonBase<LevelManager>.Instance.CurrentLevel.transform;
-			gameObject2.transform.rotation = Quaternion.Euler(new Vector3(-90f, 0f, 0f));
+			lavaParticles.transform.parent = SingletonBase<LevelManager>.Instance.CurrentLevel.transform;
+			lavaParticles.transform.rotation = Quaternion.Euler(new Vector3(-90f, 0f, 0f));
 		}
 	}
 
@@ -62,8 +62,8 @@ public class LavaBehavior : MonoBehaviour
 
 	private bool CanPlayerHitHazard(Player player)
 	{
-		PlayerHazardDelayController component = player.GetComponent<PlayerHazardDelayController>();
-		return component != null && component.CanPlayerHitHazard();
+		PlayerHazardDelayController delayController = player.GetComponent<PlayerHazardDelayController>();
+		return delayController != null && delayController.CanPlayerHitHazard();
 	}
 
 	public GameObject ParticleForPlayer;
