@@ -97,16 +97,16 @@ public class KingOfTheHillCaptureZone : MonoBehaviour
     /// </summary>
     public void PushPlayers(GameObject skipPlayer)
     {
-        Player p = skipPlayer.GetComponent<Player>();
+        Player tagger = skipPlayer.GetComponent<Player>();
 
         // Retagging by the current leader does nothing, so holding the spot gains no secondary
         // score.
-        if (p == _currentLeader)
+        if (tagger == _currentLeader)
             return;
 
         List<GameObject> movedList = new List<GameObject>();
 
-        MatchTypeController.CurrentMatchType.IncrementSecondaryScoreVariable(p.PlayerNumber);
+        MatchTypeController.CurrentMatchType.IncrementSecondaryScoreVariable(tagger.PlayerNumber);
 
         SingletonBase<EffectController>.Instance.SpawnImpactParticles(transform.position);
         SingletonBase<SFXManager>.Instance.PlaySound("SFX_Zones_ChangeColour", 1);

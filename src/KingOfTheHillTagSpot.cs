@@ -51,10 +51,10 @@ public class KingOfTheHillTagSpot : MonoBehaviour {
             KingOfTheHillCaptureZone captureZone = transform.parent.gameObject.GetComponent<KingOfTheHillCaptureZone>();
             
             GameObject objectPlayer = collision.transform.root.gameObject;
-            Player p = objectPlayer.GetComponent<Player>();
+            Player player = objectPlayer.GetComponent<Player>();
 
             // If the player isn't the current leader, start the timer
-            if(p != captureZone.CurrentLeader)
+            if(player != captureZone.CurrentLeader)
             {
                 _HoldingZoneTimer.StartTimer(45);
             }
@@ -69,12 +69,12 @@ public class KingOfTheHillTagSpot : MonoBehaviour {
             if (PlayerSettingsContainer.IsInTeamMode)
             {
                 // PlayerNumber is 1-based while settings are indexed from 0.
-                TeamColor team = PlayerSettingsContainer.GetPlayerSettings(p.PlayerNumber - 1)._Team;
+                TeamColor team = PlayerSettingsContainer.GetPlayerSettings(player.PlayerNumber - 1)._Team;
                 inColor = PlayerColorContainer.GetPrimaryTeamColor(team);
             }
             else
             {
-                PlayerSettings settings = PlayerSettingsContainer.GetPlayerSettings(p.PlayerNumber - 1);
+                PlayerSettings settings = PlayerSettingsContainer.GetPlayerSettings(player.PlayerNumber - 1);
                 inColor = settings._Color.altColor;
             }
 
