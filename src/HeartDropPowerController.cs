@@ -90,12 +90,12 @@ public class HeartDropPowerController : MonoBehaviour {
 
 	public void OnGUI(){
 		float offset = 0f;
-		Vector2 pos = new Vector2(20, 20);
+		Vector2 squareSize = new Vector2(20, 20);
 		// Draws one square per point left, limited to the maximum.
 		for (int i = 0; i < _MaxPower; ++i ) {
 			if (i < _PowerLeft) {
-				GUI.DrawTexture(new Rect(10 + offset, 10, pos.x, pos.y), _SquareTexture);
-				offset += pos.x + 10;
+				GUI.DrawTexture(new Rect(10 + offset, 10, squareSize.x, squareSize.y), _SquareTexture);
+				offset += squareSize.x + 10;
 			}
 		}
 	}
