@@ -32,8 +32,8 @@ public class Laser : MonoBehaviour
         {
             // Pooled segments are parked far off-screen at -9999 so unused ones stay out of view
             // without being disabled or destroyed.
-            GameObject obj = Instantiate(laserAsset, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
-            laserAssetPool.Add(obj);
+            GameObject segment = Instantiate(laserAsset, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+            laserAssetPool.Add(segment);
         }
     }
 
@@ -53,9 +53,9 @@ public class Laser : MonoBehaviour
 
     private void ResetAllLaserPositions()
     {
-        foreach (GameObject obj in laserAssetPool)
+        foreach (GameObject segment in laserAssetPool)
         {
-            obj.transform.position = new Vector3(-9999f, -9999f, -9999f);
+            segment.transform.position = new Vector3(-9999f, -9999f, -9999f);
         }
     }
 
