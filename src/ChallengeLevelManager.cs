@@ -146,8 +146,7 @@ public class ChallengeLevelManager : MonoBehaviour
 
 	public static string[] GetAllLevelSystemNames()
 	{
-		var allLevels = GetAllLevels();
-		return allLevels.Select(level => level.systemName).ToArray();
+		return GetAllLevels().Select(level => level.systemName).ToArray();
 	}
 
 	private static IEnumerable<ChallengeLevelStoredData> GetLevels(Func<ChallengeTypeStoredData, bool> typePredicate, Func<ChallengeLevelStoredData, bool> levelPredicate)
