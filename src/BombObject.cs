@@ -112,8 +112,7 @@ public class BombObject : BaseStateManager
 		// clamped to at least 0.1; radius 1 and distance 1.5 give 0.5.
 		if(raycastHitEnvironment && raycastDistance < scaledRadius + 1.0f)
 		{
-			raycastDistance = Mathf.Clamp(raycastDistance - scaledRadius, 0.1f, raycastDistance);
-			return raycastDistance;
+			return Mathf.Clamp(raycastDistance - scaledRadius, 0.1f, raycastDistance);
 		}
 		return 1.0f;
 	}

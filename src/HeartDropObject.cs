@@ -157,8 +157,7 @@ public class HeartDropObject : BaseStateManager {
 		SphereCollider col = collider as SphereCollider;
 		float radius = transform.localScale.x * col.radius;
 		if (raycastHitEnvironment && raycastDistance < radius + 1f) {
-			raycastDistance = Mathf.Clamp(raycastDistance - radius, 0.1f, raycastDistance);
-			return raycastDistance;
+			return Mathf.Clamp(raycastDistance - radius, 0.1f, raycastDistance);
 		}
 		return 1f;
 	}
