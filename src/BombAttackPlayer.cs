@@ -127,7 +127,7 @@ public class BombAttackPlayer : MonoBehaviour
 	{
 		Vector3 hitPoint = GetHitPosition();
 		float distance = 0.0f;
-		bool hitFoodReflection = false;
+		bool hitEnvironment = false;
 		
 		// Keeps the bomb's own depth so the ray and the steering stay in its plane.
 		Vector3 target = new Vector3(hitPoint.x, hitPoint.y, _CurrentBomb.transform.position.z);
@@ -136,15 +136,15 @@ public class BombAttackPlayer : MonoBehaviour
 		RaycastHit hit;
 		// A wall close along the steering direction is passed on as a distance that damps the
 		// bomb's speed.
-		if(Physics.Raycast(_CurrentBomb.transform.position, direction, out hit, 1000.0f, (int)_SpawnDampeningMask))
+		if(Physics.Raycast(_CurrentBomb.transform.position, direction, out hit, 1000.0f, _SpawnDampeningMask))
 		{
 			distance = hit.distance;
-			hitFoodReflection = true;		
+			hitEnvironment = true;		
 		}
 		
 		if(_CurrentBomb != null)
 		{
-			_CurrentBomb.UpdatePosition(hitPoint, hitFoodReflection, distance);
+			_CurrentBomb.UpdatePosition(hitPoint, hitEnvironment, distance);
 		}
 	}
 	
@@ -263,9 +263,8 @@ public class BombAttackPlayer : MonoBehaviour
 	
 	private LayerMask GetLayerMask()
 	{
-		int mask = 0;
 		// Starts from every layer and removes "AINodeLayer" so AI nodes never block the touch ray.
-		return RemoveFromMask(~mask, "AINodeLayer");
+		return RemoveFromMask(~0, "AINodeLayer");
 	}
 	
 	private LayerMask RemoveFromMask(LayerMask original, string layerName)
