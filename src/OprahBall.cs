@@ -38,21 +38,21 @@ public class OprahBall : MonoBehaviour
 				{
 					this.countdownSpriteObject.SetActive(true);
 				}
-				float num = this.idleTimer;
+				float previousIdleTimer = this.idleTimer;
 				this.idleTimer -= Time.deltaTime;
 				// Each number swaps texture only on the frame the countdown crosses its threshold,
 				// to avoid rebuilding the sprite every frame.
-				if (this.idleTimer < 2f && num >= 2f)
+				if (this.idleTimer < 2f && previousIdleTimer >= 2f)
 				{
 					this.countdownSpriteFromTexture.texture = this.bitmapCountdown2;
 					this.countdownSpriteFromTexture.ForceBuild();
 				}
-				else if (this.idleTimer < 1f && num >= 1f)
+				else if (this.idleTimer < 1f && previousIdleTimer >= 1f)
 				{
 					this.countdownSpriteFromTexture.texture = this.bitmapCountdown1;
 					this.countdownSpriteFromTexture.ForceBuild();
 				}
-				else if (this.idleTimer < 3f && this.idleTimer > 2f && num != this.idleTimer)
+				else if (this.idleTimer < 3f && this.idleTimer > 2f && previousIdleTimer != this.idleTimer)
 				{
 					this.countdownSpriteFromTexture.texture = this.bitmapCountdown3;
 					this.countdownSpriteFromTexture.ForceBuild();
