@@ -70,20 +70,20 @@ public class PlayerPhysicsController : MonoBehaviour
     /// <returns>the average velocity of all rigidbodies</returns>
     public Vector3 GetAverageVelocity()
     {
-        Vector3 GetAverageVelocity = Vector3.zero;
+        Vector3 velocitySum = Vector3.zero;
 
         if (!HasRigidBodies())
         {
-            return GetAverageVelocity;
+            return velocitySum;
         }
 
         for( int i = 0; i < _RigidBodies.Count; i++ )
         {
             Rigidbody body = _RigidBodies[i];
-            GetAverageVelocity += body.velocity;
+            velocitySum += body.velocity;
         }
 
-        return GetAverageVelocity / _RigidBodies.Count;
+        return velocitySum / _RigidBodies.Count;
     }
 
     /// <summary>
