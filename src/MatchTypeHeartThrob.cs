@@ -39,15 +39,14 @@ public class MatchTypeHeartThrob : MatchTypeBase
 
     public override bool IsComplete()
     {
-        // Despite its name, this holds the score-to-win check.
-        bool timeComplete = IsCompleteBasedOnScoreToWin();
+        bool isComplete = IsCompleteBasedOnScoreToWin();
 
-        if (timeComplete)
+        if (isComplete)
         {
             gauntlet.Finished = true;
         }
 
-        return timeComplete;
+        return isComplete;
     }
 
     public override bool OnHeartSlowDown(Player attackerPlayer, Player victimPlayer)
