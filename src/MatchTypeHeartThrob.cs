@@ -58,7 +58,7 @@ public class MatchTypeHeartThrob : MatchTypeBase
 
         // Players 1-2 and 3-4 share a pair (ceil(n/2) gives 1,1,2,2), so slowdown only applies
         // between pairs, e.g. player 3 on player 1 returns true.
-        return Mathf.CeilToInt((float)victimPlayer.PlayerNumber / 2f) != Mathf.CeilToInt((float)attackerPlayer.PlayerNumber / 2f);
+        return Mathf.CeilToInt(victimPlayer.PlayerNumber / 2f) != Mathf.CeilToInt(attackerPlayer.PlayerNumber / 2f);
     }
 
     public override bool OnHeartTargetHit(Player otherPlayer, Player currentPlayer)
