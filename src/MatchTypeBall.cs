@@ -36,8 +36,6 @@ public class MatchTypeBall : MatchTypeBase
     /// </summary>
     public override Dictionary<int, int> ReportRanking()
     {
-        Dictionary<int, int> ranking = new Dictionary<int, int>();
-
-        return ranking;
+        return new Dictionary<int, int>();
     }
 }

@@ -241,9 +241,7 @@ public class MatchTypeBase : MonoBehaviour
 
     public virtual Dictionary<int, int> ReportRanking()
     {
-        Dictionary<int, int> dictionary = new Dictionary<int, int>();
-
-        return dictionary;
+        return new Dictionary<int, int>();
     }
 
     public virtual bool OnGameTimerFinished(BaseStateManager stateManager)

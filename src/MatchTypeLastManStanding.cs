@@ -260,9 +260,7 @@ public class MatchTypeLastManStanding : MatchTypeBase {
     private Tuple<int, int> GetPlayerScoreTuple(Player player)
     {
         int playerNumber = player.PlayerNumber;
-        Tuple<int, int> playerScoreTuple = Tuple.Create<int, int>(GetHitsTaken(playerNumber), GetHitsGiven(playerNumber));
-
-        return playerScoreTuple;
+        return Tuple.Create<int, int>(GetHitsTaken(playerNumber), GetHitsGiven(playerNumber));
     }
 
     private void RankPlayerBasedOnTeam(Dictionary<int, int> returnRanking,

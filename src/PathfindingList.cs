@@ -46,8 +46,7 @@ public class PathfindingList
 
     public NodeRecord Find(int node)
     {
-        NodeRecord item = (_InternalList.Find(nr => nr.node == node));
-        return item;
+        return _InternalList.Find(nr => nr.node == node);
     }
 
     public int Length()
