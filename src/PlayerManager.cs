@@ -280,10 +280,10 @@ public class PlayerManager : MonoBehaviour {
 		
 		foreach(Player player in ActivePlayers){
 			// magnitude is never negative, so Mathf.Abs here changes nothing.
-			float temp = Mathf.Abs((player.GetPlayerPosition() - _inPlayer.GetPlayerPosition()).magnitude);
-			if(player != _inPlayer && temp < distance){
+			float playerDistance = Mathf.Abs((player.GetPlayerPosition() - _inPlayer.GetPlayerPosition()).magnitude);
+			if(player != _inPlayer && playerDistance < distance){
 				returnPlayer = player;
-				distance = temp;
+				distance = playerDistance;
 			}
 		}
 		
