@@ -87,8 +87,8 @@ public class ObjectSpawner : MonoBehaviour
 	
 	private void Spawn()
 	{
-		GameObject temp = Instantiate(this.ObjectToSpawn, this.transform.position, Quaternion.identity) as GameObject;
-        spawnedObjects.Add(temp);
+		GameObject spawnedObject = Instantiate(this.ObjectToSpawn, this.transform.position, Quaternion.identity) as GameObject;
+        spawnedObjects.Add(spawnedObject);
 
         spawnCountdown = this.SpawnEverXSeconds;
 	}
