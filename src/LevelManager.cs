@@ -19,13 +19,13 @@ public class LevelManager : SingletonBase<LevelManager>
 		get { return currentLevel; }
 	}
 
-	public void SetActiveChallengeLevel(Level ChallengeLevel)
+	public void SetActiveChallengeLevel(Level challengeLevel)
 	{
 		if (currentLevel != null)
 		{
 			currentLevel.Hide();	
 		}
-		currentLevel = ChallengeLevel;
+		currentLevel = challengeLevel;
 		// The level is not reparented here, unlike in SetCurrentLevel.
 		currentLevel.Show();
 	}
