@@ -22,8 +22,8 @@ public class MoveParticlesToPoint : MonoBehaviour
 	{
 		//Get the particules
 		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSystem.particleCount];
-		// l is the number of particles actually copied into the array.
-		int l = particleSystem.GetParticles(particles);
+		// copiedCount is the number of particles actually copied into the array.
+		int copiedCount = particleSystem.GetParticles(particles);
 
 		//Check particulesPositions
 		int i = 0;
@@ -34,6 +34,6 @@ public class MoveParticlesToPoint : MonoBehaviour
 			i++;
 		}
 		//Apply particules move
-		particleSystem.SetParticles(particles, l);
+		particleSystem.SetParticles(particles, copiedCount);
 	}
 }
