@@ -40,8 +40,8 @@ public class PathFinder : MonoBehaviour
         int i = 0;
         foreach (SceneAINode aiNode in _SceneNodes)
         {
-            SceneAINode node1 = aiNode.GetComponent<SceneAINode>();
-            node1.identifier = i;
+            SceneAINode node = aiNode.GetComponent<SceneAINode>();
+            node.identifier = i;
             i++;
         }
     }
@@ -164,14 +164,14 @@ public class PathFinder : MonoBehaviour
             
             float distNode1 = Mathf.Abs((path1Node.transform.position - currentPosition).magnitude);
             
-            RaycastHit hit1 = new RaycastHit();
+            RaycastHit hitInfo = new RaycastHit();
             // Layer 15 is the only layer that blocks line of sight to a node.
             int layerMask = (1 << 15);
 
             Vector3 dir = (targetNode.transform.position - currentPosition).normalized;
             float distTarget = Mathf.Abs((targetNode.transform.position - currentPosition).magnitude);
 
-            bool hit = Physics.Raycast(currentPosition, dir, out hit1, distTarget, layerMask );
+            bool hit = Physics.Raycast(currentPosition, dir, out hitInfo, distTarget, layerMask );
 
             // Skip the waypoint and head straight for the target when it is in sight and nearer
             // than the first path node.
@@ -207,13 +207,13 @@ public class PathFinder : MonoBehaviour
             //are we close enough to hit this node with a sweep?
             
             //we need a layer mask for physics traces
-            RaycastHit hit1 = new RaycastHit();
+            RaycastHit hitInfo = new RaycastHit();
             int layerMask = (1 << 15);
 
             Vector3 dir = (node.transform.position - position).normalized;
             float distTarget = Mathf.Abs((node.transform.position - position).magnitude);
 
-            bool hit = Physics.Raycast(position, dir, out hit1, distTarget, layerMask);
+            bool hit = Physics.Raycast(position, dir, out hitInfo, distTarget, layerMask);
             if (!hit)
             {
                 //also recalculate the target node for enemy AIs to be the closest at this time
