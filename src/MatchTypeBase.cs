@@ -397,7 +397,7 @@ public class MatchTypeBase : MonoBehaviour
         List<Player> players = PlayerManager.ActiveAndDefeatedPlayers;
 
         int index = 1;
-        List<int> ints = new List<int>();
+        List<int> countedScores = new List<int>();
 
         for (int i = 0; i < players.Count; i++)
         {
@@ -407,7 +407,7 @@ public class MatchTypeBase : MonoBehaviour
 
             int thisScore = scores[player.PlayerNumber - 1];
 
-            ints.Clear();
+            countedScores.Clear();
 
             foreach (Player p in players)
             {
@@ -422,9 +422,9 @@ public class MatchTypeBase : MonoBehaviour
                 // down by only one place.
                 if (PlayerSettingsContainer.IsInTeamMode)
                 {
-                    if (!ints.Contains(otherScore))
+                    if (!countedScores.Contains(otherScore))
                     {
-                        ints.Add(otherScore);
+                        countedScores.Add(otherScore);
 
                         if (otherScore > thisScore)
                         {
