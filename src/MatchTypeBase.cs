@@ -396,12 +396,12 @@ public class MatchTypeBase : MonoBehaviour
 
         List<Player> players = PlayerManager.ActiveAndDefeatedPlayers;
 
-        int index = 1;
+        int rank = 1;
         List<int> countedScores = new List<int>();
 
         for (int i = 0; i < players.Count; i++)
         {
-            index = 1;
+            rank = 1;
             Player player = players[i];
             int playerNumber = player.PlayerNumber;
 
@@ -428,17 +428,17 @@ public class MatchTypeBase : MonoBehaviour
 
                         if (otherScore > thisScore)
                         {
-                            index ++;
+                            rank ++;
                         }
                     }
                 }
                 else if (otherScore > thisScore)
                 {
-                    index++;
+                    rank++;
                 }
             }
 
-            ranking[playerNumber - 1] = index;
+            ranking[playerNumber - 1] = rank;
         }
 
         return ranking;
