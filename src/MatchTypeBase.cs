@@ -241,9 +241,7 @@ public class MatchTypeBase : MonoBehaviour
 
     public virtual Dictionary<int, int> ReportRanking()
     {
-        Dictionary<int, int> dictionary = new Dictionary<int, int>();
-
-        return dictionary;
+        return new Dictionary<int, int>();
     }
 
     public virtual bool OnGameTimerFinished(BaseStateManager stateManager)
@@ -398,18 +396,18 @@ public class MatchTypeBase : MonoBehaviour
 
         List<Player> players = PlayerManager.ActiveAndDefeatedPlayers;
 
-        int index = 1;
-        List<int> ints = new List<int>();
+        int rank = 1;
+        List<int> countedScores = new List<int>();
 
         for (int i = 0; i < players.Count; i++)
         {
-            index = 1;
+            rank = 1;
             Player player = players[i];
             int playerNumber = player.PlayerNumber;
 
             int thisScore = scores[player.PlayerNumber - 1];
 
-            ints.Clear();
+            countedScores.Clear();
 
             foreach (Player p in players)
             {
@@ -424,23 +422,23 @@ public class MatchTypeBase : MonoBehaviour
                 // down by only one place.
                 if (PlayerSettingsContainer.IsInTeamMode)
                 {
-                    if (!ints.Contains(otherScore))
+                    if (!countedScores.Contains(otherScore))
                     {
-                        ints.Add(otherScore);
+                        countedScores.Add(otherScore);
 
                         if (otherScore > thisScore)
                         {
-                            index ++;
+                            rank ++;
                         }
                     }
                 }
                 else if (otherScore > thisScore)
                 {
-                    index++;
+                    rank++;
                 }
             }
 
-            ranking[playerNumber - 1] = index;
+            ranking[playerNumber - 1] = rank;
         }
 
         return ranking;
