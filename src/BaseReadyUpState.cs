@@ -108,14 +108,14 @@ public class BaseReadyUpState : BaseState
             return;
         }
 
-        foreach (GameObject obj in _StateObjects)
+        foreach (GameObject stateObject in _StateObjects)
         {
-            if (obj == null)
+            if (stateObject == null)
             {
                 continue;
             }
 
-            obj.SetActive(isEnabled);
+            stateObject.SetActive(isEnabled);
         }
     }
 
