@@ -144,8 +144,8 @@ public class BaseScoreScreen : BaseScreen
 		
 		if (MatchTypeController.IsCurrentMatchType(MatchType.HeartThrob)) {
 			// The cast is safe only because of the match type check above.
-			var _HeartThrob = MatchTypeController.CurrentMatchType as MatchTypeHeartThrob;
-			if (_HeartThrob.HadOnlyOneCapture) {
+			var heartThrob = MatchTypeController.CurrentMatchType as MatchTypeHeartThrob;
+			if (heartThrob.HadOnlyOneCapture) {
 				AchievementsController.SetAchievement(AchievementName.MineAllMine);
 			}
 		}
