@@ -230,7 +230,7 @@ public class ChallengeResultsScreen : BaseScreen
 			return;
 		}
 	
-		if(PlayerControlManager.CheckButtonPress(button => button.CheckContinueButton(), false))
+		if(PlayerControlManager.CheckButtonPress(control => control.CheckContinueButton(), false))
 		{
 			stateManager.ChangeState<ChallengePostScreenMenu>();
 			// Cleared after the change so a second press in the same state cannot trigger another
