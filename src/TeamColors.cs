@@ -56,8 +56,7 @@ public class TeamColors
     {
         foreach (PlayerColors p in _PlayerColors)
         {
-            // Casting to object forces a reference comparison and skips any overloaded equality.
-            if ((object)p == (object)playerColor)
+            if (p == playerColor)
             {
                 p.HasBeenChosen = false;
                 return true;
