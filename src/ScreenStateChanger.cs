@@ -158,15 +158,15 @@ public class ScreenStateChanger : MonoBehaviour
 	{
 		// True lets the change go ahead. It becomes false while the from-state's animation is
 		// still playing, which skips the change.
-		bool blockOnOtherAnim = true;
+		bool canChange = true;
 
 		if (_FromAnimatedState != null && _FromAnimatedState.TargetState != null && _FromAnimatedState.TargetState.animation != null && 
             _FromAnimatedState.TargetState.animation.isPlaying)
 		{
-			blockOnOtherAnim = false;
+			canChange = false;
 		}
 
-		if (toStateChange != null && toStateChange.TargetState != null && blockOnOtherAnim)
+		if (toStateChange != null && toStateChange.TargetState != null && canChange)
 		{
 			BaseStateManager manager = NGUITools.FindInParents<BaseStateManager>(gameObject);
 			// The target's type selects which state the manager changes, suspends or resumes.
