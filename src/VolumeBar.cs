@@ -38,10 +38,10 @@ public class VolumeBar : MonoBehaviour
     }
 
     #region Tint Controlling
-    public void SetSpriteTint(Color highlightedColor)
+    public void SetSpriteTint(Color tintColor)
     {
-        _BackdropSprite.color = highlightedColor;
-        _ForegroundSprite.color = highlightedColor;
+        _BackdropSprite.color = tintColor;
+        _ForegroundSprite.color = tintColor;
     }
 
     /// <summary>
