@@ -75,7 +75,7 @@ public static class Audio
 			volString = audioName.Substring(volSpot + 2, 2);
 			volParsed = int.TryParse(volString, out volInt);
 			if (volParsed) {
-				return (float)(volInt / 100.0f);
+				return volInt / 100.0f;
 			} else {
 				return 1.0f;
 			}
