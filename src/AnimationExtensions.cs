@@ -149,8 +149,7 @@ public static class AnimationExtensions
         // Checked again so a missing clip gives 0 here as well.
         if (CanPlayAnimation(animation, clip))
         {
-            float animationLength = animation[clip].length;
-            return animationLength;
+            return animation[clip].length;
         }
         return 0;
     }
@@ -190,8 +189,7 @@ public static class AnimationExtensions
         // This has no null check, so a missing clip throws here before CanPlayAnimation gets to
         // run.
         AnimationClip clip = animation.GetClip(clipToPlay);
-        float timeOffset = frameOffset / clip.frameRate;
-        return timeOffset;
+        return frameOffset / clip.frameRate;
     }
     #endregion
 }
