@@ -79,8 +79,7 @@ public class BaseAudioSource : MonoBehaviour
 	{
 		// Maps playback time over clip length to 0-1, e.g. 3 s into a 12 s clip gives 0.25. Needs
 		// a clip assigned.
-		float normalized = MathE.Map(_AudioSource.Time, 0f, _AudioSource.Clip.length, 0f, 1f);
-		return normalized;
+		return MathE.Map(_AudioSource.Time, 0f, _AudioSource.Clip.length, 0f, 1f);
 	}
 	
 	//notifies the sender that the clip has finished playing
