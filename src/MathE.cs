@@ -10,8 +10,7 @@ public static class MathE
             // Float division by zero gives Infinity or NaN rather than throwing, so equal min1 and
             // max1 never reach the catch.
             float diff = max1 - min1;
-            float newVal = (((value - min1) / diff) * (max2 - min2)) + min2;
-            return newVal;
+            return (((value - min1) / diff) * (max2 - min2)) + min2;
         }
         catch (System.DivideByZeroException e)
         {
