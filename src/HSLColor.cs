@@ -37,15 +37,14 @@ public struct HSLColor
 	
 	public static HSLColor FromRGBA (Color c)
 	{
-		float h, s, r, delta;
+		float h, s, l, delta;
 		float a = c.a;
 		
 		float colorMax, colorMin;
 		
 		colorMin = Mathf.Min (Mathf.Min (c.r, c.g), c.b);
 		colorMax = Mathf.Max (Mathf.Max (c.r, c.g), c.b);		
-		// Despite its name, r holds lightness.
-		r = (colorMin + colorMax) / 2; 	// Lum
+		l = (colorMin + colorMax) / 2; 	// Lum
 		
 		// For greys, hue and saturation are set to 0. This also avoids dividing by a zero delta
 		// below.
@@ -55,7 +54,7 @@ public struct HSLColor
 		} else {
 			delta = colorMax - colorMin;
 				
-			if (r <= 0.5f) {
+			if (l <= 0.5f) {
 				s = delta / (colorMax + colorMin); // Saturation
 			} else {
 				s = delta / (2f - (colorMax + colorMin)); // Saturation
@@ -77,7 +76,7 @@ public struct HSLColor
 			h = Mathf.Repeat (h * 60f, 360f);			
 		}
 		
-		HSLColor hsl = new HSLColor (h, s, r, a);
+		HSLColor hsl = new HSLColor (h, s, l, a);
 		
 		return hsl;
 	}
