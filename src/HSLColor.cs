@@ -76,9 +76,7 @@ public struct HSLColor
 			h = Mathf.Repeat (h * 60f, 360f);			
 		}
 		
-		HSLColor hsl = new HSLColor (h, s, l, a);
-		
-		return hsl;
+		return new HSLColor (h, s, l, a);
 	}
 	
 	public Color ToRGBA ()
@@ -112,9 +110,7 @@ public struct HSLColor
 			b = Value (temp1, temp2, h - 120);
 		}
 		
-		Color col = new Color (r, g, b, a);
-		
-		return col;
+		return new Color (r, g, b, a);
 	}
 	
 	private static float Value (float n1, float n2, float hue)
