@@ -16,18 +16,18 @@ public class LockAxisWithObject : MonoBehaviour
 			}
 			this.targetPlayer = PlayerManager.ActivePlayers[0];
 		}
-		Vector3 a = Vector3.zero;
+		Vector3 targetPosition = Vector3.zero;
 		if (this.ObjectToFollow != null)
 		{
-			a = this.ObjectToFollow.transform.position;
+			targetPosition = this.ObjectToFollow.transform.position;
 		}
 		if (this.targetPlayer != null)
 		{
-			a = this.targetPlayer.GetPlayerPosition();
+			targetPosition = this.targetPlayer.GetPlayerPosition();
 		}
-		float x = (!this.LockXAxis) ? a.x : base.transform.position.x;
-		float y = (!this.LockYAxis) ? a.y : base.transform.position.y;
-		float z = (!this.LockZAxis) ? a.z : base.transform.position.z;
+		float x = (!this.LockXAxis) ? targetPosition.x : base.transform.position.x;
+		float y = (!this.LockYAxis) ? targetPosition.y : base.transform.position.y;
+		float z = (!this.LockZAxis) ? targetPosition.z : base.transform.position.z;
 		base.transform.position = new Vector3(x, y, z);
 	}
 
