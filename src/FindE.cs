@@ -67,10 +67,10 @@ public static class FindE
 		List<T> interfaces = new List<T>();
 		if(objects != null)
 		{
-			foreach(GameObject obje in objects)
+			foreach(GameObject sceneObject in objects)
 			{
 				// Only the first matching component on each GameObject is collected.
-				T inter = obje.GetComponentInterface<T>();
+				T inter = sceneObject.GetComponentInterface<T>();
 				if(inter != null)
 				{
 					interfaces.Add(inter);
