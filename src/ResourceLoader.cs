@@ -44,12 +44,12 @@ public static class ResourceLoader
 			// Unity's bool conversion also treats destroyed objects as missing.
 			if (resource)
 			{
-				GameObject obj = resource as GameObject;
+				GameObject gameObject = resource as GameObject;
 				T component = null;
 				// A resource that is not a GameObject gives no warning and just returns null.
-				if (obj != null)
+				if (gameObject != null)
 				{
-					if (TryGetFromComponent(obj, out component))
+					if (TryGetFromComponent(gameObject, out component))
 					{
 						return component;
 					}
@@ -80,10 +80,10 @@ public static class ResourceLoader
 		return false;
 	}
 
-	private static bool TryGetFromComponent<T>(GameObject obj, out T resource) where T : Component
+	private static bool TryGetFromComponent<T>(GameObject gameObject, out T resource) where T : Component
 	{
 		resource = null;
-		T component = obj.GetComponent<T>();
+		T component = gameObject.GetComponent<T>();
 		if (component != null)
 		{
 			resource = component;
