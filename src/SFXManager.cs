@@ -55,14 +55,14 @@ public class SFXManager : SingletonBase<SFXManager>
 
     public void PlaySound(string keyName, float modifierVolume = 1f, bool forceOnlyOneSFX = false)
     {
-        AudioClip s;
+        AudioClip clip;
         // Unknown or empty names are ignored rather than reported.
-        if (!string.IsNullOrEmpty(keyName) && soundList.TryGetValue(keyName, out s))
+        if (!string.IsNullOrEmpty(keyName) && soundList.TryGetValue(keyName, out clip))
         {
             // With forceOnlyOneSFX set, a clip already playing is not started again; otherwise
             // overlapping copies are allowed.
-            if (!forceOnlyOneSFX || forceOnlyOneSFX && !Audio.IsSFXPlaying(s))
-                Audio.PlayFX(s, this.gameObject, GameOptions.SFXVolume * modifierVolume);
+            if (!forceOnlyOneSFX || forceOnlyOneSFX && !Audio.IsSFXPlaying(clip))
+                Audio.PlayFX(clip, this.gameObject, GameOptions.SFXVolume * modifierVolume);
         }
     }
 
