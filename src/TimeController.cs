@@ -53,16 +53,16 @@ public class TimeController : SingletonBase<TimeController>
         var runtimePlatform = PlatformController.GetCurrentPlatform();
         // Needs an entry whose flags contain every bit of the current platform; First throws if
         // none matches.
-        var time = _TimeSteps.First(timestep => (runtimePlatform & timestep.Platforms) == runtimePlatform);
+        var platformTimeStep = _TimeSteps.First(timestep => (runtimePlatform & timestep.Platforms) == runtimePlatform);
         if(SingletonBase<PlayerOptions>.Instance.IsInChallengeMode)
         {
-            TimeStep = time.TimeStepChallengeMode.TimeStep;
-            TimeOffsetForForce = time.TimeStepChallengeMode.TimeOffsetForForceArea;
+            TimeStep = platformTimeStep.TimeStepChallengeMode.TimeStep;
+            TimeOffsetForForce = platformTimeStep.TimeStepChallengeMode.TimeOffsetForForceArea;
         }
         else
         {
-            TimeStep = time.TimeStepVersus.TimeStep;
-            TimeOffsetForForce = time.TimeStepVersus.TimeOffsetForForceArea;
+            TimeStep = platformTimeStep.TimeStepVersus.TimeStep;
+            TimeOffsetForForce = platformTimeStep.TimeStepVersus.TimeOffsetForForceArea;
         }
         UpdateTimestepMultiplier();
         // Applies the step at normal speed; SetTimeScale rescales it while time is slowed.
