@@ -9,9 +9,9 @@ public class TweenCameraShake : Tween
 	public Vector3 shakeAmount;
 	public float shakeDelay;
 	
-	public override void Activate(GameObject shakingObject)
+	public override void Activate(GameObject movingObject)
 	{
-		base.Activate(shakingObject);
+		base.Activate(movingObject);
 		SingletonBase<CameraController>.Instance.Shake(shakeTime + shakeDelay, shakeAmount, shakeDelay, gameObject);
 	}
 	
