@@ -48,10 +48,10 @@ public abstract class BaseStateManager : MonoBehaviour {
             // States are switched on before InitializeState runs so that their components are
             // active during setup.
             NGUITools.SetActive(state.gameObject, true);
-            string _tempName = state.GetType().Name;
+            string _stateName = state.GetType().Name;
 
             // Two states of the same type throw on Add here because the type name is the key.
-            stateCollection.Add(_tempName, state);
+            stateCollection.Add(_stateName, state);
             state.InitializeState();
             // The manager is set after InitializeState, so InitializeState cannot reach
             // StateManager.
