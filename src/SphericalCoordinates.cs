@@ -21,7 +21,7 @@ public class SphericalCoordinates {
     public Vector3 GetCartesianCoordinates() {
         // Projection of the radius onto the XZ plane; for example radius 2 at elevation 0 gives 2,
         // so Y is 0.
-        float temp = Radius * Mathf.Cos(Elevation);
-        return new Vector3(temp * Mathf.Cos(Polar), Radius * Mathf.Sin(Elevation), temp * Mathf.Sin(Polar));
+        float planarRadius = Radius * Mathf.Cos(Elevation);
+        return new Vector3(planarRadius * Mathf.Cos(Polar), Radius * Mathf.Sin(Elevation), planarRadius * Mathf.Sin(Polar));
     }
 }
