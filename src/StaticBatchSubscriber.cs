@@ -60,30 +60,30 @@ public class StaticBatchSubscriber : MonoBehaviour
 	/// </summary>
 	public static void PerformGlobalBatch(bool onlyStatics)
 	{
-		GameObject[] array = UnityEngine.Object.FindObjectsOfType(typeof(GameObject)) as GameObject[];
-		GameObject gameObject = GameObject.Find("GlobalStaticBatchParent");
-		if (gameObject == null)
+		GameObject[] sceneObjects = UnityEngine.Object.FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		GameObject globalBatchParent = GameObject.Find("GlobalStaticBatchParent");
+		if (globalBatchParent == null)
 		{
-			gameObject = new GameObject("GlobalStaticBatchParent");
+			globalBatchParent = new GameObject("GlobalStaticBatchParent");
 		}
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < sceneObjects.Length; i++)
 		{
 			// Only roots are moved; children follow their parents, and the batch parent itself is
 			// skipped because reparenting it would loop.
-			if (array[i].transform.parent == null && array[i] != gameObject)
+			if (sceneObjects[i].transform.parent == null && sceneObjects[i] != globalBatchParent)
 			{
-				array[i].transform.parent = gameObject.transform;
+				sceneObjects[i].transform.parent = globalBatchParent.transform;
 			}
 		}
 		if (onlyStatics)
 		{
-			StaticBatchingUtility.Combine(StaticBatchSubscriber.GetStaticChildren(gameObject), gameObject);
-			DebugText.Log(gameObject.name + " StaticBatchSubscriber: Finished combining " + StaticBatchSubscriber.GetStaticChildren(gameObject).Length + " Static GameObjects ");
+			StaticBatchingUtility.Combine(StaticBatchSubscriber.GetStaticChildren(globalBatchParent), globalBatchParent);
+			DebugText.Log(globalBatchParent.name + " StaticBatchSubscriber: Finished combining " + StaticBatchSubscriber.GetStaticChildren(globalBatchParent).Length + " Static GameObjects ");
 		}
 		else
 		{
-			StaticBatchingUtility.Combine(gameObject);
-			DebugText.Log(gameObject.name + " Finished combining " + gameObject.GetComponentsInChildren<Transform>().Length + " GameObjects ");
+			StaticBatchingUtility.Combine(globalBatchParent);
+			DebugText.Log(globalBatchParent.name + " Finished combining " + globalBatchParent.GetComponentsInChildren<Transform>().Length + " GameObjects ");
 		}
 	}
 
@@ -94,14 +94,14 @@ public class StaticBatchSubscriber : MonoBehaviour
 	public static GameObject[] GetStaticChildren(GameObject parentGameObject)
 	{
 		Transform[] componentsInChildren = parentGameObject.GetComponentsInChildren<Transform>();
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> staticChildren = new List<GameObject>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			if (componentsInChildren[i] != null && componentsInChildren[i].gameObject.isStatic)
 			{
-				list.Add(componentsInChildren[i].gameObject);
+				staticChildren.Add(componentsInChildren[i].gameObject);
 			}
 		}
-		return list.ToArray();
+		return staticChildren.ToArray();
 	}
 }
