@@ -71,16 +71,16 @@ public static class PlayerPrefsX
 	{
 		if (PlayerPrefs.HasKey(key))
 		{
-			string[] array = PlayerPrefs.GetString(key).Split(new char[]
+			string[] stringArray = PlayerPrefs.GetString(key).Split(new char[]
 			{
 				"|"[0]
 			});
-			bool[] array2 = new bool[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			bool[] boolArray = new bool[stringArray.Length];
+			for (int i = 0; i < stringArray.Length; i++)
 			{
-				array2[i] = Convert.ToBoolean(array[i]);
+				boolArray[i] = Convert.ToBoolean(stringArray[i]);
 			}
-			return array2;
+			return boolArray;
 		}
 		return new bool[0];
 	}
@@ -94,12 +94,12 @@ public static class PlayerPrefsX
 		{
 			return PlayerPrefsX.GetBoolArray(key);
 		}
-		bool[] array = new bool[defaultSize];
+		bool[] boolArray = new bool[defaultSize];
 		for (int i = 0; i < defaultSize; i++)
 		{
-			array[i] = defaultValue;
+			boolArray[i] = defaultValue;
 		}
-		return array;
+		return boolArray;
 	}
 
 	/// <summary>
@@ -158,16 +158,16 @@ public static class PlayerPrefsX
 	{
 		if (PlayerPrefs.HasKey(key))
 		{
-			string[] array = PlayerPrefs.GetString(key).Split(new char[]
+			string[] stringArray = PlayerPrefs.GetString(key).Split(new char[]
 			{
 				"|"[0]
 			});
-			int[] array2 = new int[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			int[] intArray = new int[stringArray.Length];
+			for (int i = 0; i < stringArray.Length; i++)
 			{
-				array2[i] = Convert.ToInt32(array[i]);
+				intArray[i] = Convert.ToInt32(stringArray[i]);
 			}
-			return array2;
+			return intArray;
 		}
 		return new int[0];
 	}
@@ -178,12 +178,12 @@ public static class PlayerPrefsX
 		{
 			return PlayerPrefsX.GetIntArray(key);
 		}
-		int[] array = new int[defaultSize];
+		int[] intArray = new int[defaultSize];
 		for (int i = 0; i < defaultSize; i++)
 		{
-			array[i] = defaultValue;
+			intArray[i] = defaultValue;
 		}
-		return array;
+		return intArray;
 	}
 
 	/// <summary>
@@ -218,16 +218,16 @@ public static class PlayerPrefsX
 	{
 		if (PlayerPrefs.HasKey(key))
 		{
-			string[] array = PlayerPrefs.GetString(key).Split(new char[]
+			string[] stringArray = PlayerPrefs.GetString(key).Split(new char[]
 			{
 				"|"[0]
 			});
-			float[] array2 = new float[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			float[] floatArray = new float[stringArray.Length];
+			for (int i = 0; i < stringArray.Length; i++)
 			{
-				array2[i] = Convert.ToSingle(array[i]);
+				floatArray[i] = Convert.ToSingle(stringArray[i]);
 			}
-			return array2;
+			return floatArray;
 		}
 		return new float[0];
 	}
@@ -238,12 +238,12 @@ public static class PlayerPrefsX
 		{
 			return PlayerPrefsX.GetFloatArray(key);
 		}
-		float[] array = new float[defaultSize];
+		float[] floatArray = new float[defaultSize];
 		for (int i = 0; i < defaultSize; i++)
 		{
-			array[i] = defaultValue;
+			floatArray[i] = defaultValue;
 		}
-		return array;
+		return floatArray;
 	}
 
 	/// <summary>
@@ -312,12 +312,12 @@ public static class PlayerPrefsX
 				separator
 			});
 		}
-		string[] array = new string[defaultSize];
+		string[] stringArray = new string[defaultSize];
 		for (int i = 0; i < defaultSize; i++)
 		{
-			array[i] = defaultValue;
+			stringArray[i] = defaultValue;
 		}
-		return array;
+		return stringArray;
 	}
 
 	public static string[] GetStringArray(string key, string defaultValue, int defaultSize)
