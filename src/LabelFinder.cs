@@ -10,15 +10,15 @@ public class LabelFinder : MonoBehaviour
 {
 	private void Start()
 	{
-		UILabel[] componentsInChildren = base.GetComponentsInChildren<UILabel>(true);
+		UILabel[] childLabels = GetComponentsInChildren<UILabel>(true);
 		StringBuilder stringBuilder = new StringBuilder();
-		foreach (UILabel uilabel in componentsInChildren)
+		foreach (UILabel label in childLabels)
 		{
-			if (!this.labels.Contains(uilabel.text))
+			if (!this.labels.Contains(label.text))
 			{
-				stringBuilder.Append(uilabel.text);
+				stringBuilder.Append(label.text);
 				stringBuilder.Append(", ");
-				this.labels.Add(uilabel.text);
+				this.labels.Add(label.text);
 			}
 			else
 			{
