@@ -29,9 +29,9 @@ public class LevelSelectMenuItem : MonoBehaviour
             return;
 
         /* Remove the white spaces from the title for the localization key */
-        var tmpStr = StringFormatter.StripCharacters(levelTitle, ' ');
+        var strippedTitle = StringFormatter.StripCharacters(levelTitle, ' ');
         // Spaces are stripped to form the key; a title "Big Sea" gives key "Level_VS_BigSea".
-        var formedKey = "Level_VS_" + tmpStr; 
+        var formedKey = "Level_VS_" + strippedTitle; 
 
         // The GameObject takes the unstripped title.
         this.name = levelTitle;
