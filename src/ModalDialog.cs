@@ -33,8 +33,7 @@ public class ModalDialog : BaseOverlayScreen
         if (_ConfirmationText != null && descriptionKey != null)
         {
             var temporaryKey = Localization.Get(descriptionKey);
-            var replaceString = GetPSNReplaceString(temporaryKey);
-            _ConfirmationText.text = replaceString;
+            _ConfirmationText.text = GetPSNReplaceString(temporaryKey);
         }
     }
 
