@@ -32,8 +32,8 @@ public class ModalDialog : BaseOverlayScreen
 
         if (_ConfirmationText != null && descriptionKey != null)
         {
-            var temporaryKey = Localization.Get(descriptionKey);
-            _ConfirmationText.text = GetPSNReplaceString(temporaryKey);
+            var localizedText = Localization.Get(descriptionKey);
+            _ConfirmationText.text = GetPSNReplaceString(localizedText);
         }
     }
 
@@ -41,19 +41,19 @@ public class ModalDialog : BaseOverlayScreen
     /// Only PS4 and PS3 rewrite the term in the text; other platforms keep the localized string as
     /// it is.
     /// </summary>
-    private string GetPSNReplaceString(string temporaryKey)
+    private string GetPSNReplaceString(string localizedText)
     {
         var currentPlatform = PlatformController.GetCurrentPlatform();
         if (currentPlatform == CustomRuntimePlatforms.PS4)
         {
-            return temporaryKey.Replace("PSN", "\"PSN\"");
+            return localizedText.Replace("PSN", "\"PSN\"");
         }
 
         if(currentPlatform == CustomRuntimePlatforms.PS3)
         {
-            return temporaryKey.Replace("PSN", "PlayStation[sup]TM[/sup]Network");
+            return localizedText.Replace("PSN", "PlayStation[sup]TM[/sup]Network");
         }
 
-        return temporaryKey;
+        return localizedText;
     }
 }
