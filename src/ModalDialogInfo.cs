@@ -5,9 +5,9 @@ public class ModalDialogInfo
     /// <summary>
     /// Title and description default to placeholder keys when none are given.
     /// </summary>
-    public ModalDialogInfo(ModalDialogType dialogWindow, System.Enum context, string title = "Title", string description = "Description")
+    public ModalDialogInfo(ModalDialogType dialogType, System.Enum context, string title = "Title", string description = "Description")
     {
-        DialogType = dialogWindow;
+        DialogType = dialogType;
         Context = context;
         Title = title;
         Description = description;
