@@ -59,9 +59,9 @@ public class HeartDropGUI : MonoBehaviour
     /// The argument is added to the running total, not assigned, so callers pass the change in
     /// score; Show resets the total to zero.
     /// </summary>
-    public void ScoreChanged(int targetScore)
+    public void ScoreChanged(int points)
     {
-        _CurrentScore += targetScore;
+        _CurrentScore += points;
 
         SetScoreLabel(_CurrentScore);
         AnimateScoreLabel(_CurrentScore);

@@ -68,13 +68,13 @@ public class HeartDropGUILayout : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void GamepadScoreChanged(int targetScore)
+    public void GamepadScoreChanged(int points)
     {
-        _GamePadUI.ScoreChanged(targetScore);
+        _GamePadUI.ScoreChanged(points);
     }
 
-    public void NarwhalScoreChanged(int targetScore)
+    public void NarwhalScoreChanged(int points)
     {
-        _NarwhalGUI.ScoreChanged(targetScore);
+        _NarwhalGUI.ScoreChanged(points);
     }
 }
