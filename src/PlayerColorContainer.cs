@@ -90,11 +90,11 @@ public class PlayerColorContainer : MonoBehaviour {
         if (previousColorNode != null) {
             switch (direction) {
                 case PlayerSettingsItemDirection.Left:
-                    LinkedListNode<PlayerColors> targetColorNode = GetNextNode(previousColorNode, node => node.PreviousOrLast(), isAvailableNode => DoesPlayerSelectHaveColor(isAvailableNode.Value));
+                    LinkedListNode<PlayerColors> targetColorNode = GetNextNode(previousColorNode, node => node.PreviousOrLast(), node => DoesPlayerSelectHaveColor(node.Value));
                     nextColor = ChooseColor(targetColorNode);
                     break;
                 case PlayerSettingsItemDirection.Right:
-                    targetColorNode = GetNextNode(previousColorNode, node => node.NextOrFirst(), isAvailableNode => DoesPlayerSelectHaveColor(isAvailableNode.Value));
+                    targetColorNode = GetNextNode(previousColorNode, node => node.NextOrFirst(), node => DoesPlayerSelectHaveColor(node.Value));
                     nextColor = ChooseColor(targetColorNode);
                     break;
             }
@@ -198,11 +198,11 @@ public class PlayerColorContainer : MonoBehaviour {
         if (previousTeamNode != null) {
             switch (direction) {
                 case PlayerSettingsItemDirection.Left:
-                    LinkedListNode<TeamColors> targetTeamNode = GetNextNode(previousTeamNode, node => node.PreviousOrLast(), isAvailableNode => !DoesTeamHaveSlotsAvailable(isAvailableNode.Value._TeamColor));
+                    LinkedListNode<TeamColors> targetTeamNode = GetNextNode(previousTeamNode, node => node.PreviousOrLast(), node => !DoesTeamHaveSlotsAvailable(node.Value._TeamColor));
                     nextTeam = targetTeamNode.Value._TeamColor;
                     break;
                 case PlayerSettingsItemDirection.Right:
-                    targetTeamNode = GetNextNode(previousTeamNode, node => node.NextOrFirst(), isAvailableNode => !DoesTeamHaveSlotsAvailable(isAvailableNode.Value._TeamColor));
+                    targetTeamNode = GetNextNode(previousTeamNode, node => node.NextOrFirst(), node => !DoesTeamHaveSlotsAvailable(node.Value._TeamColor));
                     nextTeam = targetTeamNode.Value._TeamColor;
                     break;
             }
@@ -280,14 +280,14 @@ public class PlayerColorContainer : MonoBehaviour {
     /// Moves one step, then keeps moving while the node is unavailable. After 100 extra steps it
     /// gives up and returns whatever node it reached, even a taken one.
     /// </summary>
-    static LinkedListNode<T> GetNextNode<T>(LinkedListNode<T> previousNode, Func<LinkedListNode<T>, LinkedListNode<T>> nodeAction, Func<LinkedListNode<T>, bool> isAvailableAction) {
+    static LinkedListNode<T> GetNextNode<T>(LinkedListNode<T> previousNode, Func<LinkedListNode<T>, LinkedListNode<T>> nodeAction, Func<LinkedListNode<T>, bool> isUnavailableAction) {
         LinkedListNode<T> targetNode = null;
 
         targetNode = nodeAction(previousNode);
 
         //Sanity node count just in case we manage to make a infinite loop
         int count = 0;
-        while (isAvailableAction(targetNode)) {
+        while (isUnavailableAction(targetNode)) {
             targetNode = nodeAction(targetNode);
             count++;
 
