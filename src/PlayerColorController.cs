@@ -50,8 +50,8 @@ public class PlayerColorController : MonoBehaviour {
 
     void SetupParticleSystems() {
         // Alpha is forced to 1 so a transparent body colour still gives opaque particles.
-        Color compareColor = new Color(currentPlayerColors.bodyColor.r, currentPlayerColors.bodyColor.g, currentPlayerColors.bodyColor.b, 1);
-        HSLColor particleHSL = new HSLColor(compareColor);
+        Color opaqueBodyColor = new Color(currentPlayerColors.bodyColor.r, currentPlayerColors.bodyColor.g, currentPlayerColors.bodyColor.b, 1);
+        HSLColor particleHSL = new HSLColor(opaqueBodyColor);
 
         // Light colours are darkened by 0.15 in lightness, so 0.8 becomes 0.65; colours at 0.5 or
         // below stay as they are.
