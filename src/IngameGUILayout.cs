@@ -75,7 +75,7 @@ public class IngameGUILayout : MonoBehaviour
 
             foreach (IPlayerControl control in PlayerControlManager.GetWiiUTruncatedPlayerControls(PlayerControlManager.ActivePlayerControls))
             {
-                if (i == (int)control.PlayerSlotIndex)
+                if (i == control.PlayerSlotIndex)
                 {
                     shouldShow = true;
                     break;
