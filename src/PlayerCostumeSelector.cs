@@ -59,8 +59,7 @@ public class PlayerCostumeSelector : PlayerSettingsItem
 
             if (_CostumeLabel != null)
             {
-                string title = GetTitleKey(costume);
-                _CostumeLabel.text = Localization.Get(title);
+                _CostumeLabel.text = Localization.Get(GetTitleKey(costume));
             }
         }
 
@@ -82,8 +81,7 @@ public class PlayerCostumeSelector : PlayerSettingsItem
         char[] characters = new char[] { ' ', '[', ']' };
 
         string stripped = StringFormatter.StripCharacters(costume.Title, characters);
-        string title = "Costume_" + costume.CostumeType + "_" + stripped;
-        return title;
+        return "Costume_" + costume.CostumeType + "_" + stripped;
     }
 
     protected override void OnHighlight()
