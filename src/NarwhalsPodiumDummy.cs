@@ -20,8 +20,6 @@ public class NarwhalsPodiumDummy : MonoBehaviour
 	public void SetupDummys()
 	{
 		for (int i = 0; i < _PlayerDummys.Count; i++) {
-			var index = i;
-
 			var genericDummy = _PlayerDummys[i];
 			var player = genericDummy.GetComponent<Player>();
 			// Dummies beyond the player count are not activated here but are still coloured and
@@ -30,9 +28,9 @@ public class NarwhalsPodiumDummy : MonoBehaviour
 				player.gameObject.SetActive(true);
 			}
 
-			var playerColor = PlayerSettingsContainer.GetPlayerSettings(index)._Color;
+			var playerColor = PlayerSettingsContainer.GetPlayerSettings(i)._Color;
 			player.ChangeColor(playerColor);
-			player.InitializeCostumes(index);
+			player.InitializeCostumes(i);
 		}
 		
 		// Player count is cast to the layout type, so that enum's values must match counts; an
