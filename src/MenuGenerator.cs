@@ -44,22 +44,22 @@ public class MenuGenerator : MonoBehaviour
         foreach (T item in itemsToGenerate)
         {
             /* Copy the base item object */
-            GameObject titleMenu = Instantiate(menuItemObject, itemPosition + _CurrentSpot, Quaternion.identity) as GameObject;
-            titleMenu.SetActive(true);
+            GameObject generatedItem = Instantiate(menuItemObject, itemPosition + _CurrentSpot, Quaternion.identity) as GameObject;
+            generatedItem.SetActive(true);
 
             // The parent is set after instantiation, so the scale is copied back from the
             // template.
-            titleMenu.transform.parent = menuItemObject.transform.parent;
-            titleMenu.transform.localScale = menuItemObject.transform.localScale;
+            generatedItem.transform.parent = menuItemObject.transform.parent;
+            generatedItem.transform.localScale = menuItemObject.transform.localScale;
 
             /* Do any custom init here */
             if (onItemCreatedAction != null)
             {
-                onItemCreatedAction.Invoke(titleMenu, item);
+                onItemCreatedAction.Invoke(generatedItem, item);
             }
 
             /* Add the item to the current items list */
-            _CurrentItems.Add(titleMenu);
+            _CurrentItems.Add(generatedItem);
             
             /* Adjust the next created menus position */
             _CurrentSpot = new Vector3(0f, _CurrentSpot.y - verticalSpacing, 0f);
