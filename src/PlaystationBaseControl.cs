@@ -157,7 +157,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.Cross);
+        return InputButtonUp(PlaystationKeyCode.Cross);
     }
 
     public bool CheckBackButton()
@@ -167,7 +167,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.Circle);
+        return InputButtonUp(PlaystationKeyCode.Circle);
     }
 
     public bool CheckLeft(out float multiplier)
@@ -245,7 +245,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.Cross);
+        return InputButtonUp(PlaystationKeyCode.Cross);
     }
 
     public bool CheckPlayerScreenRemove()
@@ -255,7 +255,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.Circle);
+        return InputButtonUp(PlaystationKeyCode.Circle);
     }
 
     public bool CheckPlayerScreenStart()
@@ -265,7 +265,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.Cross);
+        return InputButtonUp(PlaystationKeyCode.Cross);
     }
 
     public bool CheckPauseButton()
@@ -275,7 +275,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.Start);
+        return InputButtonUp(PlaystationKeyCode.Start);
     }
 
     /// <summary>
@@ -295,7 +295,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.R1);
+        return InputButtonUp(PlaystationKeyCode.R1);
     }
 
     public bool CheckAIRemove()
@@ -305,7 +305,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.L1);
+        return InputButtonUp(PlaystationKeyCode.L1);
     }
 
     public bool CheckToggleTeamMode()
@@ -315,13 +315,12 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
     
 	public bool CheckTaunt()
 	{
-		return InputButtonDown(PlaystationKeyCode.Square);
+		return InputButtonUp(PlaystationKeyCode.Square);
 	}
 
-    private bool InputButtonDown(PlaystationKeyCode keyCode)
+    private bool InputButtonUp(PlaystationKeyCode keyCode)
     {
-        // Despite the name, this fires on the release frame, so menu actions trigger when the
-        // button is let go.
+        // Fires on the release frame, so menu actions trigger when the button is let go.
         return Input.GetKeyUp(GetJoystickButton(keyCode));
     }
 
@@ -347,7 +346,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.Triangle);
+        return InputButtonUp(PlaystationKeyCode.Triangle);
     }
 
     public bool CheckLeaderboardLeft()
@@ -357,7 +356,7 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.L1);
+        return InputButtonUp(PlaystationKeyCode.L1);
     }
 
     public bool CheckLeaderboardRight()
@@ -367,6 +366,6 @@ public class PlaystationBaseControl : BaseGamepadControl, IControllerConnected, 
             return false;
         }
 
-        return InputButtonDown(PlaystationKeyCode.R1);
+        return InputButtonUp(PlaystationKeyCode.R1);
     }
 }

@@ -157,7 +157,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.A);
+		return InputButtonUp(StarwhalXboxKeyCode.A);
 	}
 
 	public bool CheckBackButton()
@@ -166,7 +166,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.B);
+		return InputButtonUp(StarwhalXboxKeyCode.B);
 	}
 
 	public bool CheckLeft(out float multiplier)
@@ -239,7 +239,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.A);
+		return InputButtonUp(StarwhalXboxKeyCode.A);
 	}
 	
 	public bool CheckPlayerScreenRemove()
@@ -248,7 +248,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.B);
+		return InputButtonUp(StarwhalXboxKeyCode.B);
 	}
 	
 	public bool CheckPlayerScreenStart()
@@ -257,7 +257,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.A);
+		return InputButtonUp(StarwhalXboxKeyCode.A);
 	}
 
 	public bool CheckPauseButton()
@@ -266,7 +266,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.Start);
+		return InputButtonUp(StarwhalXboxKeyCode.Start);
 	}
 
 	public bool CheckDelayBackButton(out float delayValue)
@@ -283,7 +283,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		}
 		// R1 and L1 also drive leaderboard paging, so one press makes both checks polled that
 		// frame return true.
-		return InputButtonDown(StarwhalXboxKeyCode.R1);
+		return InputButtonUp(StarwhalXboxKeyCode.R1);
 	}
 	
 	public bool CheckAIRemove()
@@ -292,7 +292,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.L1);
+		return InputButtonUp(StarwhalXboxKeyCode.L1);
 	}
 
 	public bool CheckToggleTeamMode()
@@ -302,14 +302,14 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 
 	public bool CheckTaunt()
 	{
-		return InputButtonDown(StarwhalXboxKeyCode.X);
+		return InputButtonUp(StarwhalXboxKeyCode.X);
 	}
 
 	/// <summary>
 	/// Reports the frame the button is released (GetKeyUp), so these menu actions fire on release
 	/// rather than on press.
 	/// </summary>
-	private bool InputButtonDown(StarwhalXboxKeyCode keyCode)
+	private bool InputButtonUp(StarwhalXboxKeyCode keyCode)
 	{
 		return Input.GetKeyUp(GetJoystickButton(keyCode));
 	}
@@ -344,7 +344,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.Y);
+		return InputButtonUp(StarwhalXboxKeyCode.Y);
 	}
 	
 	public bool CheckLeaderboardLeft()
@@ -353,7 +353,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.L1);
+		return InputButtonUp(StarwhalXboxKeyCode.L1);
 	}
 	
 	public bool CheckLeaderboardRight()
@@ -362,7 +362,7 @@ public class XboxOneGamepadControl : BaseGamepadControl, IControllerConnected, I
 		{
 			return false;
 		}
-		return InputButtonDown(StarwhalXboxKeyCode.R1);
+		return InputButtonUp(StarwhalXboxKeyCode.R1);
 	}
 	
 	#endregion
