@@ -88,15 +88,13 @@ public class MatchTypeHeartDrop : MatchTypeBase
     public override Dictionary<int, int> ReportRanking()
     {
         Dictionary<int, int> scores = new Dictionary<int, int>();
-        // Each local is filled from the other point type (Gamepad into narwhalScore, Narwhal into
-        // blastopusScore), so keep the names and types paired this way.
-        int narwhalScore = _ScoreController.GetCurrentScore(HeartDropPlayerPointType.Gamepad);
-        int blastopusScore = _ScoreController.GetCurrentScore(HeartDropPlayerPointType.Narwhal);
+        int gamepadScore = _ScoreController.GetCurrentScore(HeartDropPlayerPointType.Gamepad);
+        int narwhalScore = _ScoreController.GetCurrentScore(HeartDropPlayerPointType.Narwhal);
 
         // A tie ranks both slots 1; slots 2 and 3 always rank 4 because only two sides play this
         // mode.
-        scores[0] = ( narwhalScore >= blastopusScore ) ? 1 : 2;
-        scores[1] = ( blastopusScore >= narwhalScore ) ? 1 : 2;
+        scores[0] = ( gamepadScore >= narwhalScore ) ? 1 : 2;
+        scores[1] = ( narwhalScore >= gamepadScore ) ? 1 : 2;
         scores[2] = 4;
         scores[3] = 4;
 
