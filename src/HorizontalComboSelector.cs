@@ -9,7 +9,7 @@ public abstract class HorizontalComboSelector : HorizontalSelector
     UILabel _DisplayLabel;
 
     [SerializeField]
-    protected ComboInfo[] km;
+    protected ComboInfo[] _CurrentOptions;
 
     LinkedListNode<Tuple<object, string>> _CurrentNode;
     LinkedList<Tuple<object, string>> _MenuItems = new LinkedList<Tuple<object, string>>();
@@ -39,27 +39,27 @@ public abstract class HorizontalComboSelector : HorizontalSelector
     protected virtual void CreateOptions()
     {
         // Gets the options from the derived class (normally from a serialized object)
-        km = GetComboInfo();
+        _CurrentOptions = GetComboInfo();
 
         // With no options, _CurrentNode stays unset, and Show does nothing.
-        if (km == null || km.Length == 0)
+        if (_CurrentOptions == null || _CurrentOptions.Length == 0)
         {
             return;
         }
 
         // Organizes info in a tuple
         List<Tuple<object, string>> options = new List<Tuple<object, string>>();
-        int len = km.Length;
+        int len = _CurrentOptions.Length;
         Tuple<object, string> defaultValue = null;
         for (int i = 0; i < len; i++)
         {
-            ComboInfo option = km[i];
+            ComboInfo option = _CurrentOptions[i];
             options.Add(new Tuple<object, string>(option.Value, GetDisplayText(option)));
 
             // The first option flagged as default wins. Later flags are ignored.
             if (defaultValue == null && option._IsDefault)
             {
-                // options[i] matches km[i] because exactly one entry is added per pass.
+                // options[i] matches _CurrentOptions[i] because exactly one entry is added per pass.
                 defaultValue = options[i];
             }
         }
